@@ -1,0 +1,13 @@
+using SOLTALIX.App.Core.DataAccess.BaseTypes;
+using SOLTALIX.App.Core.DataAccess.Interfaces;
+using SOLTALIX.App.Core.Models;
+
+namespace SOLTALIX.App.Core.DataAccess
+{
+    /// <summary>
+    /// Stores File items through the shared DAO base.
+    /// </summary>
+    public class FileDao : DaoBase<File>, IFileDao
+    {
+    }
+}

@@ -1,0 +1,14 @@
+using MvvmCross.ViewModels;
+
+namespace SOLTALIX.App.Core.Observables
+{
+    /// <summary>
+    /// Observables Veureisen NotifyPropertyChanges.
+    /// </summary>
+    public class ObservableBase : MvxNotifyPropertyChanged
+    {
+        public ObservableBase()
+        {
+        }
+    }
+}
