@@ -1,4 +1,6 @@
 using System;
+using System.ComponentModel;
+using SOLTALIX.App.Core.Models.Enums;
 using System.CodeDom.Compiler;
 using System.Collections.Generic;
 using SOLTALIX.App.Dto;

@@ -1,3 +1,4 @@
+using SOLTALIX.App.Core.Models.Enums;
 namespace SOLTALIX.App.Dto
 {
     using SOLTALIX.App.Dto.BaseTypes;

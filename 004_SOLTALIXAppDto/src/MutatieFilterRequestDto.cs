@@ -1,3 +1,5 @@
+using System.ComponentModel;
+using SOLTALIX.App.Core.Models.Enums;
 namespace SOLTALIX.App.Dto
 {
     using SOLTALIX.App.Dto.BaseTypes;

@@ -1,3 +1,5 @@
+using System.ComponentModel;
+using SOLTALIX.App.Core.Models.Filters;
 namespace SOLTALIX.App.Dto {
     using System = global::System;
     

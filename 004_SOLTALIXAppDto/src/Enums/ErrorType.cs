@@ -13,6 +13,12 @@ namespace SOLTALIX.App.Dto.Enums
         InvalidCredentials,
         MissingPermission,
         InvalidPage,
-        Lockout
+        Lockout,
+        AccountLockedOutError,
+        VersionNotSupportedError,
+        ValidationError,
+        ModelStateValidation,
+        InvalidParameters,
+        CommandWarning
     }
 }

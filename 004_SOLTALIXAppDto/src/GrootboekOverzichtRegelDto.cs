@@ -1,0 +1,23 @@
+using System;
+using Newtonsoft.Json;
+
+namespace SOLTALIX.App.Dto
+{
+    public class GrootboekOverzichtRegelDto
+    {
+        [JsonProperty("mutatieNummer")]
+        public int MutatieNummer { get; set; }
+
+        [JsonProperty("datum", NullValueHandling = NullValueHandling.Ignore)]
+        public DateTime? Datum { get; set; }
+
+        [JsonProperty("factuurNummer", NullValueHandling = NullValueHandling.Ignore)]
+        public string FactuurNummer { get; set; }
+
+        [JsonProperty("omschrijving", NullValueHandling = NullValueHandling.Ignore)]
+        public string Omschrijving { get; set; }
+
+        [JsonProperty("bedrag")]
+        public double Bedrag { get; set; }
+    }
+}
