@@ -72,6 +72,7 @@ namespace Xamarin.Forms
             Device.PlatformServices = new Platform.Android.AndroidPlatformServices();
             Device.Info = new Platform.Android.AndroidDeviceInfo();
             Device.SetIdiom(TargetIdiom.Phone);
+            DependencyService.Register<ISystemResourcesProvider, Platform.Android.ResourcesProvider>();
             Registrar.RegisterAll(new[] { typeof(ExportRendererAttribute), typeof(ExportCellAttribute), typeof(ExportImageSourceHandlerAttribute) });
             IsInitialized = true;
         }
@@ -85,6 +86,23 @@ namespace Xamarin.Forms.Platform.Android
         public static global::Android.Graphics.Color ToAndroid(this Color self)
         {
             return new global::Android.Graphics.Color((byte)(self.R * 255), (byte)(self.G * 255), (byte)(self.B * 255), (byte)(self.A * 255));
+        }
+    }
+
+    /// <summary>The system styles (Device.Styles), as text sizes.</summary>
+    internal class ResourcesProvider : ISystemResourcesProvider
+    {
+        public IResourceDictionary GetSystemResources()
+        {
+            var resources = new ResourceDictionary();
+            var sizes = new[] { (Device.Styles.TitleStyleKey, 24.0), (Device.Styles.SubtitleStyleKey, 16.0), (Device.Styles.BodyStyleKey, 14.0),
+                (Device.Styles.ListItemTextStyleKey, 16.0), (Device.Styles.ListItemDetailTextStyleKey, 14.0), (Device.Styles.CaptionStyleKey, 12.0) };
+            foreach (var (key, size) in sizes)
+            {
+                resources[key] = new Style(typeof(Label)) { Setters = { new Setter { Property = Label.FontSizeProperty, Value = size } } };
+            }
+
+            return resources;
         }
     }
 
@@ -289,6 +307,22 @@ namespace Xamarin.Forms.Platform.Android
             Xamarin.Forms.Application.SetCurrentApplication(application);
             AndroidDevice.Loop.AfterWork += UpdateScreen;
             SetContentView(new global::Android.Widget.FrameLayout(this));
+            MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (page, args) => new global::Android.App.AlertDialog.Builder(this)
+                .SetTitle(args.Title).SetMessage(args.Message)
+                .SetPositiveButton(args.Accept, (s, e) => args.SetResult(true))
+                .SetNegativeButton(args.Cancel, (s, e) => args.SetResult(false))
+                .SetOnCancelListener((s, e) => args.SetResult(false))
+                .Show());
+            MessagingCenter.Subscribe<Page, ActionSheetArguments>(this, Page.ActionSheetSignalName, (page, args) =>
+            {
+                var items = (args.Destruction == null ? args.Buttons : Enumerable.Prepend(args.Buttons, args.Destruction)).ToArray();
+                new global::Android.App.AlertDialog.Builder(this)
+                    .SetTitle(args.Title)
+                    .SetItems(items, (s, e) => args.SetResult(items[e.Which]))
+                    .SetNegativeButton(args.Cancel, (s, e) => args.SetResult(args.Cancel))
+                    .SetOnCancelListener((s, e) => args.SetResult(args.Cancel))
+                    .Show();
+            });
         }
 
         /// <summary>The pages on screen, outermost first.</summary>
@@ -359,6 +393,8 @@ namespace Xamarin.Forms.Platform.Android
         protected override void OnDestroy()
         {
             AndroidDevice.Loop.AfterWork -= UpdateScreen;
+            MessagingCenter.Unsubscribe<Page, AlertArguments>(this, Page.AlertSignalName);
+            MessagingCenter.Unsubscribe<Page, ActionSheetArguments>(this, Page.ActionSheetSignalName);
             base.OnDestroy();
         }
 
@@ -370,6 +406,7 @@ namespace Xamarin.Forms.Platform.Android
             }
 
             var now = PagesOnScreen(_application).ToList();
+            now.ForEach(p => p.IsPlatformEnabled = true);
             var before = _onScreen;
             _onScreen = now;
             foreach (var gone in before.Where(p => !now.Contains(p)).Reverse())

@@ -1,0 +1,558 @@
+// The phone (stands in for an Android device running the app): it starts the app as Android
+// would, runs its main loop, shows what is on screen as text, and takes taps, typing, back and
+// answers to pickers. Tests drive it in process; Program reads the same commands from stdin.
+using System;
+using System.Collections.Generic;
+using System.IO;
+using System.Linq;
+using System.Reflection;
+using System.Runtime.CompilerServices;
+using System.Text;
+using System.Threading;
+using Android.App;
+using Android.Content;
+using Android.Runtime;
+using Xamarin.Forms;
+using Xamarin.Forms.Internals;
+using Xamarin.Forms.Platform.Android;
+using AView = Android.Views.View;
+
+namespace DeviceHost
+{
+    public class Phone
+    {
+        private static readonly BindablePropertyKey IsFocusedKey = (BindablePropertyKey)typeof(VisualElement)
+            .GetField("IsFocusedPropertyKey", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+
+        private readonly ConditionalWeakTable<VisualElement, IVisualElementRenderer> _renderers = new ConditionalWeakTable<VisualElement, IVisualElementRenderer>();
+        private readonly ConditionalWeakTable<object, View> _itemViews = new ConditionalWeakTable<object, View>();
+        private readonly List<Exception> _errors = new List<Exception>();
+        private List<Action<string>> _typeActions = new List<Action<string>>();
+        private List<Action> _tapActions = new List<Action>();
+
+        private Phone(string dataDir)
+        {
+            DataDir = dataDir;
+        }
+
+        /// <summary>The app's data folder ($SOLTALIX_DATA_DIR).</summary>
+        public string DataDir { get; }
+
+        /// <summary>How long the main loop must stay empty before the app counts as idle.</summary>
+        public TimeSpan QuietPeriod { get; set; } = TimeSpan.FromMilliseconds(300);
+
+        /// <summary>How long WaitForIdle waits at most.</summary>
+        public TimeSpan IdleTimeout { get; set; } = TimeSpan.FromSeconds(30);
+
+        /// <summary>Exceptions that escaped work on the main loop (on a phone the app would crash).</summary>
+        public IReadOnlyList<Exception> Errors
+        {
+            get
+            {
+                lock (_errors)
+                {
+                    return _errors.ToList();
+                }
+            }
+        }
+
+        /// <summary>
+        /// Starts the app in appAssembly as Android does: its [Application] class's OnCreate, then
+        /// its MainLauncher activity. SOLTALIX_API_URL is set to apiUrl (when given) and
+        /// SOLTALIX_DATA_DIR to dataDir (a fresh temp folder when null). One phone per process.
+        /// </summary>
+        public static Phone Start(Assembly appAssembly, string apiUrl = null, string dataDir = null)
+        {
+            dataDir ??= Path.Combine(Path.GetTempPath(), "soltalix-device-" + Guid.NewGuid().ToString("N"));
+            Directory.CreateDirectory(dataDir);
+            if (apiUrl != null)
+            {
+                Environment.SetEnvironmentVariable("SOLTALIX_API_URL", apiUrl);
+            }
+
+            Environment.SetEnvironmentVariable("SOLTALIX_DATA_DIR", dataDir);
+            var phone = new Phone(dataDir);
+            AndroidDevice.Start(dataDir);
+            AndroidDevice.AssetsDir = Path.Combine(AppContext.BaseDirectory, "Assets");
+            AndroidDevice.ResourcesDir = Path.Combine(AppContext.BaseDirectory, "Resources");
+            var types = appAssembly.GetTypes();
+            AndroidDevice.ResourceClass = types.FirstOrDefault(t => t.Name == "Resource" && t.GetNestedType("Layout") != null);
+            AndroidDevice.Loop.UnhandledException += phone.OnCrash;
+
+            var applicationType = types.FirstOrDefault(t => typeof(Android.App.Application).IsAssignableFrom(t) && t.GetCustomAttribute<ApplicationAttribute>() != null);
+            var launcher = types.FirstOrDefault(t => t.GetCustomAttribute<ActivityAttribute>()?.MainLauncher == true)
+                ?? throw new InvalidOperationException("No activity with MainLauncher = true in " + appAssembly.GetName().Name);
+            AndroidDevice.Loop.Post(() =>
+            {
+                if (applicationType != null)
+                {
+                    AndroidDevice.CreateApplication(applicationType);
+                }
+
+                AndroidDevice.StartActivity(null, new Intent(Android.App.Application.Context, launcher).SetAction(Intent.ActionMain));
+            });
+            phone.WaitForIdle();
+            return phone;
+        }
+
+        /// <summary>Waits until the main loop has been quiet for QuietPeriod and no HTTP request is in flight.</summary>
+        public bool WaitForIdle()
+        {
+            var deadline = DateTime.UtcNow + IdleTimeout;
+            while (DateTime.UtcNow < deadline)
+            {
+                if (AndroidDevice.Loop.IsQuiet(QuietPeriod) && AndroidDevice.HttpIdle)
+                {
+                    return true;
+                }
+
+                Thread.Sleep(20);
+            }
+
+            return false;
+        }
+
+        /// <summary>The screen as text, once the app is idle; actionable lines are numbered.</summary>
+        public string Screen()
+        {
+            WaitForIdle();
+            return AndroidDevice.Loop.InvokeAsync(Render).GetAwaiter().GetResult();
+        }
+
+        public string Tap(int number) => Act(() => _tapActions[number - 1], "tap");
+
+        public string Type(int number, string text) => Act(() =>
+        {
+            var action = _typeActions[number - 1] ?? throw new InvalidOperationException($"Line {number} takes no text.");
+            return () => action(text);
+        }, "type");
+
+        public string Back() => Act(() => () =>
+        {
+            if (AndroidDevice.PendingRequest != null)
+            {
+                AndroidDevice.AnswerRequest(null);
+            }
+            else if (AndroidDevice.Dialogs.Count > 0)
+            {
+                AndroidDevice.Dialogs.Last().Cancel();
+            }
+            else
+            {
+                AndroidDevice.TopActivity?.OnBackPressed();
+            }
+        }, "back");
+
+        /// <summary>Answers the open file, gallery or camera picker with a file of this machine.</summary>
+        public string Pick(string path) => Act(() => () => AndroidDevice.AnswerRequest(Path.GetFullPath(path)), "pick");
+
+        /// <summary>Runs one command line (tap N, type N text, back, pick PATH) and returns the screen after it.</summary>
+        public string Run(string command)
+        {
+            var parts = command.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
+            switch (parts.FirstOrDefault())
+            {
+                case "tap" when parts.Length == 2:
+                    return Tap(int.Parse(parts[1]));
+                case "type" when parts.Length >= 2:
+                    return Type(int.Parse(parts[1]), parts.Length == 3 ? parts[2] : string.Empty);
+                case "back":
+                    return Back();
+                case "pick" when parts.Length >= 2:
+                    return Pick(command.Trim().Substring(5).Trim());
+                default:
+                    return "Commands: tap N | type N text | back | pick PATH | quit\n" + Screen();
+            }
+        }
+
+        private string Act(Func<Action> find, string what)
+        {
+            Screen();
+            Action action;
+            try
+            {
+                action = AndroidDevice.Loop.InvokeAsync(find).GetAwaiter().GetResult();
+            }
+            catch (ArgumentOutOfRangeException)
+            {
+                return $"No line to {what}.\n" + Screen();
+            }
+            catch (InvalidOperationException ex)
+            {
+                return ex.Message + "\n" + Screen();
+            }
+
+            AndroidDevice.Loop.Post(() =>
+            {
+                if (AndroidDevice.Snackbar?.Duration != Google.Android.Material.Snackbar.BaseTransientBottomBar.LengthIndefinite)
+                {
+                    AndroidDevice.Snackbar = null;
+                }
+
+                action?.Invoke();
+            });
+            return Screen();
+        }
+
+        private void OnCrash(Exception ex)
+        {
+            lock (_errors)
+            {
+                _errors.Add(ex);
+            }
+
+            Console.Error.WriteLine("[app error] " + ex);
+            AndroidDevice.Message($"Fout in de app: {ex.GetType().Name}: {ex.Message}");
+        }
+
+        private string Render()
+        {
+            var screen = new ScreenWriter();
+            _tapActions = screen.Taps;
+            _typeActions = screen.Types;
+            lock (AndroidDevice.Notifications)
+            {
+                foreach (var notification in AndroidDevice.Notifications.Values)
+                {
+                    screen.Line("(melding) " + notification);
+                }
+            }
+
+            while (AndroidDevice.Messages.TryDequeue(out var message))
+            {
+                screen.Line("* " + message);
+            }
+
+            var request = AndroidDevice.PendingRequest;
+            if (request != null)
+            {
+                screen.Line($"== Kiezen ({request.Kind}) ==");
+                screen.Line("pick PATH answers with a file; back cancels");
+                return screen.ToString();
+            }
+
+            if (AndroidDevice.Dialogs.Count > 0)
+            {
+                screen.Line("== Dialoog ==");
+                WriteNative(screen, AndroidDevice.Dialogs.Last().Window.DecorView);
+                return screen.ToString();
+            }
+
+            if (AndroidDevice.TopActivity == null)
+            {
+                screen.Line("(de app is gesloten)");
+                return screen.ToString();
+            }
+
+            var pages = FormsAppCompatActivity.PagesOnScreen(Xamarin.Forms.Application.Current).ToList();
+            if (pages.Count == 0)
+            {
+                WriteNative(screen, AndroidDevice.TopActivity.Window.DecorView);
+            }
+            else
+            {
+                WritePage(screen, pages);
+            }
+
+            var snackbar = AndroidDevice.Snackbar;
+            if (snackbar != null)
+            {
+                screen.Line("-- " + snackbar.Text);
+                WriteNative(screen, snackbar.View);
+            }
+
+            return screen.ToString();
+        }
+
+        private void WritePage(ScreenWriter screen, List<Page> pages)
+        {
+            var page = pages.Last();
+            screen.Line("== " + (pages.Select(p => p.Title).LastOrDefault(t => !string.IsNullOrEmpty(t)) ?? page.GetType().Name) + " ==");
+            foreach (var tabbed in pages.OfType<TabbedPage>())
+            {
+                foreach (var tab in tabbed.Children)
+                {
+                    var current = tab == tabbed.CurrentPage;
+                    screen.Tap($"tab {tab.Title}{(current ? " *" : string.Empty)}", () =>
+                    {
+                        if (!current)
+                        {
+                            tabbed.CurrentPage = tab;
+                        }
+                        else if (Renderer(tabbed) is AView view)
+                        {
+                            Reselect(view);
+                        }
+                    });
+                }
+            }
+
+            foreach (var item in pages.SelectMany(p => p.ToolbarItems).Distinct())
+            {
+                screen.Tap("(menu) " + (item.Text ?? item.IconImageSource?.ToString()), ((IMenuItemController)item).Activate, item.IsEnabled);
+            }
+
+            if (page is ContentPage contentPage && contentPage.Content != null)
+            {
+                Write(screen, contentPage.Content);
+            }
+        }
+
+        private static void Reselect(AView view)
+        {
+            if (view is Google.Android.Material.BottomNavigation.BottomNavigationView navigation)
+            {
+                navigation.Reselect(null);
+            }
+            else if (view is Android.Views.ViewGroup group)
+            {
+                for (var i = 0; i < group.ChildCount; i++)
+                {
+                    Reselect(group.GetChildAt(i));
+                }
+            }
+        }
+
+        private void Write(ScreenWriter screen, Element element)
+        {
+            if (element is VisualElement visual && (!visual.IsVisible || visual.Opacity <= 0))
+            {
+                return;
+            }
+
+            if (element is VisualElement withRenderer)
+            {
+                Renderer(withRenderer);
+            }
+
+            var enabled = (element as VisualElement)?.IsEnabled ?? true;
+            switch (element)
+            {
+                case Label label:
+                    var text = label.Text ?? string.Concat(label.FormattedText?.Spans.Select(s => s.Text) ?? Enumerable.Empty<string>());
+                    if (HasTap(label))
+                    {
+                        screen.Tap(text, () => SendTap(label));
+                    }
+                    else if (!string.IsNullOrWhiteSpace(text))
+                    {
+                        screen.Line(text);
+                    }
+
+                    return;
+                case Button button:
+                    screen.Tap("(" + button.Text + ")", button.SendClicked, enabled);
+                    return;
+                case ImageButton imageButton:
+                    screen.Tap("(" + (imageButton.Source?.ToString() ?? "knop") + ")", imageButton.SendClicked, enabled);
+                    return;
+                case Entry entry:
+                    screen.Field($"{entry.Placeholder}: {(entry.IsPassword ? new string('*', entry.Text?.Length ?? 0) : entry.Text)}", () => Focus(entry), t => TypeInto(entry, t), enabled);
+                    return;
+                case Editor editor:
+                    screen.Field($"{editor.Placeholder}: {editor.Text}", () => Focus(editor), t => TypeInto(editor, t), enabled);
+                    return;
+                case SearchBar searchBar:
+                    screen.Field($"{searchBar.Placeholder}: {searchBar.Text}", () => Focus(searchBar), t =>
+                    {
+                        TypeInto(searchBar, t);
+                        searchBar.OnSearchButtonPressed();
+                    }, enabled);
+                    return;
+                case Switch toggle:
+                    screen.Tap((toggle.IsToggled ? "[aan] " : "[uit] ") + Describe(toggle), () => toggle.IsToggled = !toggle.IsToggled, enabled);
+                    return;
+                case CheckBox checkBox:
+                    screen.Tap((checkBox.IsChecked ? "[x] " : "[ ] ") + Describe(checkBox), () => checkBox.IsChecked = !checkBox.IsChecked, enabled);
+                    return;
+                case Picker picker:
+                    screen.Tap($"{picker.Title}: {picker.SelectedItem} (kiezen)", () => ShowPicker(picker), enabled);
+                    return;
+                case Xamarin.Forms.DatePicker datePicker:
+                    screen.Field($"datum: {datePicker.Date.ToString(datePicker.Format ?? "d")} (type dd-MM-jjjj)", null, t => datePicker.Date = DateTime.Parse(t, new System.Globalization.CultureInfo("nl-NL")), enabled);
+                    return;
+                case TimePicker timePicker:
+                    screen.Field($"tijd: {timePicker.Time:hh\\:mm} (type uu:mm)", null, t => timePicker.Time = TimeSpan.Parse(t), enabled);
+                    return;
+                case CarouselView carousel:
+                    if (carousel.CurrentItem != null && carousel.ItemTemplate != null)
+                    {
+                        Write(screen, ItemView(carousel.CurrentItem, carousel.ItemTemplate, carousel));
+                    }
+
+                    return;
+            }
+
+            if (element is View tappable && HasTap(tappable))
+            {
+                var texts = new ScreenWriter();
+                WriteChildren(texts, element);
+                var inner = texts.ToString().Replace(Environment.NewLine, " | ").Trim(' ', '|');
+                screen.Tap(string.IsNullOrEmpty(inner) ? "<" + element.GetType().Name + ">" : inner, () => SendTap(tappable), enabled);
+                if (texts.Taps.Count > 0 || texts.Types.Count > 0)
+                {
+                    WriteChildren(screen, element);
+                }
+
+                return;
+            }
+
+            WriteChildren(screen, element);
+        }
+
+        private void WriteChildren(ScreenWriter screen, Element element)
+        {
+            foreach (var child in ((IElementController)element).LogicalChildren.ToList())
+            {
+                Write(screen, child);
+            }
+        }
+
+        private static string Describe(View view) => view.AutomationId ?? string.Empty;
+
+        private static bool HasTap(View view) => view.GestureRecognizers.OfType<TapGestureRecognizer>().Any();
+
+        private static void SendTap(View view)
+        {
+            foreach (var recognizer in view.GestureRecognizers.OfType<TapGestureRecognizer>().ToList())
+            {
+                recognizer.SendTapped(view);
+            }
+        }
+
+        private void Focus(VisualElement element)
+        {
+            element.SetValue(IsFocusedKey, true);
+            (Renderer(element) as AView)?.FindFocusTarget()?.RequestFocus();
+        }
+
+        private static void TypeInto(InputView input, string text)
+        {
+            input.SetValue(IsFocusedKey, true);
+            input.Text = text;
+            input.SetValue(IsFocusedKey, false);
+        }
+
+        /// <summary>Android's picker dialog: the items as a list.</summary>
+        private static void ShowPicker(Picker picker)
+        {
+            var items = picker.Items.ToArray();
+            new AlertDialog.Builder(Forms.Context)
+                .SetTitle(picker.Title)
+                .SetItems(items, (s, e) => picker.SelectedIndex = e.Which)
+                .SetNegativeButton("Annuleren", null)
+                .Show();
+        }
+
+        private View ItemView(object item, DataTemplate template, Element parent)
+        {
+            return _itemViews.GetValue(item, i =>
+            {
+                var selected = template is DataTemplateSelector selector ? selector.SelectTemplate(i, parent) : template;
+                var view = (View)selected.CreateContent();
+                view.BindingContext = i;
+                return view;
+            });
+        }
+
+        /// <summary>The renderer 001 exports for this element's type, created once.</summary>
+        private object Renderer(VisualElement element)
+        {
+            var type = Registrar.Registered.GetHandlerType(element.GetType());
+            if (type == null || !typeof(IVisualElementRenderer).IsAssignableFrom(type))
+            {
+                return null;
+            }
+
+            return _renderers.GetValue(element, e =>
+            {
+                var renderer = (IVisualElementRenderer)Activator.CreateInstance(type, Forms.Context);
+                renderer.SetElement(e);
+                return renderer;
+            });
+        }
+
+        private void WriteNative(ScreenWriter screen, AView view)
+        {
+            if (view.Visibility != Android.Views.ViewStates.Visible)
+            {
+                return;
+            }
+
+            switch (view)
+            {
+                case Android.Widget.EditText edit:
+                    screen.Field($"{edit.Hint}: {edit.Text}", () => edit.PerformClick(), t => edit.Text = t, edit.Enabled);
+                    return;
+                case Android.Widget.DatePicker date:
+                    screen.Field($"datum: {date.DateTime:dd-MM-yyyy} (type dd-MM-jjjj)", null, t => date.DateTime = DateTime.Parse(t, new System.Globalization.CultureInfo("nl-NL")), date.Enabled);
+                    return;
+                case Android.Widget.ProgressBar _:
+                    screen.Line("(bezig...)");
+                    return;
+                case Android.Widget.TextView text when !text.HasClickHandlers && !(text is Android.Widget.Button):
+                    if (!string.IsNullOrEmpty(text.Text))
+                    {
+                        screen.Line(text.IsTitle ? "-- " + text.Text + " --" : text.Text);
+                    }
+
+                    return;
+            }
+
+            if (view.HasClickHandlers)
+            {
+                var texts = new ScreenWriter();
+                WriteNativeChildren(texts, view);
+                var label = (view as Android.Widget.TextView)?.Text ?? texts.ToString().Replace(Environment.NewLine, " ").Trim();
+                screen.Tap("(" + label + ")", () => view.PerformClick(), view.Enabled);
+                return;
+            }
+
+            WriteNativeChildren(screen, view);
+        }
+
+        private void WriteNativeChildren(ScreenWriter screen, AView view)
+        {
+            if (view is Android.Views.ViewGroup group)
+            {
+                for (var i = 0; i < group.ChildCount; i++)
+                {
+                    WriteNative(screen, group.GetChildAt(i));
+                }
+            }
+        }
+
+        /// <summary>Screen text with numbered actionable lines.</summary>
+        private class ScreenWriter
+        {
+            private readonly StringBuilder _text = new StringBuilder();
+
+            public List<Action> Taps { get; } = new List<Action>();
+
+            public List<Action<string>> Types { get; } = new List<Action<string>>();
+
+            public void Line(string text) => _text.AppendLine(text);
+
+            public void Tap(string text, Action tap, bool enabled = true) => Field(text, tap, null, enabled);
+
+            public void Field(string text, Action tap, Action<string> type, bool enabled = true)
+            {
+                Taps.Add(enabled ? tap : null);
+                Types.Add(enabled ? type : null);
+                _text.AppendLine($"[{Taps.Count}] {text}{(enabled ? string.Empty : " (uit)")}");
+            }
+
+            public override string ToString() => _text.ToString();
+        }
+    }
+
+    internal static class NativeViewExtensions
+    {
+        /// <summary>The renderer's native control, where focus goes.</summary>
+        public static AView FindFocusTarget(this AView renderer)
+        {
+            var control = renderer.GetType().GetProperty("Control")?.GetValue(renderer) as AView;
+            return control ?? renderer;
+        }
+    }
+}
