@@ -1,0 +1,32 @@
+// Stands in for MvvmCross: the command contracts bound to Command= in the XAML.
+using System.Threading.Tasks;
+using System.Windows.Input;
+
+namespace MvvmCross.Commands
+{
+    public interface IMvxCommand : ICommand
+    {
+        void RaiseCanExecuteChanged();
+
+        void Execute();
+
+        bool CanExecute();
+    }
+
+    public interface IMvxCommand<T> : IMvxCommand
+    {
+        void Execute(T parameter);
+
+        bool CanExecute(T parameter);
+    }
+
+    public interface IMvxAsyncCommand : IMvxCommand
+    {
+        Task ExecuteAsync(object parameter = null);
+    }
+
+    public interface IMvxAsyncCommand<T> : IMvxCommand<T>
+    {
+        Task ExecuteAsync(T parameter);
+    }
+}
