@@ -83,7 +83,7 @@ namespace SOLTALIX.App.Core.DataAccess
         {
             var key = GetEntityKey<T>(typeDiscriminator);
             
-            return LiteDatabase.FindById<PagingInformation>(key);
+            return LiteDatabase.GetCollection<PagingInformation>().FindById(key);
         }
 
         /// <summary>

@@ -14,7 +14,7 @@ namespace SOLTALIX.App.Core.DataAccess
         /// <summary>
         /// Drops the whole collection, so GetCurrentSettings returns null afterwards.
         /// </summary>
-        public void ClearSettings() => LiteDatabase.RemoveCollection<AdministratieSettings>();
+        public void ClearSettings() => LiteDatabase.DropCollection(nameof(AdministratieSettings));
 
         public AdministratieSettings GetCurrentSettings() => GetItem<AdministratieSettings>();
 

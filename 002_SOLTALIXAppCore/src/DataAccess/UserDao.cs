@@ -10,7 +10,7 @@ namespace SOLTALIX.App.Core.DataAccess
         /// <summary>
         /// Drops the whole collection, so GetCurrentUser returns null afterwards.
         /// </summary>
-        public void ClearCurrentUser() => LiteDatabase.RemoveCollection<User>();
+        public void ClearCurrentUser() => LiteDatabase.DropCollection(nameof(User));
 
         public User GetCurrentUser() => GetItem<User>();
 

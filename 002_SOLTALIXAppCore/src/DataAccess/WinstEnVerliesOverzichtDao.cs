@@ -13,8 +13,8 @@ namespace SOLTALIX.App.Core.DataAccess
         /// </summary>
         protected override bool Overwrite<TModel>(TModel item)
         {
-            LiteDatabase.RemoveCollection<WinstEnVerliesOverzicht>();
-            LiteDatabase.RemoveCollection<WinstEnVerliesOverzichtRegel>();
+            LiteDatabase.DropCollection(nameof(WinstEnVerliesOverzicht));
+            LiteDatabase.DropCollection(nameof(WinstEnVerliesOverzichtRegel));
 
             return AddOrUpdate(item);
         }

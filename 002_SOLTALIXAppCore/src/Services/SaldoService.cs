@@ -59,7 +59,7 @@ namespace SOLTALIX.App.Core.Services
 
                     // Storage is updated only on success, so a cancelled or failed fetch keeps the
                     // previously cached balances.
-                    _saldoDao.AddOrUpdateGrootboekSaldoDetails(domainSaldoDetails);
+                    _saldoDao.AddRange(domainSaldoDetails);
 
                     // return to caller
                     return ServiceResult.SuccessResult((IList<GrootboekSaldoDetails>)domainSaldoDetails);
