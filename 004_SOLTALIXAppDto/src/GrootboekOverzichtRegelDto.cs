@@ -1,9 +1,10 @@
 using System;
 using Newtonsoft.Json;
+using SOLTALIX.App.Dto.BaseTypes;
 
 namespace SOLTALIX.App.Dto
 {
-    public class GrootboekOverzichtRegelDto
+    public class GrootboekOverzichtRegelDto : BaseDto
     {
         [JsonProperty("mutatieNummer")]
         public int MutatieNummer { get; set; }
@@ -19,5 +20,11 @@ namespace SOLTALIX.App.Dto
 
         [JsonProperty("bedrag")]
         public double Bedrag { get; set; }
+
+        /// <summary>
+        /// "OPENINGSSALDO" marks the opening balance line.
+        /// </summary>
+        [JsonProperty("type", NullValueHandling = NullValueHandling.Ignore)]
+        public string Type { get; set; }
     }
 }
