@@ -1,5 +1,6 @@
 using System;
 using SOLTALIX.App.Core.Constants.Models;
+using Xamarin.Essentials;
 
 namespace SOLTALIX.App.Core.Constants
 {
@@ -32,6 +33,23 @@ namespace SOLTALIX.App.Core.Constants
         private static string BaseUrl => $"{ApiVersion}/";
 
         public static bool IsProduction => CurrentEnvironment.Environment == EnvironmentType.Production;
+
+        /// <summary>
+        /// The public website, opened from the support page.
+        /// </summary>
+        public static string ActiveDomain => Support.Website;
+
+        public static string AppStoreUri => AppConstants.AppStore;
+
+        public static string PlayStoreUri => AppConstants.PlayStore;
+
+        /// <summary>
+        /// Store pages and the website open in the device's own browser app; the account pages open
+        /// in the browser the system prefers (in-app where it can).
+        /// </summary>
+        public static BrowserLaunchOptions ExternalBrowserLaunchOptions => new BrowserLaunchOptions { LaunchMode = BrowserLaunchMode.External };
+
+        public static BrowserLaunchOptions DefaultBrowserLaunchOptions => new BrowserLaunchOptions { LaunchMode = BrowserLaunchMode.SystemPreferred };
 
         /// <summary>
         /// Any value not listed falls back to Production. The method can be called again later to

@@ -14,12 +14,12 @@ namespace SOLTALIX.App.Core.DataAccess
     {
         public IList<OpenPost> GetCrediteuren()
         {
-            return GetItems(i => i.OpenPostTypeValue == (int) OpenPostType.Credit);
+            return GetItems(i => i.OpenPostTypeValue == (int) OpenPostType.Crediteuren);
         }
 
         public IList<OpenPost> GetDebiteuren()
         {
-            return GetItems(i => i.OpenPostTypeValue == (int) OpenPostType.Debit);
+            return GetItems(i => i.OpenPostTypeValue == (int) OpenPostType.Debiteuren);
         }
 
         /// <summary>

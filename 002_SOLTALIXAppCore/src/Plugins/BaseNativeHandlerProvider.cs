@@ -14,7 +14,7 @@ namespace SOLTALIX.App.Core.Plugins
             // A non-production environment with a hostname set uses a plain HttpClientHandler;
             // otherwise the platform's native handler with default config is wrapped.
             return !string.IsNullOrWhiteSpace(Constants.Endpoints.CurrentEnvironment.Hostname) &&
-                   Constants.Endpoints.CurrentEnvironment.Environment != Models.Enums.Environment.Production
+                   Constants.Endpoints.CurrentEnvironment.Environment != Constants.Models.EnvironmentType.Production
                 ? new AuthenticatedHttpClientHandler(new HttpClientHandler())
                 : new AuthenticatedHttpClientHandler(GetNativeHandler(HttpHandlerConfig.Default));
         }

@@ -127,7 +127,7 @@ namespace SOLTALIX.App.Core.Presentation
                 return serviceResult.Success
                     ? ServiceResult.SuccessResult(new MvxObservableCollection<IFolderItem>(
                         serviceResult.Result))
-                    : serviceResult.Copy<MvxObservableCollection<IFolderItem>, IList<V1File>>();
+                    : ServiceResult.Copy<MvxObservableCollection<IFolderItem>, IList<V1File>>(serviceResult);
             }
             catch (Exception ex)
             {
@@ -194,7 +194,7 @@ namespace SOLTALIX.App.Core.Presentation
                     return ServiceResult.SuccessResult(result);
                 }
 
-                return HandleServiceErrorResult(serviceResult);
+                return HandleServiceErrorResult<Models.Directory>(serviceResult);
             }
             catch (Exception ex)
             {
@@ -334,7 +334,7 @@ namespace SOLTALIX.App.Core.Presentation
             }
 
             // Remembers the last scan choice for the next upload.
-            _preferences.Set("ScanEnabled", scanFile);
+            _preferences.Set(PreferenceConstants.ScanEnabled, scanFile);
 
             return ServiceResult.SuccessResult(uploadResult.Result);
         }

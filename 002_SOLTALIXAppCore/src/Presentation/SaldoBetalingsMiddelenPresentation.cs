@@ -46,7 +46,7 @@ namespace SOLTALIX.App.Core.Presentation
 
         protected override async Task<ServiceResult> InitializeTask()
         {
-            var result = await _saldoService.GetBetalingsMiddelenAsync();
+            var result = await _saldoService.GetSaldoDetails();
 
             // Observables and Overview are only replaced on a successful, non-null result;
             // otherwise the previous values remain and the result is passed on unchanged.

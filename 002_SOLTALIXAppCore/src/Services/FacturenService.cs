@@ -21,6 +21,7 @@ using SOLTALIX.App.Dto;
 using SOLTALIX.App.Dto.Enums;
 using MvvmCross;
 using MvvmCross.Localization;
+using File = System.IO.File;
 
 namespace SOLTALIX.App.Core.Services
 {

@@ -40,6 +40,14 @@ namespace SOLTALIX.App.Core.Services
             return ServiceResult.SuccessResult(grootboekCodeOverzicht);
         }
 
+        /// <summary>
+        /// The overview is not stored locally, so there is nothing to read without a request.
+        /// </summary>
+        public override ServiceResult<GrootboekOverzicht> GetDataFromStorage()
+        {
+            return new ServiceResult<GrootboekOverzicht> { Error = ServiceErrorType.NotFound };
+        }
+
         protected override void SavePagingInformation(PagedGrootboekOverzichtDto response)
         {
             // Uses the same key as GetPagingInformation, so a later request for this account and

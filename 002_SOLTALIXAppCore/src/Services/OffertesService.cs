@@ -18,6 +18,7 @@ using SOLTALIX.App.Dto.BaseTypes;
 using SOLTALIX.App.Dto.Enums;
 using SOLTALIX.App.Dto.Factuur;
 using MvvmCross.Localization;
+using File = System.IO.File;
 
 namespace SOLTALIX.App.Core.Services
 {
@@ -45,9 +46,9 @@ namespace SOLTALIX.App.Core.Services
         {
             try
             {
-                // This sets the subject and no-retry option used by the formatted error messages
+                // This sets the subject used by the formatted error messages
                 // for the calls below.
-                SetupFormattedErrors("voortgang", retry: false);
+                SetupFormattedErrors("voortgang");
                 var response = await _client.GetVoortgangList(offerteId);
                 if (response.Success)
                 {
@@ -76,7 +77,7 @@ namespace SOLTALIX.App.Core.Services
         {
             try
             {
-                SetupFormattedErrors("voortgang", retry: false);
+                SetupFormattedErrors("voortgang");
                 var createUpdateDto = Mapper.Map<CreateUpdateOfferteVoortgangDto>(voortgang);
                 var response = await _client.CreateVoortgang(offerteId, createUpdateDto);
 
@@ -107,7 +108,7 @@ namespace SOLTALIX.App.Core.Services
         {
             try
             {
-                SetupFormattedErrors("voortgang", retry: false);
+                SetupFormattedErrors("voortgang");
                 var createUpdateDto = Mapper.Map<CreateUpdateOfferteVoortgangDto>(voortgang);
                 var response = await _client.UpdateVoortgang(offerteId, createUpdateDto);
 
@@ -138,7 +139,7 @@ namespace SOLTALIX.App.Core.Services
         {
             try
             {
-                SetupFormattedErrors("voortgang", retry: false);
+                SetupFormattedErrors("voortgang");
                 var response = await _client.DeleteVoortgang(offerteId, offerteVoortgangId);
 
                 if (response.Success)
@@ -199,7 +200,7 @@ namespace SOLTALIX.App.Core.Services
         {
             try
             {
-                SetupFormattedErrors("offerteregel", retry: false);
+                SetupFormattedErrors("offerteregel");
                 var offerteRegelDto = Mapper.Map<CreateUpdateOfferteRegelDto>(regel);
                 // The mapped line does not carry the quote it belongs to, so OfferteId is set from
                 // the argument before sending.
@@ -230,7 +231,7 @@ namespace SOLTALIX.App.Core.Services
         {
             try
             {
-                SetupFormattedErrors("offerteregel", retry: false);
+                SetupFormattedErrors("offerteregel");
                 // The back-end delete takes only the line id. The quote id is used solely to find
                 // and update the cached copy.
                 var response = await _client.DeleteRegel(offerteregelId);
@@ -311,7 +312,7 @@ namespace SOLTALIX.App.Core.Services
         {
             try
             {
-                SetupFormattedErrors("offerteregels", retry: false);
+                SetupFormattedErrors("offerteregels");
                 // This projection is lazy and is only run by ToList below, so mapping errors
                 // surface when the DTO is built.
                 var regels = regelsToUpdate.Select(regel => Mapper.Map<OfferteRegelDto>(regel));
@@ -352,7 +353,7 @@ namespace SOLTALIX.App.Core.Services
         {
             try
             {
-                SetupFormattedErrors("offerteregel", retry: false);
+                SetupFormattedErrors("offerteregel");
                 var offerteRegelDto = Mapper.Map<CreateUpdateOfferteRegelDto>(regel);
                 offerteRegelDto.OfferteId = offerteId;
                 var response = await _client.UpdateRegel(offerteRegelDto);
@@ -381,7 +382,7 @@ namespace SOLTALIX.App.Core.Services
         {
             try
             {
-                SetupFormattedErrors("offerte", retry: false);
+                SetupFormattedErrors("offerte");
                 var createDto = Mapper.Map<CreateOfferteDto>(offerte);
                 var response = await _client.Create(createDto);
 
@@ -440,7 +441,7 @@ namespace SOLTALIX.App.Core.Services
         {
             try
             {
-                SetupFormattedErrors("offerte", retry: false);
+                SetupFormattedErrors("offerte");
                 var updateDto = Mapper.Map<UpdateOfferteDto>(offerte);
                 var response = await _client.Update(updateDto);
 
@@ -540,7 +541,7 @@ namespace SOLTALIX.App.Core.Services
         {
             // The error formatting is set up before the try block, unlike the other methods. It
             // makes no difference unless the setup itself throws.
-            SetupFormattedErrors("e-mail gegevens", retry: false);
+            SetupFormattedErrors("e-mail gegevens");
             try
             {
                 var response = await _client.GetMailData(offerteId, sjabloonId);
@@ -565,7 +566,7 @@ namespace SOLTALIX.App.Core.Services
             var textSource = new MvxLanguageBinder("SOLTALIX.App", "Shared");
             try
             {
-                SetupFormattedErrors("de offerte", retry: false);
+                SetupFormattedErrors("de offerte");
                 var downloadResponse = await _client.DownloadOfferte(offerteId);
 
                 if (!downloadResponse.Success)
@@ -614,7 +615,7 @@ namespace SOLTALIX.App.Core.Services
         {
             try
             {
-                SetupFormattedErrors("afspraak", retry: false);
+                SetupFormattedErrors("afspraak");
                 var response = await _client.GetAfspraken(offerteId);
                 if (response.Success)
                 {
@@ -642,7 +643,7 @@ namespace SOLTALIX.App.Core.Services
         {
             try
             {
-                SetupFormattedErrors("afspraak", retry: false);
+                SetupFormattedErrors("afspraak");
                 var createUpdateDto = Mapper.Map<CreateUpdateOfferteAfspraakDto>(afspraak);
                 var response = await _client.CreateAfspraak(offerteId, createUpdateDto);
 
@@ -671,7 +672,7 @@ namespace SOLTALIX.App.Core.Services
         {
             try
             {
-                SetupFormattedErrors("afspraak", retry: false);
+                SetupFormattedErrors("afspraak");
                 var createUpdateDto = Mapper.Map<CreateUpdateOfferteAfspraakDto>(afspraak);
                 var response = await _client.UpdateAfspraak(offerteId, createUpdateDto);
 
@@ -703,7 +704,7 @@ namespace SOLTALIX.App.Core.Services
         {
             try
             {
-                SetupFormattedErrors("afspraak", retry: false);
+                SetupFormattedErrors("afspraak");
                 var response = await _client.DeleteAfspraak(offerteId, afspraakId);
 
                 if(response.Success)
@@ -738,6 +739,39 @@ namespace SOLTALIX.App.Core.Services
         }
         
         #region Helpers
+
+        /// <summary>
+        /// Replaces the cached progress notes with the server's list; like the overloads below it
+        /// returns null when the quote is not cached.
+        /// </summary>
+        private Offerte UpdateOfferteInStorage(int offerteId, OfferteVoortgangResponseDto response)
+        {
+            Offerte offerte = GetItemByIdFromStorage(offerteId);
+
+            if (offerte != null)
+            {
+                offerte.Voortgang = Mapper.Map<IList<OfferteVoortgang>>(response.Voortgang);
+                Dao.AddOrUpdate(offerte);
+            }
+
+            return offerte;
+        }
+
+        /// <summary>
+        /// Replaces the cached appointments with the server's list.
+        /// </summary>
+        private Offerte UpdateOfferteInStorage(int offerteId, OfferteAfsprakenResponseDto response)
+        {
+            Offerte offerte = GetItemByIdFromStorage(offerteId);
+
+            if (offerte != null)
+            {
+                offerte.Agenda = Mapper.Map<IList<OfferteAfspraak>>(response.Afspraken);
+                Dao.AddOrUpdate(offerte);
+            }
+
+            return offerte;
+        }
 
         /// <summary>
         /// Replaces or appends one quote line in the cached quote, matching on Id. If the quote is

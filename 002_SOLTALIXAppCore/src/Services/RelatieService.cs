@@ -245,7 +245,7 @@ namespace SOLTALIX.App.Core.Services
         /// Get next relatie data from the backend
         /// </summary>
         /// <returns></returns>
-        public async Task<(string code, BedrijfParticulier type)> GetNextData()
+        public async Task<(string code, BedrijfParticulier bedrijfParticulier)> GetNextData()
         {
             // Every exception is caught and logged, not only communication errors, so callers
             // always get a tuple back.

@@ -23,6 +23,8 @@ namespace SOLTALIX.App.Core.Services
         private readonly ISaldoDao _saldoDao;
         private readonly IMapper _mapper;
 
+        private const string ErrorMessageGetDataErrorOccured = "Getting the saldo details failed";
+
         private CancellationTokenSource _getDataTokenSource;
 
         /// <summary>
@@ -51,7 +53,7 @@ namespace SOLTALIX.App.Core.Services
 
             try
             {
-                var saldoDetailsResult = await _saldoClient.RequestSaldoDetailsData(_getDataTokenSource.Token);
+                var saldoDetailsResult = await _saldoClient.GetSaldoBetalingsMiddelenDetails(_getDataTokenSource.Token);
                 if (saldoDetailsResult.Success)
                 {
                     // add to the storage                    

@@ -16,9 +16,9 @@ namespace SOLTALIX.App.Core.Utils
                 return;
             }
 
-            // The current environment is the default when nothing is stored. The key here is
-            // "CurrentEnvironment", while SaveEnvironment writes "Environment".
-            Endpoints.SetEnvironment((EnvironmentType)Xamarin.Essentials.Preferences.Get("CurrentEnvironment", (int)Endpoints.CurrentEnvironment.Environment));
+            // The current environment is the default when nothing is stored; the key is the one
+            // SaveEnvironment writes.
+            Endpoints.SetEnvironment((EnvironmentType)Mvx.IoCProvider.Resolve<IPreferences>().Get(PreferenceConstants.Environment, (int)Endpoints.CurrentEnvironment.Environment));
         }
 
         public static void SaveEnvironment(EnvironmentType environmentType)
@@ -26,7 +26,7 @@ namespace SOLTALIX.App.Core.Utils
             Endpoints.SetEnvironment(environmentType);
             // The value is stored as an int, matching the cast back to EnvironmentType when it is
             // loaded.
-            Mvx.IoCProvider.Resolve<IPreferences>().Set("Environment", (int)environmentType);
+            Mvx.IoCProvider.Resolve<IPreferences>().Set(PreferenceConstants.Environment, (int)environmentType);
         }
     }
 }

@@ -13,6 +13,7 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Reflection;
 using System.Threading.Tasks;
+using File = System.IO.File;
 
 namespace SOLTALIX.App.Core.Utils
 {

@@ -82,7 +82,7 @@ namespace SOLTALIX.App.Core.ViewModels
         /// Relies on the Environments enum ordering Production below every test environment; any
         /// value above Production counts as a test environment.
         /// </summary>
-        public bool IsTestEnvironment => Endpoints.CurrentEnvironment.Environment > Environments.Production;
+        public bool IsTestEnvironment => Endpoints.CurrentEnvironment.Environment > Constants.Models.EnvironmentType.Production;
 
         public IDashboardPresentation DashboardPresentation { get; }
 

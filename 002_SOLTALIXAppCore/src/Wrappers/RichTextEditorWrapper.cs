@@ -9,10 +9,10 @@ namespace SOLTALIX.App.Core.Wrappers
 	public class RichTextEditorWrapper : IRichTextEditorWrapper
 	{
 		/// <summary>
-		/// Returns wasCanceled true with a null html whenever the editor returns no result or was
-		/// not saved; only a saved result carries html.
+		/// Returns Cancel true with a null NewValue whenever the editor returns no result or was
+		/// not saved; only a saved result carries the html.
 		/// </summary>
-		public async Task<(bool wasCanceled, string html)> EditRichText(string title, string html)
+		public async Task<(bool Cancel, string NewValue)> EditRichText(string title, string html)
 		{
 			var result = await Mvx.IoCProvider.Resolve<IMvxNavigationService>().Navigate<RichtTextEditorViewModel, RichtTextEditorViewModel.Parameter, RichtTextEditorViewModel.Result>(new RichtTextEditorViewModel.Parameter { Html = html, Title = title });
 			if (result != null && result.Saved)

@@ -169,6 +169,13 @@ namespace SOLTALIX.App.Core.Presentation.Interfaces
     /// <summary>
     /// Profit-and-loss overview whose period and group display can be changed from the screen.
     /// </summary>
+    /// <summary>
+    /// Profit and loss of one month; everything it offers comes from the base.
+    /// </summary>
+    public interface IWinstEnVerliesMaandOverzichtPresentation : IWinstEnVerliesPresentationBase
+    {
+    }
+
     public interface IWinstEnVerliesOverzichtPresentation : IWinstEnVerliesPresentationBase
     {
         void UpdatePeriod(Period period);

@@ -1,3 +1,4 @@
+using System.ComponentModel;
 using System.Threading.Tasks;
 using AutoMapper;
 using SOLTALIX.App.Core.Logging.Interfaces;
@@ -42,10 +43,10 @@ namespace SOLTALIX.App.Core.Presentation.Relaties
 
         protected override IListRequestDto GetFilterRequest()
         {
-            // WithoutFilter returns active and inactive members; ActiefOnly hides inactive ones.
+            // All returns active and inactive members; Active hides inactive ones.
             var ledenActiveType = IncludeInactieveLeden
-                ? LedenActiveType.WithoutFilter
-                : LedenActiveType.ActiefOnly;
+                ? LedenActiveType.All
+                : LedenActiveType.Active;
 
             return new LedenRequestDto
             {

@@ -1,6 +1,8 @@
+using System.ComponentModel;
 using System.Threading.Tasks;
 using AutoMapper;
 using SOLTALIX.App.Core.Logging.Interfaces;
+using SOLTALIX.App.Core.Models.Enums;
 using SOLTALIX.App.Core.Presentation.Interfaces;
 using SOLTALIX.App.Core.Services.Interfaces;
 using SOLTALIX.App.Core.ViewModels.Relaties;

@@ -1,5 +1,6 @@
 using SOLTALIX.App.Core.Models;
 using SOLTALIX.App.Dto.Interfaces;
+using System.Collections.Generic;
 using System.Threading.Tasks;
 
 namespace SOLTALIX.App.Core.Services.BaseTypes
@@ -32,5 +33,12 @@ namespace SOLTALIX.App.Core.Services.BaseTypes
         void CancelGetData();
         void CancelLoadMore();
         bool MoreDataAvailable(IListRequestDto listRequest = null);
+    }
+
+    /// <summary>
+    /// List variant: the result is the plain list of models.
+    /// </summary>
+    public interface IPaginatedServiceBase<TModel> : IPaginatedServiceBase<TModel, IList<TModel>>
+    {
     }
 }

@@ -2,6 +2,7 @@ using System.Collections.Generic;
 using System.Threading;
 using System.Threading.Tasks;
 using AutoMapper;
+using MvvmCross;
 using SOLTALIX.App.Core.Clients.BaseTypes;
 using SOLTALIX.App.Core.DataAccess.BaseTypes;
 using SOLTALIX.App.Core.DataAccess.Interfaces;
@@ -34,6 +35,8 @@ namespace SOLTALIX.App.Core.Services.BaseTypes
         protected IMapper Mapper { get; }
 
         protected IPagingInformationDao PagingInformationDao { get; }
+
+        protected ILogService Logger => Mvx.IoCProvider.Resolve<ILogService>();
 
         protected CancellationTokenSource GetDataTokenSource { get; set; }
 
@@ -79,8 +82,8 @@ namespace SOLTALIX.App.Core.Services.BaseTypes
 
             if (response.Success)
             {
-                Logger.Trace(this,
-                    $"LoadMore: {typeof(TModel).FriendlyName().ToLowerInvariant()}s. Right now request for {DefaultPageSize} rows returned {response?.Items.Count} rows altough available: {response.PagingInformation?.AvailableRows.ToString() ?? "n/a"}.");
+                Logger.Debug(this,
+                    $"LoadMore: {typeof(TModel).FriendlyName().ToLowerInvariant()}s. Right now request for {DefaultPageSize} rows returned {response?.Items.Count} rows altough available: n/a.");
 
                 // Paging state is stored before processing, so MoreDataAvailable already reflects
                 // this page.
@@ -88,7 +91,7 @@ namespace SOLTALIX.App.Core.Services.BaseTypes
                 return ProcessItems(response, false);
             }
 
-            Logger.Trace(this, $"LoadMore: {typeof(TModel).FriendlyName().ToLowerInvariant()}s: response unsuccessful");
+            Logger.Debug(this, $"LoadMore: {typeof(TModel).FriendlyName().ToLowerInvariant()}s: response unsuccessful");
 
             return HandleError(response);
         }
@@ -114,15 +117,15 @@ namespace SOLTALIX.App.Core.Services.BaseTypes
                 // state.
                 SavePagingInformation(response);
 
-                Logger.Trace(this,
-                    $"GetData: {typeof(TModel).FriendlyName().ToLowerInvariant()}s request for {DefaultPageSize} rows returned {response?.Items.Count} rows altough available: {response.PagingInformation?.AvailableRows.ToString() ?? "n/a"}.");
+                Logger.Debug(this,
+                    $"GetData: {typeof(TModel).FriendlyName().ToLowerInvariant()}s request for {DefaultPageSize} rows returned {response?.Items.Count} rows altough available: n/a.");
 
                 OnSuccessfulResponse(response);
 
                 return ProcessItems(response, overwrite: reloadAllData);
             }
 
-            Logger.Trace(this,
+            Logger.Debug(this,
                 $"GetData - {typeof(TModel).FriendlyName().ToLowerInvariant()}s: response unsuccessful");
 
             return HandleError(response);
@@ -237,6 +240,26 @@ namespace SOLTALIX.App.Core.Services.BaseTypes
             : base(client, mapper, pagingInformation)
         {
             Dao = dao;
+        }
+
+        /// <summary>
+        /// The page's items become the result. A reload or a first page replaces what is stored, so
+        /// stored items always belong to the current list (and filter); a further page is added.
+        /// </summary>
+        protected override ServiceResult<IList<TModel>> ProcessItems(TPagedResponse response, bool overwrite)
+        {
+            var items = Mapper.Map<IList<TModel>>(response.Items ?? new List<TDto>());
+
+            if (overwrite || response.CurrentPage <= 1)
+            {
+                Dao.Overwrite(items);
+            }
+            else
+            {
+                Dao.AddRange(items);
+            }
+
+            return ServiceResult.SuccessResult(items);
         }
 
         public override ServiceResult<IList<TModel>> GetDataFromStorage()

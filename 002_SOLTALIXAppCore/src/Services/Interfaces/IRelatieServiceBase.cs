@@ -31,7 +31,7 @@ namespace SOLTALIX.App.Core.Services.Interfaces
         /// <summary>
         /// Returns the next contact code and the business or private kind as a single tuple.
         /// </summary>
-        Task<(string relatieCode, BedrijfParticulier bedrijfParticulier)> GetNextData();
+        Task<(string code, BedrijfParticulier bedrijfParticulier)> GetNextData();
 
         Task<ServiceResult> Delete(int id);
 

@@ -219,12 +219,18 @@ namespace SOLTALIX.App.Core.Services.Interfaces
     /// </summary>
     public interface IGrootboekService : IPaginatedServiceBase<GrootboekOverzichtRegel, GrootboekOverzicht>
     {
-        Task<(string grootboek, string grootboekDescription)> GetGrootboekData(int id);
-        Task<(string grootboek, string grootboekDescription, double? saldo)> GetGrootboekSaldo(int id);
+        Task<(string code, string omschrijving)> GetGrootboekData(int id);
+        Task<(string code, string omschrijving, double? saldo)> GetGrootboekSaldo(int id);
     }
     public interface IKostenplaatsService
     {
         Task<ServiceResult<IList<Kostenplaats>>> GetKostenplaatsen();
+    }
+    /// <summary>
+    /// Members (leden) of a vereniging or stichting: relaties kept in their own store.
+    /// </summary>
+    public interface ILedenService : IRelatieServiceBase
+    {
     }
     public interface IMutatiesService : IPaginatedServiceBase<Mutatie>
     {

@@ -222,13 +222,13 @@ namespace SOLTALIX.App.Core.ViewModels.Auth
         {
             // Password is cleared before the browser opens, just as on leaving the screen.
             Password = string.Empty;
-            return Browser.OpenAsync(ExternalUrls.Forgot, Endpoints.DefaultBrowserLaunchOptions);
+            return Browser.OpenAsync(Endpoints.Account.ForgotUsernamePassword, Endpoints.DefaultBrowserLaunchOptions);
         }
 
         Task OpenSignUpPage()
         {
             Password = string.Empty;
-            return Browser.OpenAsync(ExternalUrls.SignUp, Endpoints.DefaultBrowserLaunchOptions);
+            return Browser.OpenAsync(Endpoints.Account.SignUp, Endpoints.DefaultBrowserLaunchOptions);
         }
     }
 }

@@ -179,7 +179,7 @@ namespace SOLTALIX.App.Core.ViewModels.Bestanden
             };
 
             // Recognition starts from the saved preference, defaulting to off.
-            ScanFileField.FormValue = _preferences.Get(nameof(Constants.Models.Preferences.ScanEnabled), false);
+            ScanFileField.FormValue = _preferences.Get(PreferenceConstants.ScanEnabled, false);
 
             _fileResult = parameter.FileResult;
         }

@@ -5,8 +5,8 @@ namespace SOLTALIX.App.Core.Wrappers.Interfaces
     public interface IRichTextEditorWrapper
     {
         /// <summary>
-        /// Returns whether the text was edited and the resulting HTML.
+        /// Returns whether the edit was cancelled and, if not, the new HTML.
         /// </summary>
-        Task<(bool IsEdited, string HTML)> EditRichText(string title, string html);
+        Task<(bool Cancel, string NewValue)> EditRichText(string title, string html);
     }
 }
