@@ -741,32 +741,22 @@ namespace SOLTALIX.App.Core.Services
         #region Helpers
 
         /// <summary>
-        /// Replaces the cached progress notes with the server's list; like the overloads below it
-        /// returns null when the quote is not cached.
+        /// Replace the cached progress notes or appointments with the server's list; like the
+        /// overloads below they return null when the quote is not cached.
         /// </summary>
-        private Offerte UpdateOfferteInStorage(int offerteId, OfferteVoortgangResponseDto response)
+        private Offerte UpdateOfferteInStorage(int offerteId, OfferteVoortgangResponseDto response) =>
+            UpdateStoredOfferte(offerteId, offerte => offerte.Voortgang = Mapper.Map<IList<OfferteVoortgang>>(response.Voortgang));
+
+        private Offerte UpdateOfferteInStorage(int offerteId, OfferteAfsprakenResponseDto response) =>
+            UpdateStoredOfferte(offerteId, offerte => offerte.Agenda = Mapper.Map<IList<OfferteAfspraak>>(response.Afspraken));
+
+        private Offerte UpdateStoredOfferte(int offerteId, Action<Offerte> update)
         {
             Offerte offerte = GetItemByIdFromStorage(offerteId);
 
             if (offerte != null)
             {
-                offerte.Voortgang = Mapper.Map<IList<OfferteVoortgang>>(response.Voortgang);
-                Dao.AddOrUpdate(offerte);
-            }
-
-            return offerte;
-        }
-
-        /// <summary>
-        /// Replaces the cached appointments with the server's list.
-        /// </summary>
-        private Offerte UpdateOfferteInStorage(int offerteId, OfferteAfsprakenResponseDto response)
-        {
-            Offerte offerte = GetItemByIdFromStorage(offerteId);
-
-            if (offerte != null)
-            {
-                offerte.Agenda = Mapper.Map<IList<OfferteAfspraak>>(response.Afspraken);
+                update(offerte);
                 Dao.AddOrUpdate(offerte);
             }
 
