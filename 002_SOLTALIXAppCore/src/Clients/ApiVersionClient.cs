@@ -20,5 +20,13 @@ namespace SOLTALIX.App.Core.Clients
             // session.
             return await Post<AppVersionRequest, AppVersionResponse>(request, Endpoints.AppVersion.Validate, RequestAuthorization.Unauthorized, excludeStatisticsPollRequest: false);
         }
+
+        /// <summary>
+        /// The minimum app version and the API versions the server offers; no login needed.
+        /// </summary>
+        public Task<AppVersionResponse> GetApiVersion()
+        {
+            return Get<AppVersionResponse>(Endpoints.AppVersion.AvailableVersions, RequestAuthorization.Unauthorized);
+        }
     }
 }

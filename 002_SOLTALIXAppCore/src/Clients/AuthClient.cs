@@ -3,6 +3,7 @@ using System.Threading.Tasks;
 using SOLTALIX.App.Core.Clients.BaseTypes;
 using SOLTALIX.App.Core.Clients.Interfaces;
 using SOLTALIX.App.Core.Constants;
+using SOLTALIX.App.Core.Extensions;
 using SOLTALIX.App.Core.Logging.Interfaces;
 using SOLTALIX.App.Core.State;
 using SOLTALIX.App.Core.TextProviders.Interfaces;
@@ -55,6 +56,14 @@ namespace SOLTALIX.App.Core.Clients
         public Task<UserInfoDto> GetUserInfo()
         {
             return Get<UserInfoDto>(Endpoints.Auth.UserInfo);
+        }
+
+        /// <summary>
+        /// The auth endpoints answer errors as LoginErrorJsonModel, which adds the lockout minutes.
+        /// </summary>
+        protected override async Task<EbErrorJsonModel> ReadError(HttpResponseMessage response)
+        {
+            return await response.ConvertFromJsonResponse<LoginErrorJsonModel>();
         }
 
         /// <summary>

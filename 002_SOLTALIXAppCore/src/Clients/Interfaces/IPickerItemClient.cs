@@ -12,9 +12,9 @@ namespace SOLTALIX.App.Core.Clients.Interfaces
         /// <summary>
         /// The optional parameter string defaults to null.
         /// </summary>
-        Task<PickerListResponseDto> GetPickerList(Enums.PickerItemType type, string endpointParams = null);
+        Task<PickerListResponseDto> GetPickerList(Constants.Enums.PickerItemType type, string endpointParams = null);
 
-        Task<PickerListResponseDto> QueryPickerList(Enums.PickerItemType type, string query);
+        Task<PickerListResponseDto> QueryPickerList(Constants.Enums.PickerItemType type, string query);
 
         Task<PickerListResponseDto> GetPickerList(string endpoint);
     }

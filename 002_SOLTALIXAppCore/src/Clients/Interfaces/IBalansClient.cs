@@ -1,0 +1,10 @@
+using SOLTALIX.App.Dto;
+using System.Threading.Tasks;
+
+namespace SOLTALIX.App.Core.Clients.Interfaces
+{
+    public interface IBalansClient
+    {
+        Task<BalansOverzichtDto> GetOverzicht(BalansRequestDto endDate);
+    }
+}
