@@ -51,7 +51,7 @@ namespace SOLTALIX.App.Core.Services
 
             try
             {
-                var saldoDetailsResult = await _saldoClient.RequestSaldoDetailsData(_getDataTokenSource.Token);
+                var saldoDetailsResult = await _saldoClient.GetSaldoBetalingsMiddelenDetails(_getDataTokenSource.Token);
                 if (saldoDetailsResult.Success)
                 {
                     // add to the storage                    

@@ -75,12 +75,12 @@ namespace SOLTALIX.App.Core.Services.BaseTypes
         /// </summary>
         public virtual async Task<ServiceResult<TResult>> LoadMoreData(IListRequestDto listRequest = null)
         {
-            var response = await _client.GetData(listRequest);
+            var response = await _client.GetItems(listRequest);
 
             if (response.Success)
             {
                 Logger.Trace(this,
-                    $"LoadMore: {typeof(TModel).FriendlyName().ToLowerInvariant()}s. Right now request for {DefaultPageSize} rows returned {response?.Items.Count} rows altough available: {response.PagingInformation?.AvailableRows.ToString() ?? "n/a"}.");
+                    $"LoadMore: {typeof(TModel).FriendlyName().ToLowerInvariant()}s. Right now request for {DefaultPageSize} rows returned {response?.Items.Count} rows altough available: n/a.");
 
                 // Paging state is stored before processing, so MoreDataAvailable already reflects
                 // this page.
@@ -106,7 +106,7 @@ namespace SOLTALIX.App.Core.Services.BaseTypes
         {
             Logger.Debug(this, $"Getting latest {typeof(TModel).FriendlyName().ToLowerInvariant()}s from server");
 
-            var response = await _client.GetData(listRequest);
+            var response = await _client.GetItems(listRequest);
 
             if (response.Success)
             {
@@ -115,7 +115,7 @@ namespace SOLTALIX.App.Core.Services.BaseTypes
                 SavePagingInformation(response);
 
                 Logger.Trace(this,
-                    $"GetData: {typeof(TModel).FriendlyName().ToLowerInvariant()}s request for {DefaultPageSize} rows returned {response?.Items.Count} rows altough available: {response.PagingInformation?.AvailableRows.ToString() ?? "n/a"}.");
+                    $"GetData: {typeof(TModel).FriendlyName().ToLowerInvariant()}s request for {DefaultPageSize} rows returned {response?.Items.Count} rows altough available: n/a.");
 
                 OnSuccessfulResponse(response);
 
