@@ -78,7 +78,7 @@ namespace SOLTALIX.App.Core.Services.BaseTypes
         /// </summary>
         public virtual async Task<ServiceResult<TResult>> LoadMoreData(IListRequestDto listRequest = null)
         {
-            var response = await _client.GetData(listRequest);
+            var response = await _client.GetItems(listRequest);
 
             if (response.Success)
             {
@@ -109,7 +109,7 @@ namespace SOLTALIX.App.Core.Services.BaseTypes
         {
             Logger.Debug(this, $"Getting latest {typeof(TModel).FriendlyName().ToLowerInvariant()}s from server");
 
-            var response = await _client.GetData(listRequest);
+            var response = await _client.GetItems(listRequest);
 
             if (response.Success)
             {
