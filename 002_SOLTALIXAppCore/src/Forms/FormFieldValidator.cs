@@ -27,13 +27,13 @@ namespace SOLTALIX.App.Core.Forms
         /// Null counts as valid, so this validator only limits length and does not make the field
         /// required.
         /// </summary>
-        public static FormFieldValidator<string> MaxStringLengthValidator(int maxLength, string errorMessage = null, Func<bool> shouldValidate = null)
+        public static FormFieldValidator<string> MaxStringLengthValidator(int maxLength, string errorMessage = null, Func<bool> validate = null)
         {
             if(errorMessage == null)
                 errorMessage = _validationTextSource.GetText("MaxStringLengthValidator", maxLength);
             // The last constructor argument is true only for the required-style validators (empty
             // string and not null).
-            return new FormFieldValidator<string>(errorMessage, formValue => ValidationResult.FromBool(formValue == null || formValue?.Length <= maxLength), shouldValidate, false);
+            return new FormFieldValidator<string>(errorMessage, formValue => ValidationResult.FromBool(formValue == null || formValue?.Length <= maxLength), validate, false);
         }
 
         public static FormFieldValidator<long> GreaterThanZeroValidator(string errorMessage = null)
@@ -144,7 +144,7 @@ namespace SOLTALIX.App.Core.Forms
             return new FormFieldValidator<T>(errorMessage, formValue=> ValidationResult.FromBool(formValue != null), shouldValidate, true);
         }
 
-        public static FormFieldValidator<string> EmailValidator(bool allowMultipleEmailAddresses, Func<bool> shouldValidate = null, string errorMessage = null)
+        public static FormFieldValidator<string> EmailValidator(bool allowMultipleEmailAddresses = true, Func<bool> shouldValidate = null, string errorMessage = null)
         {
             if(errorMessage == null)
                 errorMessage = allowMultipleEmailAddresses ? _validationTextSource.GetText("EmailValidatorMultiple") : _validationTextSource.GetText("EmailValidator");
@@ -192,6 +192,42 @@ namespace SOLTALIX.App.Core.Forms
                 errorMessage = _validationTextSource.GetText("StringEndsWithCijferValidator");
             var regex = new Regex(@"(\d+)$");
             return new FormFieldValidator<string>(errorMessage, formValue => ValidationResult.FromBool(regex.Match(formValue).Success));
+        }
+    }
+
+    /// <summary>
+    /// One check on a field value with the message shown when it fails. A required validator
+    /// marks the field as required in its hint label.
+    /// </summary>
+    public class FormFieldValidator<T>
+    {
+        private readonly Func<T, ValidationResult> _validate;
+        private readonly Func<T, CancellationToken, Task<ValidationResult>> _validateAsync;
+        private readonly Func<bool> _shouldValidate;
+
+        public FormFieldValidator(string errorMessage, Func<T, ValidationResult> validate, Func<bool> shouldValidate = null, bool isRequired = false)
+        {
+            ErrorMessage = errorMessage;
+            _validate = validate;
+            _shouldValidate = shouldValidate;
+            IsRequiredValidator = isRequired;
+        }
+
+        public FormFieldValidator(string errorMessage, Func<T, CancellationToken, Task<ValidationResult>> validateAsync, Func<bool> shouldValidate = null)
+        {
+            ErrorMessage = errorMessage;
+            _validateAsync = validateAsync;
+            _shouldValidate = shouldValidate;
+        }
+
+        public string ErrorMessage { get; }
+        public bool IsRequiredValidator { get; }
+        public bool IsAsync => _validateAsync != null;
+        public bool ShouldValidate => _shouldValidate == null || _shouldValidate();
+
+        public Task<ValidationResult> Validate(T value, CancellationToken cancellationToken = default)
+        {
+            return IsAsync ? _validateAsync(value, cancellationToken) : Task.FromResult(_validate(value));
         }
     }
 }

@@ -64,7 +64,7 @@ namespace SOLTALIX.App.Core.ViewModels.Bestanden
         // TextSource with Bestanden texts
         public IMvxLanguageBinder BestandenTextSource => new MvxLanguageBinder("SOLTALIX.App", nameof(Bestanden));
   
-        public FolderViewModelMode Mode { get; set; } = FolderViewModelMode.BrowseDirectories;
+        public FolderViewModelMode Mode { get; set; } = FolderViewModelMode.Browser;
         
         protected int? DirectoryToMoveId { get; set; }
 
@@ -240,7 +240,7 @@ namespace SOLTALIX.App.Core.ViewModels.Bestanden
 
             // Only browse mode gets toolbar items; in select mode the toolbar stays empty after
             // the Clear above.
-            if (Mode != FolderViewModelMode.BrowseDirectories)
+            if (Mode != FolderViewModelMode.Browser)
                 return;
 
             if (Directory != null)
@@ -487,7 +487,7 @@ namespace SOLTALIX.App.Core.ViewModels.Bestanden
 
             // File sources are only offered while browsing; creating a new folder is always
             // offered.
-            if (Mode == FolderViewModelMode.BrowseDirectories)
+            if (Mode == FolderViewModelMode.Browser)
             {
                 options.AddRange(new[]
                     {

@@ -1,3 +1,4 @@
+using SOLTALIX.App.Core.Attributes;
 using SOLTALIX.App.Core.Extensions;
 using SOLTALIX.App.Core.Models;
 using SOLTALIX.App.Core.Presentation.Interfaces;
@@ -10,6 +11,7 @@ using System.Threading.Tasks;
 
 namespace SOLTALIX.App.Core.ViewModels.Bestanden
 {
+    [TextResource]
     public class FolderViewModel : BaseFolderViewModel, IMvxViewModel<FolderViewModel.Parameter>
     {
         /// <summary>

@@ -98,4 +98,25 @@ namespace SOLTALIX.App.Core.ViewModels.Commands
 
         public void Cancel() => _cts?.Cancel();
     }
+
+    /// <summary>
+    /// The same guarded command with a typed parameter, e.g. the digit of a pin button.
+    /// </summary>
+    public class AsyncCommand<T> : AsyncCommand, IMvxAsyncCommand<T>
+    {
+        private readonly Func<T, Task> _task;
+
+        public AsyncCommand(Func<T, Task> task)
+        {
+            _task = task;
+        }
+
+        public void Execute(T parameter) => Execute((object)parameter);
+
+        public bool CanExecute(T parameter) => CanExecute();
+
+        public Task ExecuteAsync(T parameter) => ExecuteAsync((object)parameter);
+
+        protected override Task ExecuteAsyncImpl(object parameter) => _task((T)parameter);
+    }
 }

@@ -975,7 +975,7 @@ namespace SOLTALIX.App.Core.ViewModels.Facturen
             string title;
             switch (FormMode)
             {
-                case FormMode.Add:
+                case FormMode.Create:
                     title = TextSource.GetText("AddTitle");
                     break;
 

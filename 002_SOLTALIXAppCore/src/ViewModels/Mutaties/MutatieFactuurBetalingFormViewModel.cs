@@ -201,10 +201,7 @@ namespace SOLTALIX.App.Core.ViewModels.Mutaties
                 {
                     OpenPostType = _openPostType,
                     SelectedOpenPostFunc = OpenPostSelected
-                },
-                presentOutsideRootNavigation: true,
-                modalPresentationFullScreen: true,
-                navigationBarVisible: true);
+                });
 
         /// <summary>
         /// Returns false for an invoice number that is already selected, so the same invoice cannot

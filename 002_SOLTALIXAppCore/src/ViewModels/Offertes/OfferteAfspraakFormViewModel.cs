@@ -34,7 +34,7 @@ namespace SOLTALIX.App.Core.ViewModels.Offertes
 
 		public OfferteAfspraakForm Form { get; private set; }
 		public IMvxAsyncCommand DeleteCommand { get; private set; }
-		public string Title => FormMode != FormMode.AddMode ? TextSource.GetText("EditAfspraak") : TextSource.GetText("AddAfspraak");
+		public string Title => FormMode != FormMode.Create ? TextSource.GetText("EditAfspraak") : TextSource.GetText("AddAfspraak");
 
 		protected override Forms.Form GetForm()
 		{
@@ -77,7 +77,7 @@ namespace SOLTALIX.App.Core.ViewModels.Offertes
 
 			// In add mode any passed appointment is replaced by a new one dated now, converted to
 			// UTC.
-			if (FormMode == FormMode.AddMode)
+			if (FormMode == FormMode.Create)
 			{
 				_offerteAfspraak = new OfferteAfspraak
 				{
@@ -112,7 +112,7 @@ namespace SOLTALIX.App.Core.ViewModels.Offertes
 
 		protected override void InitializeToolbarItems()
 		{
-			if (FormMode == FormMode.AddMode)
+			if (FormMode == FormMode.Create)
 				return;
 
 			var config = new List<ToolbarItemConfig>

@@ -38,7 +38,7 @@ namespace SOLTALIX.App.Core.ViewModels.Offertes
         protected override bool CanAskForUserFeedback => false;
         protected override string AnalyticsEventForm => AnalyticsEvents.OfferteVoortgang.Form;
 
-        public string Title => FormMode == Enums.FormMode.Add ? TextSource.GetText("AddVoortgang") : TextSource.GetText("EditVoortgang");
+        public string Title => FormMode == Enums.FormMode.Create ? TextSource.GetText("AddVoortgang") : TextSource.GetText("EditVoortgang");
 
         public override IMvxLanguageBinder TextSource => new EbLanguageBinder("SOLTALIX.App", nameof(Offertes));
 
@@ -102,7 +102,7 @@ namespace SOLTALIX.App.Core.ViewModels.Offertes
         {
             await Form.Soort.RefreshPickerItems(false);
 
-            if (FormMode == Enums.FormMode.Add)
+            if (FormMode == Enums.FormMode.Create)
             {
                 Voortgang = new OfferteVoortgang();
             }
@@ -149,7 +149,7 @@ namespace SOLTALIX.App.Core.ViewModels.Offertes
         {
             // A note that has not been saved yet cannot be deleted, so add mode gets no delete
             // button.
-            if (FormMode == Enums.FormMode.Add)
+            if (FormMode == Enums.FormMode.Create)
             {
                 return;
             }

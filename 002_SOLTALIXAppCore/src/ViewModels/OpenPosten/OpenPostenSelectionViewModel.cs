@@ -1,6 +1,7 @@
 using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
+using SOLTALIX.App.Core.Attributes;
 using SOLTALIX.App.Core.Extensions;
 using SOLTALIX.App.Core.Models;
 using SOLTALIX.App.Core.Models.Enums;
@@ -16,6 +17,7 @@ namespace SOLTALIX.App.Core.ViewModels.OpenPosten
     /// Lets the user pick an open item for another form. SelectedOpenPostFunc decides whether the
     /// pick is accepted.
     /// </summary>
+    [TextResource]
     public class OpenPostenSelectionViewModel : RefreshViewModelBase, IMvxViewModel<OpenPostenSelectionViewModel.Parameter>
     {
         public class Parameter

@@ -138,7 +138,7 @@ namespace SOLTALIX.App.Core.ViewModels.Relaties
         public void Prepare(Parameter parameter)
         {
             _parameter = parameter;
-            FormMode = _parameter.EditRelatieId.HasValue ? FormMode.Edit : FormMode.Add;
+            FormMode = _parameter.EditRelatieId.HasValue ? FormMode.Edit : FormMode.Create;
             VestigingsAdresPostcodeSearchEnabled = !IsInEditMode;
             PostAdresPostcodeSearchEnabled = !IsInEditMode;
 

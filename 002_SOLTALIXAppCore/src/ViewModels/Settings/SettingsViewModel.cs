@@ -106,6 +106,11 @@ namespace SOLTALIX.App.Core.ViewModels.Settings
         /// </summary>
         protected override bool ShouldAuthenticateUsingBiometricOnViewAppeared => false;
 
+        /// <summary>
+        /// This screen only sets biometric login up; it never signs in with it.
+        /// </summary>
+        protected override Task AuthenticateUsingBiometricIfEnabled() => Task.CompletedTask;
+
         public SettingsViewModel(
             IUserService userService,
             IAdministratieService administratieService,
