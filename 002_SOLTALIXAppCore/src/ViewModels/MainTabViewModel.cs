@@ -6,7 +6,6 @@ using System;
 using System.Collections.Generic;
 using System.Threading.Tasks;
 using SOLTALIX.App.Core.Models.Enums;
-using SOLTALIX.App.Core.ViewModels.Dashboard;
 using SOLTALIX.App.Core.Wrappers.Interfaces;
 using MvvmCross;
 using SOLTALIX.App.Core.Presentation.Interfaces;

@@ -15,6 +15,7 @@ using SOLTALIX.App.Core.Constants;
 using MvvmCross.ViewModels;
 using SOLTALIX.App.Core.ViewModels.Settings;
 using SOLTALIX.App.Core.Extensions;
+using SOLTALIX.App.Core.ViewModels.Commands;
 using SOLTALIX.App.Core.Models.Enums;
 
 namespace SOLTALIX.App.Core.ViewModels

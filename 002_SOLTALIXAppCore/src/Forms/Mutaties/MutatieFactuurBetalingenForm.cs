@@ -1,5 +1,4 @@
 using SOLTALIX.App.Core.Constants.Enums;
-using SOLTALIX.App.Core.Forms.Validations;
 using SOLTALIX.App.Core.Models;
 using MvvmCross.Localization;
 

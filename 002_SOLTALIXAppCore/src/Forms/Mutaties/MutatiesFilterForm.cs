@@ -1,7 +1,6 @@
 using SOLTALIX.App.Core.Constants.Enums;
 using SOLTALIX.App.Core.Extensions;
 using SOLTALIX.App.Core.Forms.Helpers;
-using SOLTALIX.App.Core.Forms.Validations;
 using SOLTALIX.App.Core.Models.Enums;
 using SOLTALIX.App.Core.Models.Filters;
 using MvvmCross.Localization;

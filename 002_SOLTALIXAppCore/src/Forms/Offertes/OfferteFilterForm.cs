@@ -1,6 +1,5 @@
 using SOLTALIX.App.Core.Constants.Enums;
 using SOLTALIX.App.Core.Forms.Helpers;
-using SOLTALIX.App.Core.Forms.Validations;
 using SOLTALIX.App.Core.Models.Enums;
 using SOLTALIX.App.Core.Models.Filters;
 using SOLTALIX.App.Core.TextProviders;
@@ -23,8 +22,8 @@ namespace SOLTALIX.App.Core.Forms.Offertes
 
         public FormSubHeader SortHeader
         {
-            get => GetTypedFormField<FormSubHeader>(nameof(OffertesFilter.SortHeader));
-            set => SetFormField(value, nameof(OffertesFilter.SortHeader));
+            get => GetTypedFormField<FormSubHeader>(nameof(SortHeader));
+            set => SetFormField(value, nameof(SortHeader));
         }
 
         public PickerFormField SortBy

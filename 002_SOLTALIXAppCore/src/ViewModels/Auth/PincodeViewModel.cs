@@ -22,7 +22,6 @@ using SOLTALIX.App.Core.Wrappers.Interfaces;
 using SnackbarDuration = SOLTALIX.App.Core.Wrappers.Interfaces.SnackbarDuration;
 using SOLTALIX.App.Core.Attributes;
 using SOLTALIX.App.Core.Exceptions;
-using SOLTALIX.App.Core.Features;
 using IUserService = SOLTALIX.App.Core.Services.Interfaces.IUserService;
 
 namespace SOLTALIX.App.Core.ViewModels.Auth

@@ -113,7 +113,7 @@ namespace SOLTALIX.App.Core.ViewModels.BaseTypes
         /// Waits delay milliseconds before raising the property change, e.g. 300 gives about 300
         /// ms.
         /// </summary>
-        public async Task RaisePropertyChangedDelayed(string whichProperty, int delay)
+        public async Task RaisePropertyChangedDelayed(string whichProperty, int delay = 300)
         {
             await Task.Delay(delay);
             await base.RaisePropertyChanged(whichProperty);

@@ -90,7 +90,7 @@ namespace SOLTALIX.App.Core.ViewModels.BaseTypes
         /// <summary>
         /// Sets CanExecuteActions and asks every registered command to re-check whether it can run.
         /// </summary>
-        protected async Task SetCanExecuteActions(bool canExecute, int delay = 400)
+        protected async Task SetCanExecuteActions(bool canExecute = false, int delay = 400)
         {
             await Task.Delay(delay);
             {

@@ -3,16 +3,13 @@ using SOLTALIX.App.Core.Constants;
 using SOLTALIX.App.Core.ZaldelixPermissions;
 using SOLTALIX.App.Core.Extensions;
 using SOLTALIX.App.Core.Forms;
-using SOLTALIX.App.Core.Forms.Validators;
 using SOLTALIX.App.Core.Models;
 using SOLTALIX.App.Core.Models.Enums;
 using SOLTALIX.App.Core.Plugins;
 using SOLTALIX.App.Core.Presentation.Interfaces;
 using SOLTALIX.App.Core.Services;
 using SOLTALIX.App.Core.Services.BaseTypes;
-using SOLTALIX.App.Core.Validators;
 using SOLTALIX.App.Core.ViewModels.BaseTypes;
-using SOLTALIX.App.Core.ViewModels.Helpers;
 using SOLTALIX.App.Core.Wrappers.Interfaces;
 using MvvmCross.Localization;
 using MvvmCross.ViewModels;
@@ -470,10 +467,10 @@ namespace SOLTALIX.App.Core.ViewModels.Bestanden
             string successMessage = multiFileMessage ? BestandenTextSource.GetText("UploadSuccessSingle") : BestandenTextSource.GetText("UploadSuccessMulti");
 
             _snackbar.ShowSnackbar(
-                message: successMessage,
-                duration: SnackbarDuration.Long,
-                actionText: _onSnackbarShowClicked == null ? null : SharedTextSource.GetText("Show"),
-                actionHandler: _onSnackbarShowClicked == null ? null : async () => { await _onSnackbarShowClicked.Invoke(fileIds); });
+                successMessage,
+                SnackbarDuration.Long,
+                _onSnackbarShowClicked == null ? null : SharedTextSource.GetText("Show"),
+                _onSnackbarShowClicked == null ? null : async () => { await _onSnackbarShowClicked.Invoke(fileIds); });
         }
         
         public override void ViewDestroy(bool viewFinishing = true)
@@ -518,12 +515,12 @@ namespace SOLTALIX.App.Core.ViewModels.Bestanden
             return Task.FromResult(false);
         }
 
-        protected override Task<(bool Success, Models.File SavedModel)> SaveCreate()
+        protected override Task<(bool success, Models.File result)> SaveCreate()
         {
             return Task.FromResult<(bool Success, Models.File SavedModel)>((false, null));
         }
 
-        protected override Task<(bool Success, Models.File SavedModel)> SaveEdit()
+        protected override Task<(bool success, Models.File result)> SaveEdit()
         {
             return Task.FromResult<(bool Success, Models.File SavedModel)>((false, null));
         }

@@ -593,7 +593,7 @@ namespace SOLTALIX.App.Core.ViewModels.Bestanden
 
             //Update the directory with the new parentDirectoryId
             Directory.ParentDirectoryId = newParentDirectory.Id;
-            var directoryResult = await BestandenPresentation.UpdateDirectory(Directory);
+            var directoryResult = await BestandenPresentation.UpdateDirectory(Directory, Directory.IsMailEnHerkenInbox);
 
             UserDialogs.HideLoading();
 

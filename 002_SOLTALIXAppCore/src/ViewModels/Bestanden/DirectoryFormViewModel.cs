@@ -1,6 +1,5 @@
 using SOLTALIX.App.Core.Constants;
 using SOLTALIX.App.Core.Forms;
-using SOLTALIX.App.Core.Forms.Interfaces;
 using SOLTALIX.App.Core.Models;
 using SOLTALIX.App.Core.Presentation.Interfaces;
 using SOLTALIX.App.Core.TextProviders;

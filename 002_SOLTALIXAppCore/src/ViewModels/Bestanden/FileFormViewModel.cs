@@ -75,7 +75,7 @@ namespace SOLTALIX.App.Core.ViewModels.Bestanden
             {
                 await UserDialogs.ShowDefaultLoading();
 
-                var response = await _presentation.UpdateFile(_file, FileNameFormField.FormValue);
+                var response = await _presentation.UpdateFile(_file, FileNameFormField.FormValue, null);
 
                 // Server errors are shown here, so the success branch below only has to handle
                 // navigation.

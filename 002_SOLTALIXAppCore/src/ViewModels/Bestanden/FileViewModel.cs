@@ -396,7 +396,7 @@ namespace SOLTALIX.App.Core.ViewModels.Bestanden
             {
                 await UserDialogs.ShowDefaultLoading();
 
-                var response = await _bestandenPresentation.UpdateFile(_file, parentId: newParentDirectory.Id);
+                var response = await _bestandenPresentation.UpdateFile(_file, null, newParentDirectory.Id);
 
                 ShowErrorResultIfUnsuccessful(response);
 

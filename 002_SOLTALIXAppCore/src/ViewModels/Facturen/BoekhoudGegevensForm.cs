@@ -2,7 +2,6 @@ using System;
 using SOLTALIX.App.Core.Extensions;
 using SOLTALIX.App.Core.Forms;
 using SOLTALIX.App.Core.Models;
-using SOLTALIX.App.Core.Validations;
 
 namespace SOLTALIX.App.Core.ViewModels.Facturen
 {

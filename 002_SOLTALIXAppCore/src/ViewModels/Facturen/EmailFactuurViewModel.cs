@@ -1,4 +1,3 @@
-using SOLTALIX.App.Core.CompanyContext.Models;
 using SOLTALIX.App.Core.Constants;
 using SOLTALIX.App.Core.ZaldelixPermissions;
 using SOLTALIX.App.Core.Forms;
@@ -106,7 +105,7 @@ namespace SOLTALIX.App.Core.ViewModels.Facturen
 
             // Templates are loaded with a forced refresh before the last e-mail is applied, so the
             // stored template id can be matched against fresh picker items.
-            await Form.EmailSjabloon.RefreshPickerItems(refresh: true);
+            await Form.EmailSjabloon.RefreshPickerItems(true);
 
             // The last sent e-mail prefills sender, template, attachment choice and body; with
             // none, the logged-in user's e-mail and name are used.
@@ -128,7 +127,7 @@ namespace SOLTALIX.App.Core.ViewModels.Facturen
             return true;
         }
 
-        protected override async Task<(bool Success, Factuur Result)> SaveCreate()
+        protected override async Task<(bool success, Factuur result)> SaveCreate()
         {
             EmailFactuur emailFactuur = Form.GetModel(_factuurId);
 
@@ -146,7 +145,7 @@ namespace SOLTALIX.App.Core.ViewModels.Facturen
             }
         }
 
-        protected override Task<(bool Success, Factuur Result)> SaveEdit()
+        protected override Task<(bool success, Factuur result)> SaveEdit()
         {
             throw new NotSupportedException();
         }
@@ -180,7 +179,7 @@ namespace SOLTALIX.App.Core.ViewModels.Facturen
             {
                 Label = TextSource.GetText("EmailSjabloon"),
                 PropertyName = nameof(EmailFactuurForm.EmailSjabloon),
-                PickerItemType = Enums.PickerItemType.EmailFactuurSjablonen,
+                PickerItemType = Constants.Enums.PickerItemType.EmailFactuurSjablonen,
                 Refreshable = true,
                 RefreshPickerItemsFunc = GetFactuurEmailSjablonen,
                 OnValueChanged = async () => await OnSjabloonChanged()
@@ -303,7 +302,7 @@ namespace SOLTALIX.App.Core.ViewModels.Facturen
         /// </summary>
         private async Task<IEnumerable<IPickerItem>> GetFactuurEmailSjablonen(bool forceRefresh)
         {
-            ServiceResult<IList<Models.Pickers.PickerItem>> result = await _pickerItemService.GetPickerItems(Enums.PickerItemType.EmailFactuurSjablonen, forceRefresh);
+            ServiceResult<IList<Models.Pickers.PickerItem>> result = await _pickerItemService.GetPickerItems(Constants.Enums.PickerItemType.EmailFactuurSjablonen, forceRefresh);
             if (!result.Success)
             {
                 ShowErrorResultIfUnsuccessful(result);

@@ -1,5 +1,4 @@
 using SOLTALIX.App.Core.Attributes;
-using SOLTALIX.App.Core.CompanyContext.Models;
 using SOLTALIX.App.Core.Constants;
 using SOLTALIX.App.Core.ZaldelixPermissions;
 using SOLTALIX.App.Core.Extensions;
@@ -13,7 +12,6 @@ using SOLTALIX.App.Core.Models.View;
 using SOLTALIX.App.Core.Presentation.Interfaces;
 using SOLTALIX.App.Core.Services.BaseTypes;
 using SOLTALIX.App.Core.Services.Interfaces;
-using SOLTALIX.App.Core.ViewModels.Base;
 using SOLTALIX.App.Core.ViewModels.BaseTypes;
 using SOLTALIX.App.Core.ViewModels.Relaties;
 using SOLTALIX.App.Core.ViewModels.Utility;
@@ -202,7 +200,7 @@ namespace SOLTALIX.App.Core.ViewModels.Facturen
                 {
                     Label = SharedTextSource.GetText("Relatie"),
                     QueryPickerItemsFunc = SearchRelaties,
-                    PickerItemType = Enums.PickerItemType.Relaties,
+                    PickerItemType = Constants.Enums.PickerItemType.Relaties,
                     CanClearValue = true
                 },
                 AutomatischeIncasso = new FormField<bool>()
@@ -269,7 +267,7 @@ namespace SOLTALIX.App.Core.ViewModels.Facturen
 
         private async Task<IEnumerable<IPickerItem>> SearchRelaties(string query)
         {
-            ServiceResult<IList<Models.Pickers.PickerItem>> result = await _pickerItemService.SearchPickerItems(Enums.PickerItemType.Relaties, query);
+            ServiceResult<IList<Models.Pickers.PickerItem>> result = await _pickerItemService.SearchPickerItems(Constants.Enums.PickerItemType.Relaties, query);
             if (result.Success)
             {
                 return result.Result;

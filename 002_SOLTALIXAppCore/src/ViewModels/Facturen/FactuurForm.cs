@@ -1,10 +1,8 @@
 using System;
 using SOLTALIX.App.Core.Extensions;
 using SOLTALIX.App.Core.Forms;
-using SOLTALIX.App.Core.Localization;
 using SOLTALIX.App.Core.Models;
 using SOLTALIX.App.Core.Models.Enums;
-using SOLTALIX.App.Core.Validations;
 
 namespace SOLTALIX.App.Core.ViewModels.Facturen
 {

@@ -561,7 +561,7 @@ namespace SOLTALIX.App.Core.ViewModels.Facturen
         {
             if (!AdvancedModeEnabled)
             {
-                var hiddenInNonAdvancedModeKeys = new List<string> { nameof(Factuur.Nummer), nameof(Factuur.Kenmerk), nameof(Factuur.BetalingstermijnDagen) };
+                var hiddenInNonAdvancedModeKeys = new List<string> { nameof(FactuurForm.Nummer), nameof(FactuurForm.Kenmerk), nameof(FactuurForm.BetalingstermijnDagen) };
                 if (Form.Any(v => !v.Value.Valid && hiddenInNonAdvancedModeKeys.Contains(v.Key)))
                 {
                     SetAdvancedMode(true);
@@ -1187,7 +1187,7 @@ namespace SOLTALIX.App.Core.ViewModels.Facturen
             BoekhoudGegevensForm.DebiteurenRekening = new QueryablePickerFormField
             {
                 PropertyName = nameof(FactuurBoekhoudGegevens.DebiteurenRekeningId),
-                ValidationPropertyName = nameof(FactuurBoekhoudGegevens.DebiteurenRekening),
+                ValidationPropertyName = nameof(BoekhoudGegevensForm.DebiteurenRekening),
                 Label = TextSource.GetText("DebiteurenRekening"),
                 Validators = new List<FormFieldValidator<IPickerItem>> { FormFieldValidator.NotNullValidator<IPickerItem>() },
                 QueryPickerItemsFunc = SearchDebiteurenRekeningen,

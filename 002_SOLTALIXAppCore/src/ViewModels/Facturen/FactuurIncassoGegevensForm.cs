@@ -3,7 +3,6 @@ using SOLTALIX.App.Core.Extensions;
 using SOLTALIX.App.Core.Forms;
 using SOLTALIX.App.Core.Models;
 using SOLTALIX.App.Core.Models.Enums;
-using SOLTALIX.App.Core.Validations;
 using MvvmCross.Binding.Localization;
 
 namespace SOLTALIX.App.Core.ViewModels.Facturen

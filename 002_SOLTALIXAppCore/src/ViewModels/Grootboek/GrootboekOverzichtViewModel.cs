@@ -1,4 +1,3 @@
-using SOLTALIX.App.Core.Constants.Globalization;
 using SOLTALIX.App.Core.Models;
 using SOLTALIX.App.Core.Models.Filters;
 using SOLTALIX.App.Core.Presentation.Interfaces;

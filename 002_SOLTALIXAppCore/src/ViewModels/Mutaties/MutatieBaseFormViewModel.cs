@@ -208,7 +208,7 @@ namespace SOLTALIX.App.Core.ViewModels.Mutaties
             return true;
         }
 
-        protected override async Task<(bool success, Mutatie createdMutatie)> SaveCreate()
+        protected override async Task<(bool success, Mutatie result)> SaveCreate()
         {
             var createResult = await _presentation.Create(Mutatie);
 
@@ -218,6 +218,11 @@ namespace SOLTALIX.App.Core.ViewModels.Mutaties
             ShowErrorResultIfUnsuccessful(createResult);
             return (false, null);
         }
+
+        /// <summary>
+        /// Booked entries are only added; none of the forms edits one.
+        /// </summary>
+        protected override Task<(bool success, Mutatie result)> SaveEdit() => throw new NotSupportedException();
 
         /// <summary>
         /// The form is closed before the callback runs, so the caller acts once this view model has

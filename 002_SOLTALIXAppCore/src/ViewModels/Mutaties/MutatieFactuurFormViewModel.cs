@@ -109,7 +109,7 @@ namespace SOLTALIX.App.Core.ViewModels.Mutaties
             return base.PrepareSave(); 
         }
 
-        protected override Task<(bool Success, Mutatie Mutatie)> SaveEdit()
+        protected override Task<(bool success, Mutatie result)> SaveEdit()
         {
             // Editing existing entries is not supported by this view model.
             throw new NotImplementedException("Mutaties bewerken is nog niet geimplementeerd");

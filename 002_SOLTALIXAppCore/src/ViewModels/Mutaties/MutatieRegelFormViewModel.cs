@@ -4,7 +4,6 @@ using SOLTALIX.App.Core.Exceptions;
 using SOLTALIX.App.Core.Forms;
 using SOLTALIX.App.Core.Models;
 using SOLTALIX.App.Core.Models.Enums;
-using SOLTALIX.App.Core.Models.Extensions;
 using SOLTALIX.App.Core.Models.Pickers;
 using SOLTALIX.App.Core.Models.View;
 using SOLTALIX.App.Core.Services.BaseTypes;
@@ -183,11 +182,11 @@ namespace SOLTALIX.App.Core.ViewModels.Mutaties
             {
                 case MutatieSoort.GeldOntvangen:
                 case MutatieSoort.FactuurVerstuurd:
-                    return await _btwCodesService.GetVerkoopBtwCodes(excludeInactive: false);
+                    return await _btwCodesService.GetVerkoopBtwCodes();
 
                 case MutatieSoort.GeldUitgegeven:
                 case MutatieSoort.FactuurOntvangen:
-                    return await _btwCodesService.GetInkoopBtwCodes(excludeInactive: false);
+                    return await _btwCodesService.GetInkoopBtwCodes();
 
                 default:
                     throw new NotImplementedException($"Btwcodes for {_mutatieSoort} not specified");

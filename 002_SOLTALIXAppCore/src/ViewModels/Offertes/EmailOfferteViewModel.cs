@@ -109,7 +109,7 @@ namespace SOLTALIX.App.Core.ViewModels.Offertes
 			return true;
 		}
 
-		protected override async Task<(bool Success, IList<OfferteVoortgang> outItem)> SaveCreate()
+		protected override async Task<(bool success, IList<OfferteVoortgang> result)> SaveCreate()
 		{
 			// The quote id is set before UpdateModel, which fills the remaining fields from the
 			// form.
@@ -125,6 +125,8 @@ namespace SOLTALIX.App.Core.ViewModels.Offertes
 
 			return (false, null);
 		}
+
+		protected override Task<(bool success, IList<OfferteVoortgang> result)> SaveEdit() => throw new NotSupportedException();
 
 		protected override async Task OnSaveCompleted(IList<OfferteVoortgang> result)
 		{

@@ -149,7 +149,7 @@ namespace SOLTALIX.App.Core.ViewModels.Offertes
 			return true;
 		}
 
-		protected override async Task<(bool Success, OfferteAfspraak outItem)> SaveCreate()
+		protected override async Task<(bool success, OfferteAfspraak result)> SaveCreate()
 		{
 			var result = await _presentation.CreateAfspraak(_offerteId, _offerteAfspraak);
 
@@ -161,7 +161,7 @@ namespace SOLTALIX.App.Core.ViewModels.Offertes
 			return (false, null);
 		}
 
-		protected override async Task<(bool Success, OfferteAfspraak outItem)> SaveEdit()
+		protected override async Task<(bool success, OfferteAfspraak result)> SaveEdit()
 		{
 			var result = await _presentation.EditAfspraak(_offerteId, _offerteAfspraak);
 

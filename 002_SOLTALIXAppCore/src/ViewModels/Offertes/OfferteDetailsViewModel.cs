@@ -7,7 +7,6 @@ using SOLTALIX.App.Core.Models;
 using SOLTALIX.App.Core.Models.Enums;
 using SOLTALIX.App.Core.Observables.Details;
 using SOLTALIX.App.Core.Presentation.Interfaces;
-using SOLTALIX.App.Core.Presentation.Offertes;
 using SOLTALIX.App.Core.Services.BaseTypes;
 using SOLTALIX.App.Core.TextProviders;
 using SOLTALIX.App.Core.ViewModels.BaseTypes;

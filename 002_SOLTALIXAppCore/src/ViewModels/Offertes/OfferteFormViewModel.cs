@@ -196,7 +196,7 @@ namespace SOLTALIX.App.Core.ViewModels.Offertes
             return true;
         }
 
-        protected override async Task<(bool success, Models.Offerte offerte)> SaveCreate()
+        protected override async Task<(bool success, Models.Offerte result)> SaveCreate()
         {
             var result = await _presentation.Create(Offerte);
             if (result.Success)
@@ -213,7 +213,7 @@ namespace SOLTALIX.App.Core.ViewModels.Offertes
             return (false, null);
         }
 
-        protected override async Task<(bool success, Models.Offerte offerte)> SaveEdit()
+        protected override async Task<(bool success, Models.Offerte result)> SaveEdit()
         {
             var result = await _presentation.Update(Offerte);
             if (result.Success)

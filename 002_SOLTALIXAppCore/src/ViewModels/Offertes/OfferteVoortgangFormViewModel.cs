@@ -38,7 +38,7 @@ namespace SOLTALIX.App.Core.ViewModels.Offertes
         protected override bool CanAskForUserFeedback => false;
         protected override string AnalyticsEventForm => AnalyticsEvents.OfferteVoortgang.Form;
 
-        public string Title => FormMode == Enums.FormMode.Create ? TextSource.GetText("AddVoortgang") : TextSource.GetText("EditVoortgang");
+        public string Title => FormMode == FormMode.Create ? TextSource.GetText("AddVoortgang") : TextSource.GetText("EditVoortgang");
 
         public override IMvxLanguageBinder TextSource => new EbLanguageBinder("SOLTALIX.App", nameof(Offertes));
 
@@ -102,7 +102,7 @@ namespace SOLTALIX.App.Core.ViewModels.Offertes
         {
             await Form.Soort.RefreshPickerItems(false);
 
-            if (FormMode == Enums.FormMode.Create)
+            if (FormMode == FormMode.Create)
             {
                 Voortgang = new OfferteVoortgang();
             }
@@ -149,7 +149,7 @@ namespace SOLTALIX.App.Core.ViewModels.Offertes
         {
             // A note that has not been saved yet cannot be deleted, so add mode gets no delete
             // button.
-            if (FormMode == Enums.FormMode.Create)
+            if (FormMode == FormMode.Create)
             {
                 return;
             }
@@ -285,7 +285,7 @@ namespace SOLTALIX.App.Core.ViewModels.Offertes
             public int OfferteId { get; set; }
             public int? OfferteVoortgangId { get; set; }
 
-            public Enums.FormMode Mode { get; set; }
+            public FormMode Mode { get; set; }
 
             public Action<OfferteVoortgang> OnCompletionAction { get; set; }
             /// <summary>

@@ -16,7 +16,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using Acr.UserDialogs;
-using SOLTALIX.App.Core.ViewModels.WebBrowser;
 
 namespace SOLTALIX.App.Core.ViewModels.Relaties
 {

@@ -274,7 +274,7 @@ namespace SOLTALIX.App.Core.ViewModels.Relaties
             return true;
         }
 
-        protected override async Task<(bool Success, Relatie Model)> SaveCreate()
+        protected override async Task<(bool success, Relatie result)> SaveCreate()
         {
             var result = await Presentation.Create(Relatie, GetSelectedMailinglijsten());
 
@@ -288,7 +288,7 @@ namespace SOLTALIX.App.Core.ViewModels.Relaties
             return (false, null);
         }
 
-        protected override async Task<(bool Success, Relatie Model)> SaveEdit()
+        protected override async Task<(bool success, Relatie result)> SaveEdit()
         {
             // The mandate change is pushed through only when three things hold: the contact has
             // subscriptions with direct debit, the before-save actions are showing, and the user

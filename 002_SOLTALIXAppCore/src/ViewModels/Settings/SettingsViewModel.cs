@@ -9,7 +9,6 @@ using SOLTALIX.App.Core.Services.Interfaces;
 using SOLTALIX.App.Core.UserAnalytics.Interfaces;
 using SOLTALIX.App.Core.Utils;
 using SOLTALIX.App.Core.ViewModels.Auth;
-using SOLTALIX.App.Core.ViewModels.Tab;
 using SOLTALIX.App.Core.ViewModels.Utility;
 using SOLTALIX.App.Core.Wrappers;
 using SOLTALIX.App.Core.Wrappers.Interfaces;

@@ -130,8 +130,8 @@ namespace SOLTALIX.App.Core.ViewModels.Uren
                 {
                     // Super user has changed the medewerker -> refresh projects
                     Form.Medewerker.OnValueChanged = null;
-                    Form.Medewerker.SetSelectedById(UserService.LoggedInUser.Id.ToString(), autoUpdateFormValue: true);
-                    await Form.Project.RefreshPickerItems(autoUpdatePickerField: false);
+                    Form.Medewerker.SetSelectedById(UserService.LoggedInUser.Id.ToString());
+                    await Form.Project.RefreshPickerItems();
                     Form.Medewerker.OnValueChanged = () => RefreshProjects(true)
                         .ConfigureAwait(false);
                 }
@@ -142,12 +142,12 @@ namespace SOLTALIX.App.Core.ViewModels.Uren
                 {
                     if (nextUur.Result.ProjectId.HasValue)
                     {
-                        Form.Project.SetSelectedById(nextUur.Result.ProjectId.ToString(), autoUpdateFormValue: true);
+                        Form.Project.SetSelectedById(nextUur.Result.ProjectId.ToString());
                     }
 
                     if (nextUur.Result.ActiviteitId.HasValue)
                     {
-                        Form.Activiteit.SetSelectedById(nextUur.Result.ActiviteitId.ToString(), autoUpdateFormValue: true);
+                        Form.Activiteit.SetSelectedById(nextUur.Result.ActiviteitId.ToString());
                     }
 
                     // A suggested date from the next-uur data is applied only when no AantalUren
@@ -182,7 +182,7 @@ namespace SOLTALIX.App.Core.ViewModels.Uren
             {
                 Form.Project.PickerItems = items;
                 // If ProjectId is null this passes an empty string as the id.
-                Form.Project.SetSelectedById(SelectedUur.ProjectId.ToString(), autoUpdateFormValue: true);
+                Form.Project.SetSelectedById(SelectedUur.ProjectId.ToString());
             }
 
             return items;
@@ -219,7 +219,7 @@ namespace SOLTALIX.App.Core.ViewModels.Uren
             return true;
         }
 
-        protected override async Task<(bool Success, Uur Reload)> SaveCreate()
+        protected override async Task<(bool success, Uur result)> SaveCreate()
         {
             var createUurResult = await Presentation.CreateUur(SelectedUur);
             if (createUurResult.Success)
@@ -233,7 +233,7 @@ namespace SOLTALIX.App.Core.ViewModels.Uren
             return (false, null);
         }
 
-        protected override async Task<(bool Success, Uur Reload)> SaveEdit()
+        protected override async Task<(bool success, Uur result)> SaveEdit()
         {
             var updateUurResult = await Presentation.UpdateUur(SelectedUur);
             if (updateUurResult.Success)
@@ -270,7 +270,7 @@ namespace SOLTALIX.App.Core.ViewModels.Uren
                         // This is a forced refresh, so the newly created project appears in the
                         // list before line 245 selects it by id.
                         await Form.Project.RefreshPickerItems(true);
-                        Form.Project.SetSelectedById(project.Id.ToString(), autoUpdateFormValue: true);
+                        Form.Project.SetSelectedById(project.Id.ToString());
                     }
                 },
                 SelectedUserId = HasMultiUserPermission ? Form.Medewerker.FormValue?.Id.ToNullableInt() ?? -1 : UserService.LoggedInUser.Id
@@ -289,7 +289,7 @@ namespace SOLTALIX.App.Core.ViewModels.Uren
                         await NavigationService.ChangePresentation(new MvxPopPresentationHint(typeof(UrenFormViewModel)));
 
                         await Form.Activiteit.RefreshPickerItems(true);
-                        Form.Activiteit.SetSelectedById(activiteit.Id.ToString(), autoUpdateFormValue: true);
+                        Form.Activiteit.SetSelectedById(activiteit.Id.ToString());
                     }
                 }
             });

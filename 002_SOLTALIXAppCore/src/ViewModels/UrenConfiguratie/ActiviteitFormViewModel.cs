@@ -257,7 +257,7 @@ namespace SOLTALIX.App.Core.ViewModels.UrenConfiguratie
                 ShowRequiredInHintLabel = false,
                 Validators = new List<FormFieldValidator<double?>>()
                 {
-                    FormFieldValidator.NotNullValidator(() => Form.Facturabel.FormValue && !Form.KilometerTarief.HasValue, TextSource.GetText("UurOrKilometerTariefRequiredValidator")),
+                    FormFieldValidator.NotNullValidator<double?>(() => Form.Facturabel.FormValue && !Form.KilometerTarief.HasValue, TextSource.GetText("UurOrKilometerTariefRequiredValidator")),
                     FormFieldValidator.MaxDoubleValidator(100000, string.Format(TextSource.GetText("MaxValueValidatorUurTarief"), 100000))
                 }
             };
@@ -270,7 +270,7 @@ namespace SOLTALIX.App.Core.ViewModels.UrenConfiguratie
                 ShowRequiredInHintLabel = false,
                 Validators = new List<FormFieldValidator<double?>>()
                 {
-                    FormFieldValidator.NotNullValidator(() => Form.Facturabel.FormValue && !Form.UurTarief.HasValue, TextSource.GetText("UurOrKilometerTariefRequiredValidator")),
+                    FormFieldValidator.NotNullValidator<double?>(() => Form.Facturabel.FormValue && !Form.UurTarief.HasValue, TextSource.GetText("UurOrKilometerTariefRequiredValidator")),
                     FormFieldValidator.MaxDoubleValidator(100000)
                 }
             };

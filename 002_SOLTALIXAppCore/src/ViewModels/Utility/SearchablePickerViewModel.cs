@@ -3,7 +3,6 @@ using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
 using SOLTALIX.App.Core.Constants;
-using SOLTALIX.App.Core.Converters;
 using SOLTALIX.App.Core.Extensions;
 using SOLTALIX.App.Core.Forms;
 using SOLTALIX.App.Core.Models.View;

@@ -4,8 +4,6 @@ using System.Linq;
 using System.Threading.Tasks;
 using SOLTALIX.App.Core.Attributes;
 using SOLTALIX.App.Core.Extensions;
-using SOLTALIX.App.Core.Managers.Interfaces;
-using SOLTALIX.App.Core.Models.Extensions;
 using SOLTALIX.App.Core.Models.Walkthrough;
 using SOLTALIX.App.Core.Services.Interfaces;
 using SOLTALIX.App.Core.ViewModels.BaseTypes;

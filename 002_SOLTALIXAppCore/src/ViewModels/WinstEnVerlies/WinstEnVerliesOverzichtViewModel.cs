@@ -2,7 +2,6 @@ using System.Collections.Generic;
 using System.Threading.Tasks;
 using SOLTALIX.App.Core.ZaldelixPermissions;
 using SOLTALIX.App.Core.Forms.Helpers;
-using SOLTALIX.App.Core.Forms.Validation;
 using SOLTALIX.App.Core.Models;
 using SOLTALIX.App.Core.Models.Enums;
 using SOLTALIX.App.Core.Models.View;

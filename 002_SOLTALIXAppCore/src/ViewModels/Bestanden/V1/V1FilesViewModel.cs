@@ -9,7 +9,6 @@ using System;
 using System.Collections.Generic;
 using System.Linq;
 using System.Threading.Tasks;
-using SOLTALIX.App.Core.Models.DocumentView;
 using Acr.UserDialogs;
 using SOLTALIX.App.Core.Models.View;
 using SOLTALIX.App.Core.Models.Enums;
