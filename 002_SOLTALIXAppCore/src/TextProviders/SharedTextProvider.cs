@@ -4,15 +4,13 @@ using SOLTALIX.App.Core.TextProviders.Interfaces;
 namespace SOLTALIX.App.Core.TextProviders
 {
     /// <summary>
-    /// Texts shared by the whole app: GetText reads the "Shared" texts and GetErrorText the
-    /// "GenericErrors" texts. It uses plain MvxLanguageBinders, since it is used before IUserService
-    /// is registered and EbLanguageBinder resolves that service when it is built.
+    /// Texts used all over the app: GetText reads "Shared", GetErrorText "GenericErrors". It
+    /// builds plain binders, since it is used before the user service is registered.
     /// </summary>
     public class SharedTextProvider : ISharedTextProvider
     {
-        private const string SharedResourceName = "Shared";
-        private const string ErrorResourceName = "GenericErrors";
-
+        private const string SharedResource = "Shared";
+        private const string ErrorResource = "GenericErrors";
         private readonly string _namespaceName;
 
         public SharedTextProvider(string namespaceName)
@@ -20,19 +18,18 @@ namespace SOLTALIX.App.Core.TextProviders
             _namespaceName = namespaceName;
         }
 
-        public string GetText(string entryKey) => GetTextFromResource(SharedResourceName, entryKey);
+        public string GetText(string entryKey) => GetTextFromResource(SharedResource, entryKey);
 
-        public string GetText(string entryKey, params object[] args) => GetTextFromResource(SharedResourceName, entryKey, args);
+        public string GetText(string entryKey, params object[] args) => GetTextFromResource(SharedResource, entryKey, args);
 
-        public string GetErrorText(string entryKey) => GetTextFromResource(ErrorResourceName, entryKey);
+        public string GetErrorText(string entryKey) => GetTextFromResource(ErrorResource, entryKey);
 
-        public string GetErrorText(string entryKey, params object[] args) => GetTextFromResource(ErrorResourceName, entryKey, args);
+        public string GetErrorText(string entryKey, params object[] args) => GetTextFromResource(ErrorResource, entryKey, args);
 
         public IMvxLanguageBinder GetTextResource(string resourceName) => new MvxLanguageBinder(_namespaceName, resourceName);
 
         public string GetTextFromResource(string resourceName, string entryKey) => GetTextResource(resourceName).GetText(entryKey);
 
-        public string GetTextFromResource(string resourceName, string entryKey, params object[] args) =>
-            GetTextResource(resourceName).GetText(entryKey, args);
+        public string GetTextFromResource(string resourceName, string entryKey, params object[] args) => GetTextResource(resourceName).GetText(entryKey, args);
     }
 }
