@@ -12,7 +12,6 @@ using MvvmCross.ViewModels;
 using MvvmCross.Plugin.JsonLocalization;
 using SOLTALIX.App.Core.Clients.Interfaces;
 using SOLTALIX.App.Core.Wrappers.Interfaces;
-using SOLTALIX.App.Core.ViewModels.Administratie;
 using SOLTALIX.App.Core.TextProviders;
 using SOLTALIX.App.Core.Logging;
 using SOLTALIX.App.Core.Logging.LogProviders;

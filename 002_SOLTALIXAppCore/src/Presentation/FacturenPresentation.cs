@@ -10,7 +10,6 @@ using SOLTALIX.App.Core.Extensions;
 using SOLTALIX.App.Core.Forms.Facturen;
 using SOLTALIX.App.Core.Logging.Interfaces;
 using SOLTALIX.App.Core.Models;
-using SOLTALIX.App.Core.Models.BaseTypes;
 using SOLTALIX.App.Core.Models.Enums;
 using SOLTALIX.App.Core.Models.Filters;
 using SOLTALIX.App.Core.Models.Pickers;

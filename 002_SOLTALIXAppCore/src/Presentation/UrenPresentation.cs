@@ -15,7 +15,6 @@ using SOLTALIX.App.Core.Services;
 using SOLTALIX.App.Core.Services.BaseTypes;
 using SOLTALIX.App.Core.Services.Interfaces;
 using SOLTALIX.App.Core.ViewModels.Uren;
-using SOLTALIX.App.Core.ViewModels.Uren.Interfaces;
 using SOLTALIX.App.Core.Wrappers.Interfaces;
 using SOLTALIX.App.Dto;
 using MvvmCross;

@@ -3,7 +3,6 @@ using SOLTALIX.App.Core.Models.Filters;
 using SOLTALIX.App.Core.Presentation.BaseTypes;
 using SOLTALIX.App.Core.Presentation.Interfaces;
 using SOLTALIX.App.Core.Services.Interfaces;
-using SOLTALIX.App.Core.Services.Requests;
 using MvvmCross.ViewModels;
 
 namespace SOLTALIX.App.Core.Presentation

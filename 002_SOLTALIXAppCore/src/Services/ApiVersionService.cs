@@ -5,7 +5,6 @@ using SOLTALIX.App.Core.Clients.Interfaces;
 using SOLTALIX.App.Core.Constants;
 using SOLTALIX.App.Core.DataAccess.Interfaces;
 using SOLTALIX.App.Core.Exceptions;
-using SOLTALIX.App.Core.Localization;
 using SOLTALIX.App.Core.Models;
 using SOLTALIX.App.Core.Services.BaseTypes;
 using SOLTALIX.App.Core.Services.Interfaces;

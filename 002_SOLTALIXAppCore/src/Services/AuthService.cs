@@ -1,7 +1,6 @@
 using System.Threading.Tasks;
 using SOLTALIX.App.Core.Clients.Interfaces;
 using SOLTALIX.App.Core.Exceptions;
-using SOLTALIX.App.Core.Localization;
 using SOLTALIX.App.Core.Logging.Interfaces;
 using SOLTALIX.App.Core.Services.BaseTypes;
 using SOLTALIX.App.Core.Services.Interfaces;

@@ -7,7 +7,6 @@ using AutoMapper;
 using SOLTALIX.App.Core.Clients.Interfaces;
 using SOLTALIX.App.Core.DataAccess.Interfaces;
 using SOLTALIX.App.Core.Exceptions;
-using SOLTALIX.App.Core.HelperClasses.Base;
 using SOLTALIX.App.Core.Logging.Interfaces;
 using SOLTALIX.App.Core.Models;
 using SOLTALIX.App.Core.Services.BaseTypes;
@@ -16,7 +15,6 @@ using SOLTALIX.App.Core.Wrappers.Interfaces;
 using SOLTALIX.App.Dto;
 using SOLTALIX.App.Dto.BaseTypes;
 using SOLTALIX.App.Dto.Enums;
-using SOLTALIX.App.Dto.Factuur;
 using MvvmCross.Localization;
 using File = System.IO.File;
 

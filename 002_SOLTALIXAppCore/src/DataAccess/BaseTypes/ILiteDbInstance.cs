@@ -1,5 +1,4 @@
 using System;
-using SOLTALIX.App.Core.Utilities;
 using LiteDB;
 
 namespace SOLTALIX.App.Core.DataAccess.BaseTypes

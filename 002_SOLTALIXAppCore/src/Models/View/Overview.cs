@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using SOLTALIX.App.Core.Utilities;
 
 namespace SOLTALIX.App.Core.Models.View
 {

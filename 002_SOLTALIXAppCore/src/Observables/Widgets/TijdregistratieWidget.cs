@@ -9,7 +9,6 @@ using SOLTALIX.App.Core.Models.Enums;
 using SOLTALIX.App.Core.Plugins;
 using SOLTALIX.App.Core.Presentation.Interfaces;
 using SOLTALIX.App.Core.UserAnalytics.Interfaces;
-using SOLTALIX.App.Core.UserAnalytics.Models;
 using SOLTALIX.App.Core.Wrappers.Interfaces;
 using MvvmCross;
 using MvvmCross.Commands;

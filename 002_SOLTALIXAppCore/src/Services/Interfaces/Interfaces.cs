@@ -5,8 +5,6 @@ using SOLTALIX.App.Core.Models.OpenPosten;
 using SOLTALIX.App.Core.Models.Service;
 using SOLTALIX.App.Core.Models.V1;
 using SOLTALIX.App.Core.Services.BaseTypes;
-using SOLTALIX.App.Core.Services.Media;
-using SOLTALIX.App.Core.Services.Messages;
 using SOLTALIX.App.Core.ViewModels.Facturen;
 using SOLTALIX.App.Dto;
 using SOLTALIX.App.Dto.Interfaces;
