@@ -36,6 +36,8 @@ namespace SOLTALIX.App.Core.Extensions
             return dateTime.ToString(AppConstants.Formatting.DefaultDateFormat);
         }
 
+        public static string ToDefaultDateFormat(this DateTime? dateTime) => dateTime?.ToDefaultDateFormat();
+
         /// <summary>
         /// The moment as the app shows it, e.g. 05-03-2024 14:30, in local time.
         /// </summary>
