@@ -35,7 +35,7 @@ namespace SOLTALIX.App.Core.Clients.BaseTypes
     public abstract class ClientBase
     {
         private const string ExcludeStatisticsPollHeader = "X-Exclude-Statistics-Poll";
-        private static readonly SemaphoreSlim TokenRefreshLock = new SemaphoreSlim(1, 1);
+        private static readonly SemaphoreSlim _tokenRefreshLock = new SemaphoreSlim(1, 1);
         private static bool _endingSession;
 
         private readonly ISecureStorage _secureStorage;
@@ -299,7 +299,7 @@ namespace SOLTALIX.App.Core.Clients.BaseTypes
                 return token;
             }
 
-            await TokenRefreshLock.WaitAsync();
+            await _tokenRefreshLock.WaitAsync();
             try
             {
                 token = await _secureStorage.GetAccessToken();
@@ -315,7 +315,7 @@ namespace SOLTALIX.App.Core.Clients.BaseTypes
             }
             finally
             {
-                TokenRefreshLock.Release();
+                _tokenRefreshLock.Release();
             }
 
             return token;
