@@ -103,7 +103,7 @@ namespace SOLTALIX.App.Core.ViewModels.Auth
         public override void Prepare(Parameter parameter)
         {
             // Opening the login screen clears any stored login and PIN.
-            _userService.ResetLoginAndPin();
+            _userService.ResetLoginAndPin(false);
             // A null parameter just means no message.
             _messageToShow = parameter?.MessageToShow;
             _messageShown = false;
