@@ -246,11 +246,7 @@ namespace SOLTALIX.App.Core.ViewModels
             var wysiwygEditor = Mvx.IoCProvider.Resolve<IRichTextEditorWrapper>();
             string title = "WYSIWY Test";
             string html = "<p><strong>bold</strong> test</p> <p></p><p></p><p></p><p></p><p></p><p></p><p></p><p></p><p></p><p></p><p></p><p></p><p></p><p></p><p></p><p></p><p></p><p>ABCDEFG</p>";
-            var res = await wysiwygEditor.EditRichText(title, html);
-            if (!res.Success)
-            {
-                await UserDialogs.AlertAsync(res.ErrorMessage);
-            }
+            await wysiwygEditor.EditRichText(title, html);
         }
 
         #endregion

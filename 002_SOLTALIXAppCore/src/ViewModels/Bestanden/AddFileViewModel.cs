@@ -153,7 +153,7 @@ namespace SOLTALIX.App.Core.ViewModels.Bestanden
 
             FileNameField = new StringFormField
             {
-                PropertyName = nameof(Models.File.FileName),
+                PropertyName = nameof(Dto.UploadFileRequest.FileName),
                 Label = TextSource.GetText("Filename"),
                 MaxLength = FileNameMaxLength,
                 Validators = new List<FormFieldValidator<string>>

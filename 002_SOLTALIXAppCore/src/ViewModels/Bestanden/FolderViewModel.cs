@@ -2,7 +2,6 @@ using SOLTALIX.App.Core.Attributes;
 using SOLTALIX.App.Core.Extensions;
 using SOLTALIX.App.Core.Models;
 using SOLTALIX.App.Core.Presentation.Interfaces;
-using SOLTALIX.App.Core.Resources;
 using SOLTALIX.App.Core.Services.Interfaces;
 using MvvmCross.ViewModels;
 using System;
@@ -18,7 +17,7 @@ namespace SOLTALIX.App.Core.ViewModels.Bestanden
         /// A folder with a nonzero Id shows its own name. Id 0 shows the destination-picking title
         /// in select mode, and the archive title otherwise.
         /// </summary>
-        public override string Title => Directory.Id != 0 ? Directory.Naam : IsInSelectDirectoryMode ? BestandenTextSource.GetText(nameof(BestandenResources.SelectDestinationTitle)) : BestandenTextSource.GetText(nameof(BestandenResources.DigitaalArchiefTitle));
+        public override string Title => Directory.Id != 0 ? Directory.Naam : IsInSelectDirectoryMode ? BestandenTextSource.GetText("SelectDestinationTitle") : BestandenTextSource.GetText("DigitaalArchiefTitle");
         /// <summary>
         /// The inbox header never shows while picking a destination. A null folder gives no header.
         /// </summary>

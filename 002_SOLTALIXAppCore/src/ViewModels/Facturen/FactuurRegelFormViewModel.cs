@@ -270,7 +270,7 @@ namespace SOLTALIX.App.Core.ViewModels.Facturen
             // price from the inclusive one; otherwise the price the user last edited is kept and
             // the other one is derived from it. Because && binds tighter than ||, the first two
             // tests form one group.
-            if (_lastChangedPrijsPerEenheid == null && _factuurInclusiefBtwSetting == InclusiefExclusiefBtw.Exclusief ||
+            if (_lastChangedPrijsPerEenheid == null && _factuurInclusiefBtwSetting == InclusiefExclusiefBtw.ExclusiefBtw ||
                 _lastChangedPrijsPerEenheid == nameof(ProductDienstRegel.PrijsPerEenheidIncl))
                 await CalculatePrijsExcl();
             else
@@ -700,7 +700,7 @@ namespace SOLTALIX.App.Core.ViewModels.Facturen
 
             Form.SaveStandaardProduct = new FormField<bool>
             {
-                PropertyName = nameof(ProductDienstRegel.OpslaanStandaardProduct),
+                PropertyName = "OpslaanStandaardProduct",
                 Label = TextSource.GetText("SaveStandaardProduct"),
             };
 

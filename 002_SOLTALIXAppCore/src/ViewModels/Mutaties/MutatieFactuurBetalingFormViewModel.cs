@@ -117,8 +117,8 @@ namespace SOLTALIX.App.Core.ViewModels.Mutaties
             // Received payments draw on debtor open items; every other kind uses creditor open
             // items.
             _openPostType = MutatieSoort == MutatieSoort.FactuurbetalingOntvangen
-                ? OpenPostType.Debiteur
-                : OpenPostType.Crediteur;
+                ? OpenPostType.Debiteuren
+                : OpenPostType.Crediteuren;
         }
 
         public void CreateForm()

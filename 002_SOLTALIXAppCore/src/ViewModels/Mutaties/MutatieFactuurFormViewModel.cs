@@ -144,7 +144,7 @@ namespace SOLTALIX.App.Core.ViewModels.Mutaties
         {
             // Received invoices use cost-account VAT codes, every other kind uses revenue-account
             // codes.
-            var btwType = MutatieSoort == MutatieSoort.FactuurOntvangen ? BtwCodeType.Kostenrekening : BtwCodeType.Omzetrekening;
+            var btwType = MutatieSoort == MutatieSoort.FactuurOntvangen ? BtwCodeType.Inkoop : BtwCodeType.Verkoop;
             // VAT codes are recalculated before the total, because the total is derived from the
             // updated lines.
             await _presentation.CalculateBtwCode(MutatieRegels, btwType, IsInclusiefBtw);

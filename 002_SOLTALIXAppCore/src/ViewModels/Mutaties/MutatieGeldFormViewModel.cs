@@ -82,7 +82,7 @@ namespace SOLTALIX.App.Core.ViewModels.Mutaties
         private async Task InclusiefExclusiefChanged()
         {
             // Received invoices use cost-account codes, everything else revenue-account codes.
-            var btwType = MutatieSoort == MutatieSoort.FactuurOntvangen ? BtwCodeType.Kostenrekening : BtwCodeType.Omzetrekening;
+            var btwType = MutatieSoort == MutatieSoort.FactuurOntvangen ? BtwCodeType.Inkoop : BtwCodeType.Verkoop;
             // The lines' VAT codes are recalculated first so the following total reflects the new
             // mode.
             await _presentation.CalculateBtwCode(MutatieRegels, btwType, IsInclusiefBtw);

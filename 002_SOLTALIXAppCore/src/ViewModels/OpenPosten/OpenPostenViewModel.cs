@@ -255,7 +255,7 @@ namespace SOLTALIX.App.Core.ViewModels.OpenPosten
                 Per = new DateFormField
                 {
                     Label = TextSource.GetText("Per"),
-                    DisplayNameFunc = formValue => TextSource.GetText("Per") + ": " + formValue.ToDefaultDateFormat()
+                    DisplayNameFunc = formValue => TextSource.GetText("Per") + ": " + formValue?.ToDefaultDateFormat()
                 },
                 Relatie = new QueryablePickerFormField
                 {

@@ -274,15 +274,15 @@ namespace SOLTALIX.App.Core.ViewModels.Relaties
             var betaalgegevensSection = Details.Sections.FirstOrDefault(s => s.Header == "Betaalgegevens");
 
             // Without a SEPA mandate, the mandate date, id and type fields have no meaning and are
-            // removed. They are matched by RelatieDetail property names, so renaming those
+            // removed. They are matched by Relatie property names, so renaming those
             // properties keeps this list in step.
             if (!SelectedRelatie.HasSepaMachtiging && betaalgegevensSection != null)
             {
                 string[] sepaFields =
                 {
-                    nameof(RelatieDetail.SepaMachtigingDatumOndertekening),
-                    nameof(RelatieDetail.SepaMachtigingId),
-                    nameof(RelatieDetail.SepaMachtigingSoort)
+                    nameof(Relatie.SepaMachtigingDatumOndertekening),
+                    nameof(Relatie.SepaMachtigingId),
+                    nameof(Relatie.SepaMachtigingSoort)
                 };
 
                 foreach (var sepaField in sepaFields)

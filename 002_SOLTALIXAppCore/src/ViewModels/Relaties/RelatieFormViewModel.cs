@@ -628,7 +628,7 @@ namespace SOLTALIX.App.Core.ViewModels.Relaties
                 },
                 PostAdresIsVestigingsAdres = new FormField<bool>
                 {
-                    PropertyName = nameof(Relatie.PostAdresIsVestigingsAdres),
+                    PropertyName = nameof(RelatieForm.PostAdresIsVestigingsAdres),
                     Label = TextSource.GetText("PostAdresIsVestigingsAdres"),
                     DefaultValue = true
                 },
@@ -708,7 +708,7 @@ namespace SOLTALIX.App.Core.ViewModels.Relaties
                 EmailFacturen = new StringFormField
                 {
                     PropertyName = nameof(RelatieForm.EmailFacturen),
-                    ValidationPropertyName = nameof(Relatie.EmailFactuur),
+                    ValidationPropertyName = "EmailFactuur",
                     Label = TextSource.GetText("EmailFacturen"),
                     Validators = new List<FormFieldValidator<string>>
                     {
@@ -718,7 +718,7 @@ namespace SOLTALIX.App.Core.ViewModels.Relaties
                 EmailHerinneringen = new StringFormField
                 {
                     PropertyName = nameof(RelatieForm.EmailHerinneringen),
-                    ValidationPropertyName = nameof(Relatie.EmailHerinnering),
+                    ValidationPropertyName = "EmailHerinnering",
                     Label = TextSource.GetText("EmailHerinneringen"),
                     Validators = new List<FormFieldValidator<string>>
                     {
