@@ -12,8 +12,6 @@ namespace SOLTALIX.App.Core.Forms
     /// </summary>
     public class Form : Dictionary<string, IFormField>
     {
-        public string DisplayName { get; set; }
-
         public FormField<T> GetFormField<T>(string propertyName) => GetTypedFormField<FormField<T>>(propertyName);
 
         public T GetTypedFormField<T>(string propertyName) where T : class, IFormField
