@@ -22,6 +22,17 @@ namespace SOLTALIX.App.Core.Extensions
             return direction == ListSortDirection.Descending ? source.ThenByDescending(keySelector) : source.ThenBy(keySelector);
         }
 
+        /// <summary>
+        /// Removes every item that matches.
+        /// </summary>
+        public static void Remove<T>(this ICollection<T> collection, Func<T, bool> predicate)
+        {
+            foreach (var item in collection.Where(predicate).ToList())
+            {
+                collection.Remove(item);
+            }
+        }
+
         public static MvxObservableCollection<T> ToMvxObservableCollection<T>(this IEnumerable<T> source)
         {
             return new MvxObservableCollection<T>(source);

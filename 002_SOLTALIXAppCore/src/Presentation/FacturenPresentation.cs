@@ -349,10 +349,7 @@ namespace SOLTALIX.App.Core.Presentation
                                         new FactuurDetailsViewModel.Parameter
                                         {
                                             FactuurId = createdFactuur.Id
-                                        },
-                                        addCloseButton: true,
-                                        addNavigationContainer: true,
-                                        closePresentationWhenClosed: true);
+                                        });
                             }
                         );
                     }
@@ -386,7 +383,7 @@ namespace SOLTALIX.App.Core.Presentation
                     {
                         _snackbar.ShowSnackbar(
                             success ? successText : notSuccessText,
-                            showActionWithText: fromAdd ? SharedTextSource.GetText("Show") : null,
+                            actionTitle: fromAdd ? SharedTextSource.GetText("Show") : null,
                             duration: SnackbarDuration.Long,
                             action: fromAdd ? () =>
                             {
@@ -396,10 +393,7 @@ namespace SOLTALIX.App.Core.Presentation
                                     .NavigateAsModal<FactuurDetailsViewModel, FactuurDetailsViewModel.Parameter>(new FactuurDetailsViewModel.Parameter
                                         {
                                             FactuurId = factuurId
-                                        },
-                                        addCloseButton: true,
-                                        addNavigationContainer: true,
-                                        closePresentationWhenClosed: true
+                                        }
                                     ).GetAwaiter();
                             } : (Action)null
                         );

@@ -446,7 +446,7 @@ namespace SOLTALIX.App.Core.Presentation
                         var navigationService = Mvx.IoCProvider.Resolve<IMvxNavigationService>();
                         SelectedObservable = createdUur;
                         await navigationService.NavigateAsModal<UrenDetailsViewModel>();
-                    }), actionText: SharedTextSource.GetText("Show"));
+                    }), actionTitle: SharedTextSource.GetText("Show"));
                 }
             };
 
