@@ -7,7 +7,6 @@ using AutoMapper;
 using SOLTALIX.App.Core.Clients.Interfaces;
 using SOLTALIX.App.Core.DataAccess.Interfaces;
 using SOLTALIX.App.Core.Exceptions;
-using SOLTALIX.App.Core.HelperClasses.Base;
 using SOLTALIX.App.Core.Logging.Interfaces;
 using SOLTALIX.App.Core.Models;
 using SOLTALIX.App.Core.Services.BaseTypes;
@@ -16,8 +15,8 @@ using SOLTALIX.App.Core.Wrappers.Interfaces;
 using SOLTALIX.App.Dto;
 using SOLTALIX.App.Dto.BaseTypes;
 using SOLTALIX.App.Dto.Enums;
-using SOLTALIX.App.Dto.Factuur;
 using MvvmCross.Localization;
+using File = System.IO.File;
 
 namespace SOLTALIX.App.Core.Services
 {
@@ -45,9 +44,9 @@ namespace SOLTALIX.App.Core.Services
         {
             try
             {
-                // This sets the subject and no-retry option used by the formatted error messages
+                // This sets the subject used by the formatted error messages
                 // for the calls below.
-                SetupFormattedErrors("voortgang", retry: false);
+                SetupFormattedErrors("voortgang");
                 var response = await _client.GetVoortgangList(offerteId);
                 if (response.Success)
                 {
@@ -76,7 +75,7 @@ namespace SOLTALIX.App.Core.Services
         {
             try
             {
-                SetupFormattedErrors("voortgang", retry: false);
+                SetupFormattedErrors("voortgang");
                 var createUpdateDto = Mapper.Map<CreateUpdateOfferteVoortgangDto>(voortgang);
                 var response = await _client.CreateVoortgang(offerteId, createUpdateDto);
 
@@ -107,7 +106,7 @@ namespace SOLTALIX.App.Core.Services
         {
             try
             {
-                SetupFormattedErrors("voortgang", retry: false);
+                SetupFormattedErrors("voortgang");
                 var createUpdateDto = Mapper.Map<CreateUpdateOfferteVoortgangDto>(voortgang);
                 var response = await _client.UpdateVoortgang(offerteId, createUpdateDto);
 
@@ -138,7 +137,7 @@ namespace SOLTALIX.App.Core.Services
         {
             try
             {
-                SetupFormattedErrors("voortgang", retry: false);
+                SetupFormattedErrors("voortgang");
                 var response = await _client.DeleteVoortgang(offerteId, offerteVoortgangId);
 
                 if (response.Success)
@@ -199,7 +198,7 @@ namespace SOLTALIX.App.Core.Services
         {
             try
             {
-                SetupFormattedErrors("offerteregel", retry: false);
+                SetupFormattedErrors("offerteregel");
                 var offerteRegelDto = Mapper.Map<CreateUpdateOfferteRegelDto>(regel);
                 // The mapped line does not carry the quote it belongs to, so OfferteId is set from
                 // the argument before sending.
@@ -230,7 +229,7 @@ namespace SOLTALIX.App.Core.Services
         {
             try
             {
-                SetupFormattedErrors("offerteregel", retry: false);
+                SetupFormattedErrors("offerteregel");
                 // The back-end delete takes only the line id. The quote id is used solely to find
                 // and update the cached copy.
                 var response = await _client.DeleteRegel(offerteregelId);
@@ -311,7 +310,7 @@ namespace SOLTALIX.App.Core.Services
         {
             try
             {
-                SetupFormattedErrors("offerteregels", retry: false);
+                SetupFormattedErrors("offerteregels");
                 // This projection is lazy and is only run by ToList below, so mapping errors
                 // surface when the DTO is built.
                 var regels = regelsToUpdate.Select(regel => Mapper.Map<OfferteRegelDto>(regel));
@@ -352,7 +351,7 @@ namespace SOLTALIX.App.Core.Services
         {
             try
             {
-                SetupFormattedErrors("offerteregel", retry: false);
+                SetupFormattedErrors("offerteregel");
                 var offerteRegelDto = Mapper.Map<CreateUpdateOfferteRegelDto>(regel);
                 offerteRegelDto.OfferteId = offerteId;
                 var response = await _client.UpdateRegel(offerteRegelDto);
@@ -381,7 +380,7 @@ namespace SOLTALIX.App.Core.Services
         {
             try
             {
-                SetupFormattedErrors("offerte", retry: false);
+                SetupFormattedErrors("offerte");
                 var createDto = Mapper.Map<CreateOfferteDto>(offerte);
                 var response = await _client.Create(createDto);
 
@@ -440,7 +439,7 @@ namespace SOLTALIX.App.Core.Services
         {
             try
             {
-                SetupFormattedErrors("offerte", retry: false);
+                SetupFormattedErrors("offerte");
                 var updateDto = Mapper.Map<UpdateOfferteDto>(offerte);
                 var response = await _client.Update(updateDto);
 
@@ -540,7 +539,7 @@ namespace SOLTALIX.App.Core.Services
         {
             // The error formatting is set up before the try block, unlike the other methods. It
             // makes no difference unless the setup itself throws.
-            SetupFormattedErrors("e-mail gegevens", retry: false);
+            SetupFormattedErrors("e-mail gegevens");
             try
             {
                 var response = await _client.GetMailData(offerteId, sjabloonId);
@@ -565,7 +564,7 @@ namespace SOLTALIX.App.Core.Services
             var textSource = new MvxLanguageBinder("SOLTALIX.App", "Shared");
             try
             {
-                SetupFormattedErrors("de offerte", retry: false);
+                SetupFormattedErrors("de offerte");
                 var downloadResponse = await _client.DownloadOfferte(offerteId);
 
                 if (!downloadResponse.Success)
@@ -614,7 +613,7 @@ namespace SOLTALIX.App.Core.Services
         {
             try
             {
-                SetupFormattedErrors("afspraak", retry: false);
+                SetupFormattedErrors("afspraak");
                 var response = await _client.GetAfspraken(offerteId);
                 if (response.Success)
                 {
@@ -642,7 +641,7 @@ namespace SOLTALIX.App.Core.Services
         {
             try
             {
-                SetupFormattedErrors("afspraak", retry: false);
+                SetupFormattedErrors("afspraak");
                 var createUpdateDto = Mapper.Map<CreateUpdateOfferteAfspraakDto>(afspraak);
                 var response = await _client.CreateAfspraak(offerteId, createUpdateDto);
 
@@ -671,7 +670,7 @@ namespace SOLTALIX.App.Core.Services
         {
             try
             {
-                SetupFormattedErrors("afspraak", retry: false);
+                SetupFormattedErrors("afspraak");
                 var createUpdateDto = Mapper.Map<CreateUpdateOfferteAfspraakDto>(afspraak);
                 var response = await _client.UpdateAfspraak(offerteId, createUpdateDto);
 
@@ -703,7 +702,7 @@ namespace SOLTALIX.App.Core.Services
         {
             try
             {
-                SetupFormattedErrors("afspraak", retry: false);
+                SetupFormattedErrors("afspraak");
                 var response = await _client.DeleteAfspraak(offerteId, afspraakId);
 
                 if(response.Success)
@@ -738,6 +737,29 @@ namespace SOLTALIX.App.Core.Services
         }
         
         #region Helpers
+
+        /// <summary>
+        /// Replace the cached progress notes or appointments with the server's list; like the
+        /// overloads below they return null when the quote is not cached.
+        /// </summary>
+        private Offerte UpdateOfferteInStorage(int offerteId, OfferteVoortgangResponseDto response) =>
+            UpdateStoredOfferte(offerteId, offerte => offerte.Voortgang = Mapper.Map<IList<OfferteVoortgang>>(response.Voortgang));
+
+        private Offerte UpdateOfferteInStorage(int offerteId, OfferteAfsprakenResponseDto response) =>
+            UpdateStoredOfferte(offerteId, offerte => offerte.Agenda = Mapper.Map<IList<OfferteAfspraak>>(response.Afspraken));
+
+        private Offerte UpdateStoredOfferte(int offerteId, Action<Offerte> update)
+        {
+            Offerte offerte = GetItemByIdFromStorage(offerteId);
+
+            if (offerte != null)
+            {
+                update(offerte);
+                Dao.AddOrUpdate(offerte);
+            }
+
+            return offerte;
+        }
 
         /// <summary>
         /// Replaces or appends one quote line in the cached quote, matching on Id. If the quote is

@@ -4,17 +4,9 @@ using SOLTALIX.App.Core.Models;
 using SOLTALIX.App.Core.Models.Enums;
 using SOLTALIX.App.Core.Models.Filters;
 using SOLTALIX.App.Core.Models.View;
-using SOLTALIX.App.Core.Models.WinstEnVerlies;
 using SOLTALIX.App.Core.Presentation.BaseTypes;
 using SOLTALIX.App.Core.Services.BaseTypes;
-using SOLTALIX.App.Core.ViewModels.Administraties;
-using SOLTALIX.App.Core.ViewModels.Archief.Base;
-using SOLTALIX.App.Core.ViewModels.Artikelen;
-using SOLTALIX.App.Core.ViewModels.Dashboard;
-using SOLTALIX.App.Core.ViewModels.Debiteuren.Base;
-using SOLTALIX.App.Core.ViewModels.Factuur.Base;
 using SOLTALIX.App.Core.ViewModels.Facturen;
-using SOLTALIX.App.Core.ViewModels.Kostenplaats;
 using SOLTALIX.App.Core.ViewModels.OpenPosten;
 using SOLTALIX.App.Core.ViewModels.Uren;
 using System;
@@ -169,6 +161,13 @@ namespace SOLTALIX.App.Core.Presentation.Interfaces
     /// <summary>
     /// Profit-and-loss overview whose period and group display can be changed from the screen.
     /// </summary>
+    /// <summary>
+    /// Profit and loss of one month; everything it offers comes from the base.
+    /// </summary>
+    public interface IWinstEnVerliesMaandOverzichtPresentation : IWinstEnVerliesPresentationBase
+    {
+    }
+
     public interface IWinstEnVerliesOverzichtPresentation : IWinstEnVerliesPresentationBase
     {
         void UpdatePeriod(Period period);

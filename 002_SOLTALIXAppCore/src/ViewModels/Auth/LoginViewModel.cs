@@ -103,7 +103,7 @@ namespace SOLTALIX.App.Core.ViewModels.Auth
         public override void Prepare(Parameter parameter)
         {
             // Opening the login screen clears any stored login and PIN.
-            _userService.ResetLoginAndPin();
+            _userService.ResetLoginAndPin(false);
             // A null parameter just means no message.
             _messageToShow = parameter?.MessageToShow;
             _messageShown = false;
@@ -222,13 +222,13 @@ namespace SOLTALIX.App.Core.ViewModels.Auth
         {
             // Password is cleared before the browser opens, just as on leaving the screen.
             Password = string.Empty;
-            return Browser.OpenAsync(ExternalUrls.Forgot, Endpoints.DefaultBrowserLaunchOptions);
+            return Browser.OpenAsync(Endpoints.Account.ForgotUsernamePassword, Endpoints.DefaultBrowserLaunchOptions);
         }
 
         Task OpenSignUpPage()
         {
             Password = string.Empty;
-            return Browser.OpenAsync(ExternalUrls.SignUp, Endpoints.DefaultBrowserLaunchOptions);
+            return Browser.OpenAsync(Endpoints.Account.SignUp, Endpoints.DefaultBrowserLaunchOptions);
         }
     }
 }
