@@ -200,6 +200,14 @@ namespace Android.Runtime
         {
             DataDir = dataDir;
             Loop = new MainLoop();
+            Activities.Clear();
+            Dialogs.Clear();
+            Notifications.Clear();
+            Messages.Clear();
+            Snackbar = null;
+            PendingRequest = null;
+            Application = null;
+            Java.Security.KeyStore.Keys.Clear();
         }
 
         public static void Message(string text) => Messages.Enqueue(text);

@@ -307,13 +307,13 @@ namespace Xamarin.Forms.Platform.Android
             Xamarin.Forms.Application.SetCurrentApplication(application);
             AndroidDevice.Loop.AfterWork += UpdateScreen;
             SetContentView(new global::Android.Widget.FrameLayout(this));
-            MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (page, args) => new global::Android.App.AlertDialog.Builder(this)
+            MessagingCenter.Subscribe<Page, AlertArguments>(this, Page.AlertSignalName, (page, args) => OnDevice()?.Invoke(() => new global::Android.App.AlertDialog.Builder(this)
                 .SetTitle(args.Title).SetMessage(args.Message)
                 .SetPositiveButton(args.Accept, (s, e) => args.SetResult(true))
                 .SetNegativeButton(args.Cancel, (s, e) => args.SetResult(false))
                 .SetOnCancelListener((s, e) => args.SetResult(false))
-                .Show());
-            MessagingCenter.Subscribe<Page, ActionSheetArguments>(this, Page.ActionSheetSignalName, (page, args) =>
+                .Show()));
+            MessagingCenter.Subscribe<Page, ActionSheetArguments>(this, Page.ActionSheetSignalName, (page, args) => OnDevice()?.Invoke(() =>
             {
                 var items = (args.Destruction == null ? args.Buttons : Enumerable.Prepend(args.Buttons, args.Destruction)).ToArray();
                 new global::Android.App.AlertDialog.Builder(this)
@@ -322,8 +322,11 @@ namespace Xamarin.Forms.Platform.Android
                     .SetNegativeButton(args.Cancel, (s, e) => args.SetResult(args.Cancel))
                     .SetOnCancelListener((s, e) => args.SetResult(args.Cancel))
                     .Show();
-            });
+            }));
         }
+
+        /// <summary>Runs the action only while this activity runs on the current device.</summary>
+        private Action<Action> OnDevice() => AndroidDevice.Activities.Contains(this) ? a => a() : (Action<Action>)null;
 
         /// <summary>The pages on screen, outermost first.</summary>
         public static IEnumerable<Page> PagesOnScreen(Application application)
