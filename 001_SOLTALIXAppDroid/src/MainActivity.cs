@@ -13,8 +13,8 @@ namespace SOLTALIX.App.Droid
     using SOLTALIX.App.Core.Plugins;
     using SOLTALIX.App.Core.Services.Interfaces;
     using SOLTALIX.App.Core.Ui.Views.Bestanden;
-    using SOLTALIX.App.Droid.Platform.FileProvider;
-    using SOLTALIX.App.Droid.Platform.PhotoProvider;
+    using static SOLTALIX.App.Droid.Platform.FileProvider;
+    using static SOLTALIX.App.Droid.Platform.PhotoProvider;
     using SOLTALIX.App.Droid.Platform.UserDialogs;
     using Firebase.Iid;
     using Java.IO;

@@ -6,6 +6,7 @@ using Xamarin.Forms.Platform.Android;
 using EB_ImageTintEffect = SOLTALIX.App.Core.Ui.Effects.ImageTintEffect;
 using Android.Graphics;
 
+[assembly: Xamarin.Forms.ExportEffect(typeof(SOLTALIX.App.Droid.Effects.AndroidImageTintEffect), nameof(EB_ImageTintEffect))]
 namespace SOLTALIX.App.Droid.Effects
 {
     /// <summary>

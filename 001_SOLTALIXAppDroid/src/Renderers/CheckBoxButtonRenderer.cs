@@ -1,6 +1,7 @@
 using Android.Content;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Xamarin.Forms.CheckBox), typeof(SOLTALIX.App.Droid.Renderers.CheckBoxButtonRenderer))]
 namespace SOLTALIX.App.Droid.Renderers
 {
     /// <summary>

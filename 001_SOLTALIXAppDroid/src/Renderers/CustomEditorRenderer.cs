@@ -3,6 +3,7 @@ using Android.Text.Method;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Editor), typeof(SOLTALIX.App.Droid.Renderers.CustomEditorRenderer))]
 namespace SOLTALIX.App.Droid.Renderers
 {
     /// <summary>

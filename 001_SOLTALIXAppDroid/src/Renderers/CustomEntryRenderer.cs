@@ -3,6 +3,7 @@ using Android.Text;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Entry), typeof(SOLTALIX.App.Droid.Renderers.CustomEntryRenderer))]
 namespace SOLTALIX.App.Droid.Renderers
 {
     public class CustomEntryRenderer : EntryRenderer

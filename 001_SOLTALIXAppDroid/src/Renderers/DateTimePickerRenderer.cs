@@ -13,6 +13,7 @@ using Button = Android.Widget.Button;
 using DatePicker = Android.Widget.DatePicker;
 using EditText = Android.Widget.EditText;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(DateTimePicker), typeof(SOLTALIX.App.Droid.Renderers.DateTimePickerRenderer))]
 namespace SOLTALIX.App.Droid.Renderers
 {
     /// <summary>

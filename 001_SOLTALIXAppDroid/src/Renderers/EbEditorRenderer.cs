@@ -1,6 +1,7 @@
 using Android.Content;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(SOLTALIX.App.Core.Ui.Controls.EbEditor), typeof(SOLTALIX.App.Droid.Renderers.EbEditorRenderer))]
 namespace SOLTALIX.App.Droid.Renderers
 {
     public class EbEditorRenderer : EditorRenderer

@@ -4,6 +4,7 @@ using Google.Android.Material.BottomNavigation;
 using Xamarin.Forms.Platform.Android;
 using Xamarin.Forms.Platform.Android.AppCompat;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(SOLTALIX.App.Core.Ui.Views.MainTabPage), typeof(SOLTALIX.App.Droid.Renderers.MainTabPageRenderer))]
 namespace SOLTALIX.App.Droid.Renderers
 {
     /// <summary>

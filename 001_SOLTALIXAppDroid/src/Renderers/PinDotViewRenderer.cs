@@ -2,6 +2,7 @@ using Android.Content;
 using SOLTALIX.App.Core.Ui.CustomElements;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(PinDotView), typeof(SOLTALIX.App.Droid.Renderers.PinDotViewRenderer))]
 namespace SOLTALIX.App.Droid.Renderers
 {
     /// <summary>

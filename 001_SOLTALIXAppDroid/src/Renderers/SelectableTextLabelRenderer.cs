@@ -6,6 +6,7 @@ using Xamarin.Essentials;
 using Xamarin.Forms;
 using Xamarin.Forms.Platform.Android;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(SelectableLabel), typeof(SOLTALIX.App.Droid.Renderers.SelectableTextLabelRenderer))]
 namespace SOLTALIX.App.Droid.Renderers
 {
     /// <summary>
