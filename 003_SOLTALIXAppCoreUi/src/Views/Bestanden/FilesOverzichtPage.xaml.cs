@@ -11,7 +11,6 @@ using Syncfusion.ListView.XForms;
 using Syncfusion.ListView.XForms.Control.Helpers;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Xamarin.CommunityToolkit.Extensions;
 
 namespace SOLTALIX.App.Core.Ui.Views.Bestanden
 {

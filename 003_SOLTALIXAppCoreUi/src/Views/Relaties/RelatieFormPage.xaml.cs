@@ -4,7 +4,6 @@ using SOLTALIX.App.Core.Ui.Presenters.Attributes;
 using SOLTALIX.App.Core.Ui.Views.BaseTypes;
 using SOLTALIX.App.Core.ViewModels.BaseTypes;
 using SOLTALIX.App.Core.ViewModels.Relaties;
-using Xamarin.CommunityToolkit.Effects;
 using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using Xamarin.Forms.Xaml;
 

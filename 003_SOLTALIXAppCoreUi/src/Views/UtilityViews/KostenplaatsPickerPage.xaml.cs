@@ -6,7 +6,6 @@ using SOLTALIX.App.Core.ViewModels.Utility;
 
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
-using Xamarin.CommunityToolkit.Extensions;
 
 namespace SOLTALIX.App.Core.Ui.Views.UtilityViews
 {
