@@ -16,9 +16,8 @@ namespace SOLTALIX.App.Core.Utils
                 return;
             }
 
-            // The current environment is the default when nothing is stored. The key here is
-            // "CurrentEnvironment", while SaveEnvironment writes "Environment".
-            Endpoints.SetEnvironment((EnvironmentType)Xamarin.Essentials.Preferences.Get("CurrentEnvironment", (int)Endpoints.CurrentEnvironment.Environment));
+            // The current environment is the default when nothing is stored.
+            Endpoints.SetEnvironment((EnvironmentType)Xamarin.Essentials.Preferences.Get(PreferenceConstants.Environment, (int)Endpoints.CurrentEnvironment.Environment));
         }
 
         public static void SaveEnvironment(EnvironmentType environmentType)
