@@ -13,6 +13,7 @@ namespace SOLTALIX.App.Droid
     using SOLTALIX.App.Core.Plugins;
     using SOLTALIX.App.Core.Services.Interfaces;
     using SOLTALIX.App.Core.Ui.Views.Bestanden;
+    using SOLTALIX.App.Droid.Platform;
     using static SOLTALIX.App.Droid.Platform.FileProvider;
     using static SOLTALIX.App.Droid.Platform.PhotoProvider;
     using SOLTALIX.App.Droid.Platform.UserDialogs;
@@ -139,7 +140,7 @@ namespace SOLTALIX.App.Droid
 
         private static void NavigateOrSetDashboardAsFirstView()
         {
-            Mvx.IoCProvider.Resolve<IUserService>().NavigateOrSetFirstAppView(AppView.DashboardView);
+            Mvx.IoCProvider.Resolve<IUserService>().NavigateOrSetFirstAppView(AppView.Dashboard);
         }
 
         private async Task GetCurrentFirebaseToken()

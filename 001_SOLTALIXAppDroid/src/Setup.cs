@@ -5,6 +5,8 @@ using MvvmCross.Forms.Presenters;
 using MvvmCross.IoC;
 using MvvmCross.Plugin.ResourceLoader;
 using MvvmCross.Plugin.ResourceLoader.Platforms.Android;
+using Plugin.Fingerprint;
+using Plugin.Fingerprint.Abstractions;
 using SOLTALIX.App.Core.Constants;
 using SOLTALIX.App.Core.Constants.Models;
 using SOLTALIX.App.Core.Logging.Interfaces;
@@ -49,6 +51,7 @@ namespace SOLTALIX.App.Droid
             ioc.RegisterType<INativeHandlerProvider, NativeHandlerProvider>();
             ioc.RegisterType<ISnackbar, SnackbarWrapper>();
             ioc.RegisterType<ICKEditorResolver, CKEditorResolver>();
+            ioc.RegisterSingleton<IFingerprint>(CrossFingerprint.Current);
             ioc.RegisterType<IBiometricAuthenticationWrapper, BiometricAuthenticationWrapper>();
             ioc.RegisterType<ILogProvider, LogCatLogProvider>();
             ioc.RegisterType<IDatabaseLogProvider, DatabaseLogProvider>();

@@ -16,5 +16,14 @@ namespace Acr.UserDialogs
                 "UserDialogs.Instance is not set: the platform must install its implementation first (UserDialogs.Init).");
             set => _instance = value;
         }
+
+        /// <summary>
+        /// Android: names the activity dialogs attach to. The stand-in takes it as object, so this
+        /// assembly stays free of Android types; the app then installs its UserDialogsImpl as
+        /// Instance (stubs/Android).
+        /// </summary>
+        public static void Init(Func<object> topActivityFunc)
+        {
+        }
     }
 }

@@ -24,15 +24,15 @@ namespace SOLTALIX.App.Droid.Platform
             }
             catch (SocketException socketEx)
             {
-                throw new EbCommunicationException(EbCommunicationException.ExceptionType.NoInternetConnection, socketEx);
+                throw new EbCommunicationException(EbCommunicationException.ExceptionType.NoInternet, socketEx);
             }
             catch (IOException ioEx)
             {
-                throw new EbCommunicationException(EbCommunicationException.ExceptionType.NoInternetConnection, ioEx);
+                throw new EbCommunicationException(EbCommunicationException.ExceptionType.NoInternet, ioEx);
             }
             catch (Exception ex)
             {
-                throw new EbCommunicationException(EbCommunicationException.ExceptionType.NoInternetConnection, ex);
+                throw new EbCommunicationException(EbCommunicationException.ExceptionType.NoInternet, ex);
             }
         }
     }

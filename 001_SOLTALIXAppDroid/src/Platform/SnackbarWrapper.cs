@@ -79,7 +79,7 @@ namespace SOLTALIX.App.Droid.Platform
         {
             switch (duration)
             {
-                case SnackbarDuration.Indefinite:
+                case SnackbarDuration.ExtraLong:
                     return BaseTransientBottomBar.LengthIndefinite;
                 case SnackbarDuration.Long:
                     return BaseTransientBottomBar.LengthLong;
