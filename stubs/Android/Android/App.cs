@@ -83,6 +83,8 @@ namespace Android.App
     public class Activity : ContextWrapper
     {
         private Window _window;
+        private bool _started;
+        private bool _resumed;
 
         public Intent Intent { get; set; }
 
@@ -169,17 +171,42 @@ namespace Android.App
         internal void CreateInternal()
         {
             OnCreate(null);
-            OnStart();
-            OnResume();
+            if (!IsFinishing)
+            {
+                StartInternal();
+            }
         }
 
-        internal void PauseInternal() => OnPause();
+        internal void PauseInternal()
+        {
+            if (_resumed)
+            {
+                _resumed = false;
+                OnPause();
+            }
+        }
 
-        internal void StopInternal() => OnStop();
+        internal void StopInternal()
+        {
+            if (_started)
+            {
+                _started = false;
+                OnStop();
+            }
+        }
 
         internal void RestartInternal()
         {
-            OnRestart();
+            if (!_started)
+            {
+                OnRestart();
+                StartInternal();
+            }
+        }
+
+        private void StartInternal()
+        {
+            _started = _resumed = true;
             OnStart();
             OnResume();
         }

@@ -224,16 +224,25 @@ namespace Android.Runtime
             app.OnCreate();
         }
 
-        /// <summary>Starts an activity as Android does: created, then OnCreate, OnStart, OnResume.</summary>
+        /// <summary>
+        /// Starts an activity as Android does: after the caller's current work, the activity is
+        /// created, then OnCreate, OnStart, OnResume; an intent no activity of the app handles
+        /// (a picker) waits for the person's answer.
+        /// </summary>
         public static void StartActivity(Activity caller, Intent intent, int requestCode = -1)
+        {
+            if (intent.ComponentType == null && (requestCode < 0 || PendingRequest != null))
+            {
+                throw new ActivityNotFoundException("No activity found to handle " + intent);
+            }
+
+            Loop.Post(() => Launch(caller, intent, requestCode));
+        }
+
+        private static void Launch(Activity caller, Intent intent, int requestCode)
         {
             if (intent.ComponentType == null)
             {
-                if (requestCode < 0 || PendingRequest != null)
-                {
-                    throw new ActivityNotFoundException("No activity found to handle " + intent);
-                }
-
                 PendingRequest = new ActivityRequest(caller, intent.ChooserTarget ?? intent, requestCode);
                 return;
             }
