@@ -420,10 +420,14 @@ namespace DeviceHost
             }
         }
 
+        /// <summary>A tap on a field: it takes the focus again (its native view too), as after a tap elsewhere.</summary>
         private void Focus(VisualElement element)
         {
+            var native = (Renderer(element) as AView)?.FindFocusTarget();
+            element.SetValue(IsFocusedKey, false);
+            native?.ClearFocus();
             element.SetValue(IsFocusedKey, true);
-            (Renderer(element) as AView)?.FindFocusTarget()?.RequestFocus();
+            native?.RequestFocus();
         }
 
         private static void TypeInto(InputView input, string text)
