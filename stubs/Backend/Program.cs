@@ -126,6 +126,12 @@ namespace SOLTALIX.Backend
                     status = error.Status;
                     result = error.Body;
                 }
+                catch (Exception e)
+                {
+                    Console.Error.WriteLine($"{verb} {context.Request.Path}: {e}");
+                    status = 500;
+                    result = new ErrorBody { ErrorType = "Generic", Message = "Er is een fout opgetreden op de server.", ExtendedMessage = e.Message };
+                }
 
                 await Write(context.Response, status, result);
             });
@@ -277,20 +283,36 @@ namespace SOLTALIX.Backend
     /// <summary>Newtonsoft with the DTOs' own names, camelCase for the rest, ints for enums, UTC dates.</summary>
     public static class Json
     {
-        public static readonly JsonSerializerSettings Settings = new JsonSerializerSettings
+        public static readonly JsonSerializerSettings Settings = Create(new DefaultContractResolver { NamingStrategy = new CamelCaseNamingStrategy() });
+
+        /// <summary>Reading leaves out the DTOs' Required checks: the app may omit any value.</summary>
+        public static readonly JsonSerializerSettings Lenient = Create(new LenientResolver { NamingStrategy = new CamelCaseNamingStrategy() });
+
+        private static JsonSerializerSettings Create(IContractResolver resolver) => new JsonSerializerSettings
         {
-            ContractResolver = new DefaultContractResolver { NamingStrategy = new CamelCaseNamingStrategy() },
+            ContractResolver = resolver,
             NullValueHandling = NullValueHandling.Ignore,
             DateTimeZoneHandling = DateTimeZoneHandling.Utc,
             MissingMemberHandling = MissingMemberHandling.Ignore,
+            ObjectCreationHandling = ObjectCreationHandling.Replace,
             MetadataPropertyHandling = MetadataPropertyHandling.ReadAhead
         };
 
-        public static string Write(object value, bool indented = false) => JsonConvert.SerializeObject(value, indented ? Formatting.Indented : Formatting.None, Settings);
+        public static string Write(object value) => JsonConvert.SerializeObject(value, Settings);
 
-        public static T Read<T>(string json) => JsonConvert.DeserializeObject<T>(json, Settings);
+        public static T Read<T>(string json) => JsonConvert.DeserializeObject<T>(json, Lenient);
 
         /// <summary>A deep copy, so stored rows never share objects with requests or answers.</summary>
-        public static T Copy<T>(object value) => value == null ? default : Read<T>(Write(value));
+        public static T Copy<T>(object value) => value == null ? default : Read<T>(JsonConvert.SerializeObject(value, Lenient));
+
+        private sealed class LenientResolver : DefaultContractResolver
+        {
+            protected override JsonProperty CreateProperty(System.Reflection.MemberInfo member, MemberSerialization memberSerialization)
+            {
+                var property = base.CreateProperty(member, memberSerialization);
+                property.Required = Required.Default;
+                return property;
+            }
+        }
     }
 }
