@@ -189,7 +189,6 @@ namespace SOLTALIX.Backend
                     throw ApiError.Unauthorized();
                 }
 
-                c.Store.RevokedTokens.Add(request.PreviousToken);
                 return new TokenResponse { Token = Auth.Issue(c.Store, user, administratieId) };
             }, anonymous: true);
 
@@ -201,7 +200,6 @@ namespace SOLTALIX.Backend
                     throw new ApiError(403, "MissingPermission", null, "Je hebt geen toegang tot deze administratie.");
                 }
 
-                c.Store.RevokedTokens.Add(c.Token);
                 return new TokenResponse { Token = Auth.Issue(c.Store, c.User, id) };
             });
 

@@ -72,7 +72,7 @@ namespace SOLTALIX.Backend
             return -1;
         }
 
-        public static double Round(double value) => Math.Round(value, 2, MidpointRounding.AwayFromZero);
+        public static double Round(double value) => Math.Round(value, 2, MidpointRounding.AwayFromZero) + 0.0;
     }
 
     /// <summary>Validation of posted values; the first failure answers errorType with the PascalCase property name.</summary>

@@ -100,11 +100,12 @@ namespace SOLTALIX.Backend
 
                 int status = 200;
                 object result;
-                try
+                lock (Store)
                 {
-                    lock (Store)
+                    var call = new Call(context, Store, body);
+                    string before = null;
+                    try
                     {
-                        var call = new Call(context, Store, body);
                         if (!anonymous)
                         {
                             call.Authenticate();
@@ -112,25 +113,37 @@ namespace SOLTALIX.Backend
                             {
                                 call.Need(key.Value, action);
                             }
+
+                            before = verb == "GET" ? null : JsonConvert.SerializeObject(call.Adm, Json.Lenient);
                         }
 
                         result = handler(call);
-                        if (verb != "GET")
+                    }
+                    catch (Exception e)
+                    {
+                        // A failed change leaves the administratie as it was.
+                        if (before != null)
                         {
-                            Store.Save();
+                            Store.Administraties[Store.Administraties.IndexOf(call.Adm)] = Json.Read<AdministratieData>(before);
+                        }
+
+                        if (e is ApiError error)
+                        {
+                            status = error.Status;
+                            result = error.Body;
+                        }
+                        else
+                        {
+                            Console.Error.WriteLine($"{verb} {context.Request.Path}: {e}");
+                            status = 500;
+                            result = new ErrorBody { ErrorType = "Generic", Message = "Er is een fout opgetreden op de server.", ExtendedMessage = e.Message };
                         }
                     }
-                }
-                catch (ApiError error)
-                {
-                    status = error.Status;
-                    result = error.Body;
-                }
-                catch (Exception e)
-                {
-                    Console.Error.WriteLine($"{verb} {context.Request.Path}: {e}");
-                    status = 500;
-                    result = new ErrorBody { ErrorType = "Generic", Message = "Er is een fout opgetreden op de server.", ExtendedMessage = e.Message };
+
+                    if (verb != "GET")
+                    {
+                        Store.Save();
+                    }
                 }
 
                 await Write(context.Response, status, result);
