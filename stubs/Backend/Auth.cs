@@ -1,6 +1,5 @@
 // Stands in for the app's REST server: app version, login, two-factor, JWTs, administraties, user info.
 using System;
-using System.Collections.Generic;
 using System.IdentityModel.Tokens.Jwt;
 using System.Linq;
 using System.Security.Claims;

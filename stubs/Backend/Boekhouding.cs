@@ -1,7 +1,6 @@
 // Stands in for the app's REST server: mutaties, the journal they make, and every report computed from it.
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Linq;
 using SOLTALIX.App.Core.Models.Enums;
 using SOLTALIX.App.Core.Models.Filters;

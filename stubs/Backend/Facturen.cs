@@ -146,7 +146,6 @@ namespace SOLTALIX.Backend
             api.Get("v4/facturen/{id:int}/download", c =>
             {
                 var f = Find(c);
-                f.PrintCount++;
                 var relatie = c.Adm.Relatie(f.RelatieId);
                 var lines = Header(c.Adm, "FACTUUR " + f.FactuurNummer, relatie).Concat(new[]
                 {

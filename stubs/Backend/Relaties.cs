@@ -1,7 +1,6 @@
 // Stands in for the app's REST server: relaties and leden, mailing lists, KvK, postcode, IBAN and btw checks.
 using System;
 using System.Collections.Generic;
-using System.ComponentModel;
 using System.Linq;
 using SOLTALIX.App.Core.Models.Enums;
 using SOLTALIX.App.Dto;
@@ -63,11 +62,11 @@ namespace SOLTALIX.Backend
             });
         }
 
-        /// <summary>Relaties and leden are one table; leden are the relaties flagged as lid.</summary>
+        /// <summary>Relaties and leden are one table; leden are the relaties flagged as lid, and each path lists its own.</summary>
         private static void MapRelaties(Api api, string path, bool leden)
         {
             var key = PermissionKey.Relaties;
-            Relatie Find(Call c) => c.Adm.Relaties.FirstOrDefault(r => r.Id == c.Id() && r.IsLid == leden) ?? throw ApiError.NotFound("Deze relatie bestaat niet.");
+            Relatie Find(Call c) => c.Adm.Relatie(c.Id()) ?? throw ApiError.NotFound("Deze relatie bestaat niet.");
 
             api.Post($"v4/{path}/filter", c =>
             {
@@ -104,9 +103,9 @@ namespace SOLTALIX.Backend
             api.Put($"v4/{path}", c =>
             {
                 var request = c.Body<RelatieUpdateDto>();
-                var stored = c.Adm.Relaties.FirstOrDefault(r => r.Id == request.Id && r.IsLid == leden) ?? throw ApiError.NotFound("Deze relatie bestaat niet.");
+                var stored = c.Adm.Relatie(request.Id) ?? throw ApiError.NotFound("Deze relatie bestaat niet.");
                 var relatie = Json.Copy<Relatie>(request);
-                relatie.IsLid = leden;
+                relatie.IsLid = stored.IsLid;
                 relatie.MailinglijstIds = stored.MailinglijstIds;
                 relatie.Code = string.IsNullOrWhiteSpace(relatie.Code) ? stored.Code : relatie.Code.Trim();
                 Validate(c.Adm, relatie);

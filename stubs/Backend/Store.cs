@@ -4,7 +4,6 @@ using System.Collections.Generic;
 using System.IO;
 using System.Linq;
 using Newtonsoft.Json;
-using SOLTALIX.App.Core.Models.Enums;
 using SOLTALIX.App.Dto;
 
 namespace SOLTALIX.Backend
