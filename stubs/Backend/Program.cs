@@ -9,6 +9,7 @@ using System.Threading.Tasks;
 using Microsoft.AspNetCore.Builder;
 using Microsoft.AspNetCore.Hosting;
 using Microsoft.AspNetCore.Http;
+using Microsoft.Extensions.Hosting;
 using Microsoft.Extensions.Logging;
 using Newtonsoft.Json;
 using Newtonsoft.Json.Serialization;
@@ -19,7 +20,7 @@ namespace SOLTALIX.Backend
     public static class Program
     {
         /// <summary>
-        /// Arguments: --port N (default 5003), --data FILE (default data.json beside the program),
+        /// Arguments: --port N (default 5003; 0 takes a free port, printed on the first line), --data FILE (default data.json beside the program),
         /// --state FILE (optional: read at start when present, written after every change).
         /// </summary>
         public static void Main(string[] args)
@@ -49,8 +50,9 @@ namespace SOLTALIX.Backend
             UrenRoutes.Map(api);
             PickerRoutes.Map(api);
 
-            Console.WriteLine($"Backend listening on http://127.0.0.1:{port}/api/");
-            app.Run();
+            app.Start();
+            Console.WriteLine($"Backend listening on {app.Urls.First()}/api/");
+            app.WaitForShutdown();
         }
     }
 
