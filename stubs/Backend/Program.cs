@@ -120,6 +120,7 @@ namespace SOLTALIX.Backend
                         }
 
                         result = handler(call);
+                        result = result is FileBody or TextBody ? result : new JsonBody(Json.Write(result));
                     }
                     catch (Exception e)
                     {
@@ -132,13 +133,13 @@ namespace SOLTALIX.Backend
                         if (e is ApiError error)
                         {
                             status = error.Status;
-                            result = error.Body;
+                            result = new JsonBody(Json.Write(error.Body));
                         }
                         else
                         {
                             Console.Error.WriteLine($"{verb} {context.Request.Path}: {e}");
                             status = 500;
-                            result = new ErrorBody { ErrorType = "Generic", Message = "Er is een fout opgetreden op de server.", ExtendedMessage = e.Message };
+                            result = new JsonBody(Json.Write(new ErrorBody { ErrorType = "Generic", Message = "Er is een fout opgetreden op de server.", ExtendedMessage = e.Message }));
                         }
                     }
 
@@ -161,13 +162,13 @@ namespace SOLTALIX.Backend
                     response.ContentType = file.ContentType;
                     await response.Body.WriteAsync(file.Bytes);
                     break;
+                case JsonBody json:
+                    response.ContentType = "application/json; charset=utf-8";
+                    await response.WriteAsync(json.Text);
+                    break;
                 case TextBody text:
                     response.ContentType = "text/plain";
                     await response.WriteAsync(text.Text);
-                    break;
-                default:
-                    response.ContentType = "application/json; charset=utf-8";
-                    await response.WriteAsync(Json.Write(result));
                     break;
             }
         }
@@ -250,11 +251,19 @@ namespace SOLTALIX.Backend
         public string ContentType { get; }
     }
 
-    public sealed class TextBody
+    public class TextBody
     {
         public TextBody(string text) => Text = text;
 
         public string Text { get; }
+    }
+
+    /// <summary>An answer already written as JSON (inside the store's lock, so no row changes while it is written).</summary>
+    public sealed class JsonBody : TextBody
+    {
+        public JsonBody(string json) : base(json)
+        {
+        }
     }
 
     /// <summary>A non-success answer with the error body the app's clients parse.</summary>
