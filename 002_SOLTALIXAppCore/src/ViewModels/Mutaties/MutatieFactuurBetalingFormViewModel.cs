@@ -117,8 +117,8 @@ namespace SOLTALIX.App.Core.ViewModels.Mutaties
             // Received payments draw on debtor open items; every other kind uses creditor open
             // items.
             _openPostType = MutatieSoort == MutatieSoort.FactuurbetalingOntvangen
-                ? OpenPostType.Debiteur
-                : OpenPostType.Crediteur;
+                ? OpenPostType.Debiteuren
+                : OpenPostType.Crediteuren;
         }
 
         public void CreateForm()
@@ -201,10 +201,7 @@ namespace SOLTALIX.App.Core.ViewModels.Mutaties
                 {
                     OpenPostType = _openPostType,
                     SelectedOpenPostFunc = OpenPostSelected
-                },
-                presentOutsideRootNavigation: true,
-                modalPresentationFullScreen: true,
-                navigationBarVisible: true);
+                });
 
         /// <summary>
         /// Returns false for an invoice number that is already selected, so the same invoice cannot

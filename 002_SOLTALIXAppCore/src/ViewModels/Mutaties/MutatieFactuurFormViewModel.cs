@@ -109,7 +109,7 @@ namespace SOLTALIX.App.Core.ViewModels.Mutaties
             return base.PrepareSave(); 
         }
 
-        protected override Task<(bool Success, Mutatie Mutatie)> SaveEdit()
+        protected override Task<(bool success, Mutatie result)> SaveEdit()
         {
             // Editing existing entries is not supported by this view model.
             throw new NotImplementedException("Mutaties bewerken is nog niet geimplementeerd");
@@ -144,7 +144,7 @@ namespace SOLTALIX.App.Core.ViewModels.Mutaties
         {
             // Received invoices use cost-account VAT codes, every other kind uses revenue-account
             // codes.
-            var btwType = MutatieSoort == MutatieSoort.FactuurOntvangen ? BtwCodeType.Kostenrekening : BtwCodeType.Omzetrekening;
+            var btwType = MutatieSoort == MutatieSoort.FactuurOntvangen ? BtwCodeType.Inkoop : BtwCodeType.Verkoop;
             // VAT codes are recalculated before the total, because the total is derived from the
             // updated lines.
             await _presentation.CalculateBtwCode(MutatieRegels, btwType, IsInclusiefBtw);

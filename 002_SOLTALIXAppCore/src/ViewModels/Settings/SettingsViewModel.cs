@@ -9,7 +9,6 @@ using SOLTALIX.App.Core.Services.Interfaces;
 using SOLTALIX.App.Core.UserAnalytics.Interfaces;
 using SOLTALIX.App.Core.Utils;
 using SOLTALIX.App.Core.ViewModels.Auth;
-using SOLTALIX.App.Core.ViewModels.Tab;
 using SOLTALIX.App.Core.ViewModels.Utility;
 using SOLTALIX.App.Core.Wrappers;
 using SOLTALIX.App.Core.Wrappers.Interfaces;
@@ -105,6 +104,11 @@ namespace SOLTALIX.App.Core.ViewModels.Settings
         /// Biometric login is not prompted automatically when this screen appears.
         /// </summary>
         protected override bool ShouldAuthenticateUsingBiometricOnViewAppeared => false;
+
+        /// <summary>
+        /// This screen only sets biometric login up; it never signs in with it.
+        /// </summary>
+        protected override Task AuthenticateUsingBiometricIfEnabled() => Task.CompletedTask;
 
         public SettingsViewModel(
             IUserService userService,
