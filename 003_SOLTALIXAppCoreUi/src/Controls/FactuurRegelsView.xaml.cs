@@ -15,7 +15,6 @@ using Xamarin.Forms.Xaml;
 
 namespace SOLTALIX.App.Core.Ui.Controls
 {
-    [XamlFilePathAttribute("Controls/FactuurRegelsView.xaml")]
     public partial class FactuurRegelsView : ContentView
     {
         private ProductDienstRegel _dragRegel;

@@ -6,14 +6,8 @@ using Xamarin.Forms.Xaml;
 
 namespace SOLTALIX.App.Core.Ui.Controls
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class OverzichtenControl : ContentView
     {
-        public OverzichtenControl()
-        {
-            InitializeComponent();
-        }
-
         private DataTemplate CreateGroupTemplate()
         {
             // The factory runs once for each group that is shown, so each group gets its own

@@ -5,14 +5,8 @@ using Xamarin.Forms.Xaml;
 
 namespace SOLTALIX.App.Core.Ui.Controls
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class OverzichtenControl : ContentView
     {
-        public OverzichtenControl()
-        {
-            InitializeComponent();
-        }
-
         private DataTemplate CreateOverviewItemTemplate()
         {
             return new DataTemplate(CreateOverviewItemView);
@@ -94,18 +88,6 @@ namespace SOLTALIX.App.Core.Ui.Controls
             card.CardContent = grid;
             selectableView.SetValue(ContentView.ContentProperty, card);
             return selectableView;
-        }
-
-        /// <summary>
-        /// Looks in this control's own resources first, then falls back to the application-wide
-        /// dictionary. A key found in neither throws KeyNotFoundException from the application
-        /// dictionary indexer, so a missing style or converter fails while a row is being built.
-        /// </summary>
-        private object FindResource(string key)
-        {
-            if (Resources.TryGetValue(key, out var value))
-                return value;
-            return Application.Current.Resources[key];
         }
     }
 }

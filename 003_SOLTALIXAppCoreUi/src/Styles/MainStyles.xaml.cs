@@ -2,7 +2,6 @@ using Xamarin.Forms.Xaml;
 
 namespace SOLTALIX.App.Core.Ui.Styles
 {
-    [XamlFilePath("Styles/MainStyles.xaml")]
     public partial class MainStyles : Xamarin.Forms.ResourceDictionary
     {
         public MainStyles()

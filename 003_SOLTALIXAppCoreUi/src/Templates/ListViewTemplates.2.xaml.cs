@@ -7,6 +7,13 @@ namespace SOLTALIX.App.Core.Ui.Templates
     {
         private sealed partial class ck
         {
+            private readonly object[] parentValues;
+
+            public ck(params object[] parentValues)
+            {
+                this.parentValues = parentValues;
+            }
+
             internal object LoadDataTemplate()
             {
                 var grid = new Grid

@@ -4,7 +4,6 @@ using Xamarin.Forms.Xaml;
 
 namespace SOLTALIX.App.Core.Ui.Templates
 {
-    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ListViewTemplates : ResourceDictionary
     {
         /// <summary>

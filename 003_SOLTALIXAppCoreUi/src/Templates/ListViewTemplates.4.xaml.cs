@@ -1,7 +1,4 @@
 using System.Diagnostics.CodeAnalysis;
-using SOLTALIX.Protocol;
-using FFImageLoading.Forms;
-using Xamarin.CommunityToolkit.Markup;
 using Xamarin.Forms;
 using Xamarin.Forms.PlatformConfiguration;
 using Xamarin.Forms.PlatformConfiguration.AndroidSpecific;
@@ -9,7 +6,7 @@ using Xamarin.Forms.Xaml;
 
 namespace SOLTALIX.App.Core.Ui.Templates
 {
-    [ExcludeFromCodeCoverage, XamlCompilation(XamlCompilationOptions.Compile)]
+    [ExcludeFromCodeCoverage]
     public partial class ListViewTemplates : ResourceDictionary
     {
 

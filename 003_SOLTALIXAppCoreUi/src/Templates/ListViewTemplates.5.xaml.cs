@@ -6,7 +6,6 @@ using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
 namespace SOLTALIX.App.Core.Ui.Templates {
-    [XamlCompilation (XamlCompilationOptions.Compile)]
     public partial class ListViewTemplates : ResourceDictionary
     {
         /// <summary>

@@ -1,7 +1,5 @@
 namespace SOLTALIX.App.Core.Ui.Templates
 {
-	[global::Xamarin.Forms.Xaml.XamlCompilation(global::Xamarin.Forms.Xaml.XamlCompilationOptions.Compile)]
-	[global::Xamarin.Forms.Xaml.XamlFilePath("Templates/ListViewTemplates.xaml")]
 	public partial class ListViewTemplates : global::Xamarin.Forms.ResourceDictionary
 	{
 		private sealed partial class LedgerLineTemplate

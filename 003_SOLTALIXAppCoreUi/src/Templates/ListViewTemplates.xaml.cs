@@ -9,8 +9,13 @@ namespace SOLTALIX.App.Core.Ui.Templates
     [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class ListViewTemplates : ResourceDictionary
     {
+        /// <summary>
+        /// Xaml-compiled partial class; constructor must run InitializeComponent before templates
+        /// resolve.
+        /// </summary>
         public ListViewTemplates()
         {
+            // Without this call the dictionary stays empty and template lookups fail.
             InitializeComponent();
         }
 
@@ -21,10 +26,10 @@ namespace SOLTALIX.App.Core.Ui.Templates
         {
             Add("DefaultLoadMoreTemplate", new DataTemplate(CreateDefaultLoadMoreView));
             Add("LoadMoreFooter", new DataTemplate(CreateLoadMoreFooterView));
-            Add("WinstEnVerliesOverzichtTemplate", new ControlTemplate(CreateWinstEnVerliesOverzichtView));
-            Add("WinstEnVerliesHeaderTemplate", new DataTemplate(CreateWinstEnVerliesHeaderView));
-            Add("WinstEnVerliesFooterTemplate", new DataTemplate(CreateWinstEnVerliesFooterView));
-            Add("PickerListItemTemplate", new DataTemplate(CreatePickerListItemView));
+            Add("WinstEnVerliesOverzichtTemplate", new ControlTemplate(new LedgerLineTemplate().LoadDataTemplate));
+            Add("WinstEnVerliesHeaderTemplate", new DataTemplate(new ck(this).LoadDataTemplate));
+            Add("WinstEnVerliesFooterTemplate", new DataTemplate(new BalanceOverviewTemplate(this).LoadDataTemplate));
+            Add("PickerListItemTemplate", LoadDataTemplate());
         }
 
         private static object CreateDefaultLoadMoreView()

@@ -8,6 +8,7 @@ using SOLTALIX.App.Core.Ui.Views.BaseTypes;
 namespace SOLTALIX.App.Core.Ui.Views.OpenPosten
 {   
 	[DetailPresentation]
+	[XamlCompilation(XamlCompilationOptions.Compile)]
 	public partial class OpenPostDetailsPage: BaseContentPage<OpenPostDetailsViewModel>
 	{
 		public OpenPostDetailsPage()
@@ -16,6 +17,7 @@ namespace SOLTALIX.App.Core.Ui.Views.OpenPosten
 			// Builds the XAML tree; the named StackLayouts such as Aanmaningen and Bijlagen exist
 			// only after this.
 			InitializeComponent ();
+			BindableLayout.SetItemTemplate(Aanmaningen, new DataTemplate(CreateAanmaningView));
 
         }
     }

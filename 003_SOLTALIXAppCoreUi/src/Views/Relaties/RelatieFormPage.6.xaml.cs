@@ -3,9 +3,7 @@ using SOLTALIX.App.Core.Models.Pickers;
 using SOLTALIX.App.Core.Ui.Presenters.Attributes;
 using SOLTALIX.App.Core.Ui.Views.BaseTypes;
 using SOLTALIX.App.Core.ViewModels.Relaties;
-using SOLTALIX.App.Dto.Data;
 using Xamarin.Forms;
-using Xamarin.Forms.PlatformConfiguration.iOSSpecific;
 using Xamarin.Forms.Xaml;
 
 namespace SOLTALIX.App.Core.Ui.Views.Relaties
@@ -14,8 +12,6 @@ namespace SOLTALIX.App.Core.Ui.Views.Relaties
     /// This class implements [RelatieFormPage] logic.
     /// </summary>
     /// <seealso cref="SOLTALIX.App.Core.Ui.Views.BaseTypes.BaseModalPage{SOLTALIX.App.Core.ViewModels.Relaties.RelatieFormViewModel}" />
-    [DesignTimeVisible(false)]
-    [ModalPresentation(WrapInNavigationPage = true, ModalPresentationStyle = UIModalPresentationStyle.FormSheet, SwipeToDismiss = true)]
     public partial class RelatieFormPage : BaseModalPage<RelatieFormViewModel>
     {
         /// <summary>

@@ -21,6 +21,9 @@ namespace SOLTALIX.App.Core.Ui.Views.Relaties
         /// </summary>
         public RelatieFormPage()
         {
+            // The newsletter group rows are built in code; the XAML finds their template here.
+            Resources = new Xamarin.Forms.ResourceDictionary { { "NieuwsbriefGroepTemplate", CreateNieuwsbriefGroepTemplate() } };
+
             // Builds the compiled XAML tree; named elements stay null until this runs.
             InitializeComponent();
         }
