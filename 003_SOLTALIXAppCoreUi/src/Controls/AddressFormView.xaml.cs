@@ -78,7 +78,7 @@ namespace SOLTALIX.App.Core.Ui.Controls
                 Label = TextSource.GetText("Postcode"),
                 Validators = new List<FormFieldValidator<string>>
                 {
-                    FormFieldValidator.EmptyStringValidator(validationMessage: TextSource.GetText("PostcodeRequiredForSearch"))
+                    FormFieldValidator.EmptyStringValidator(errorMessage: TextSource.GetText("PostcodeRequiredForSearch"))
                 },
                 ShowRequiredInHintLabel = false
             };
@@ -89,7 +89,7 @@ namespace SOLTALIX.App.Core.Ui.Controls
                 Label = TextSource.GetText("Huisnummer"),
                 Validators = new List<FormFieldValidator<string>>
                 {
-                    FormFieldValidator.EmptyStringValidator(validationMessage: TextSource.GetText("HuisnummerRequiredForSearch"))
+                    FormFieldValidator.EmptyStringValidator(errorMessage: TextSource.GetText("HuisnummerRequiredForSearch"))
                 },
                 ShowRequiredInHintLabel = false
             };

@@ -201,7 +201,7 @@ namespace SOLTALIX.App.Core.Ui.Controls
             // The logged-in user and its current administratie must be available before this view
             // is built. The flag is read only once, so the add-button text stays fixed for the
             // life of the view.
-            _verenigingOfStichting = Mvx.IoCProvider.Resolve<IUserService>().LoggedInUser.CurrentAdministratie.Soort == AdministratieSoort.Vereniging;
+            _verenigingOfStichting = Mvx.IoCProvider.Resolve<IUserService>().LoggedInUser.CurrentAdministratie.Soort == AdministratieSoort.VerenigingOfStichting;
 
             InitializeComponent();
 

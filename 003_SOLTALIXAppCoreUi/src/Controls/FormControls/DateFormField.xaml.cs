@@ -11,7 +11,7 @@ namespace SOLTALIX.App.Core.Ui.Controls.FormControls
     {
         public static readonly BindableProperty ValueProperty = BindableProperty.Create(
             "Value", typeof(Forms.DateFormField), typeof(DateFormField),
-            bindingMode: BindingMode.OneWay, propertyChanged: ValuePropertyChanged);
+            defaultBindingMode: BindingMode.OneWay, propertyChanged: ValuePropertyChanged);
 
         public Forms.DateFormField Value
         {

@@ -3,7 +3,6 @@ using SOLTALIX.App.Core.Constants;
 using SOLTALIX.App.Core.Extensions;
 using SOLTALIX.App.Core.Forms;
 using SOLTALIX.App.Core.Models.Filters;
-using SOLTALIX.App.Core.Resources.Values;
 using MvvmCross.Commands;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;

@@ -26,7 +26,7 @@ namespace SOLTALIX.App.Core.Ui.Views.Auth
         {
             if (!_safeAreaSet && (Device.RuntimePlatform == Device.iOS && Device.Idiom == TargetIdiom.Phone))
             {
-                var safeAreaInsets = this.On<PlatformConfiguration.iOS>().SafeAreaInsets();
+                var safeAreaInsets = this.On<Xamarin.Forms.PlatformConfiguration.iOS>().SafeAreaInsets();
 
                 // Subtract bottom inset from bottomframe
                 var frameMargin = BottomFrame.Margin;
@@ -62,7 +62,7 @@ namespace SOLTALIX.App.Core.Ui.Views.Auth
             }
 
             // Tablets in landscape keep the centred layout while typing.
-            if (Device.Idiom == TargetIdiom.Phone || (Device.Idiom == TargetIdiom.Tablet && DeviceOrientation == DeviceOrientation.Portrait))
+            if (Device.Idiom == TargetIdiom.Phone || (Device.Idiom == TargetIdiom.Tablet && DeviceOrientation == Orientation.Portrait))
             {
                 MainContainer.VerticalOptions = LayoutOptions.StartAndExpand;
             }

@@ -4,7 +4,6 @@ using System.Linq;
 using Acr.UserDialogs;
 using SOLTALIX.App.Core.Constants;
 using SOLTALIX.App.Core.Extensions;
-using SOLTALIX.App.Core.Models.Attributes;
 using SOLTALIX.App.Core.Models.Enums;
 using SOLTALIX.App.Core.Presentation.BaseTypes;
 using SOLTALIX.App.Core.UserAnalytics.Interfaces;
@@ -63,7 +62,7 @@ namespace SOLTALIX.App.Core.Ui.Views.BaseTypes
         {
             FirstTimeAppearing = true;
 
-            On<iOS>().SetUseSafeArea(true);
+            On<Xamarin.Forms.PlatformConfiguration.iOS>().SetUseSafeArea(true);
             BackgroundColor = Resources.GetColor("EbBackgroundColor");
             _deviceInfo = Mvx.IoCProvider.Resolve<IDeviceInfo>();
         }
@@ -282,7 +281,7 @@ namespace SOLTALIX.App.Core.Ui.Views.BaseTypes
                         FindAndEnableButtons(child);
                     }
                     break;
-                case ListView listView:
+                case Xamarin.Forms.ListView listView:
                     // Walks the footer and the cells that are already created, not the header.
                     FindAndEnableButtons((View)listView.Footer);
                     foreach (var child in listView.TemplatedItems.OfType<ViewCell>())

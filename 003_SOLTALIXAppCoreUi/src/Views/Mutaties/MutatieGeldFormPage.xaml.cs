@@ -1,5 +1,4 @@
 using System.ComponentModel;
-using SOLTALIX.App.Core.Ui.Core.Controls.SfTreeView.Models;
 using SOLTALIX.App.Core.Ui.Presenters.Attributes;
 using SOLTALIX.App.Core.Ui.Views.BaseTypes;
 using SOLTALIX.App.Core.ViewModels.Mutaties;

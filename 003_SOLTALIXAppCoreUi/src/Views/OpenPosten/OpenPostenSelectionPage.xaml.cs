@@ -2,7 +2,6 @@ using System.ComponentModel;
 using System.Runtime.CompilerServices;
 using System.Threading;
 using SOLTALIX.App.Core.Presentation.Interfaces;
-using SOLTALIX.App.Core.Resources;
 using SOLTALIX.App.Core.Ui.Presenters.Attributes;
 using SOLTALIX.App.Core.Ui.Views.BaseTypes;
 using SOLTALIX.App.Core.Utils;
