@@ -76,7 +76,8 @@ namespace SOLTALIX.App.Core.Ui.Controls
 
                 var card = new ListItemCard { CardContent = grid, Selected = selected };
                 card.SetBinding(ListItemCard.MultiSelectEnabledProperty, new Binding(nameof(MultiSelectEnabled), source: this));
-                return card;
+                // Its long press starts multi-selection.
+                return new SelectableContentView { Content = card };
             });
         }
 
