@@ -14,7 +14,7 @@ namespace SOLTALIX.App.Core.Ui.Converters
             if (value == null)
                 return string.Empty;
 
-            return string.Format(culture, "€ {0:n}", value);
+            return string.Format(culture, "€ {0:n2}", value);
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)
