@@ -398,7 +398,10 @@ namespace MvvmCross.Forms.Presenters
             var shownPages = new HashSet<Page>(ShownPages());
             foreach (var page in Subtree(removed).Where(p => !shownPages.Contains(p) && !_destroyedPages.TryGetValue(p, out _)))
             {
+                // A page removed while shown disappears first (Forms ignores this for a page that
+                // has not appeared, and the platform's own call later).
                 _destroyedPages.Add(page, null);
+                ((IPageController)page).SendDisappearing();
                 (page as IMvxPage)?.ViewModel?.ViewDestroy(true);
             }
         }
