@@ -14,8 +14,8 @@ namespace SOLTALIX.App.Core.Mappers
                 .ForMember(src => src.ScanStatusValue, opt =>
                 {
                     // The enum is stored as its int value, so the model holds a plain number
-                    // instead of the DTO's enum type.
-                    opt.MapFrom(src => (int)src.ScanStatus);
+                    // instead of the DTO's enum type; AutoMapper converts it both ways.
+                    opt.MapFrom(src => src.ScanStatus);
                 })
                 .ReverseMap();
 

@@ -40,7 +40,7 @@ namespace SOLTALIX.App.Core.Models
         public IList<File> Files { get; set; }
 
         [BsonIgnore]
-        private static IMvxLanguageBinder TextSource => new MvxLanguageBinder("SOLTALIX.App", "Bestanden");
+        private IMvxLanguageBinder TextSource => new MvxLanguageBinder("SOLTALIX.App", "Bestanden");
 
         /// <summary>
         /// A mail-and-recognise inbox shows as an inbox with its own icon.

@@ -27,7 +27,7 @@ namespace SOLTALIX.App.Core.Models
         public string FilePath { get; set; }
 
         [BsonIgnore]
-        private static IMvxLanguageBinder TextSource => new MvxLanguageBinder("SOLTALIX.App", "Bestanden");
+        private IMvxLanguageBinder TextSource => new MvxLanguageBinder("SOLTALIX.App", "Bestanden");
 
         [BsonIgnore]
         public string DisplayName => string.IsNullOrEmpty(Naam) ? string.Empty : Naam.ReplaceLastOccurrence(FileExtension, string.Empty); // remove extension from filename
