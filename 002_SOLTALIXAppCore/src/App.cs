@@ -269,6 +269,7 @@ namespace SOLTALIX.App.Core
             ioCProvider.RegisterType<ILauncher, LauncherWrapper>();
             ioCProvider.RegisterType<IPermissions, PermissionsWrapper>();
             ioCProvider.RegisterType<IPreferences, PreferencesWrapper>();
+            ioCProvider.RegisterType<ISecureStorageWrapper, SecureStorageWrapper>();
             ioCProvider.RegisterType<IConnectivity, ConnectivityWrapper>();
             ioCProvider.RegisterType<IResourceProvider, AssemblyResourceWrapper>();
             ioCProvider.RegisterType<IDateTimeWrapper, DateTimeWrapper>();
