@@ -12,7 +12,6 @@ using MvvmCross.ViewModels;
 using MvvmCross.Plugin.JsonLocalization;
 using SOLTALIX.App.Core.Clients.Interfaces;
 using SOLTALIX.App.Core.Wrappers.Interfaces;
-using SOLTALIX.App.Core.ViewModels.Administratie;
 using SOLTALIX.App.Core.TextProviders;
 using SOLTALIX.App.Core.Logging;
 using SOLTALIX.App.Core.Logging.LogProviders;
@@ -270,6 +269,7 @@ namespace SOLTALIX.App.Core
             ioCProvider.RegisterType<ILauncher, LauncherWrapper>();
             ioCProvider.RegisterType<IPermissions, PermissionsWrapper>();
             ioCProvider.RegisterType<IPreferences, PreferencesWrapper>();
+            ioCProvider.RegisterType<ISecureStorageWrapper, SecureStorageWrapper>();
             ioCProvider.RegisterType<IConnectivity, ConnectivityWrapper>();
             ioCProvider.RegisterType<IResourceProvider, AssemblyResourceWrapper>();
             ioCProvider.RegisterType<IDateTimeWrapper, DateTimeWrapper>();

@@ -10,7 +10,6 @@ using SOLTALIX.App.Core.Extensions;
 using SOLTALIX.App.Core.Forms.Facturen;
 using SOLTALIX.App.Core.Logging.Interfaces;
 using SOLTALIX.App.Core.Models;
-using SOLTALIX.App.Core.Models.BaseTypes;
 using SOLTALIX.App.Core.Models.Enums;
 using SOLTALIX.App.Core.Models.Filters;
 using SOLTALIX.App.Core.Models.Pickers;
@@ -350,10 +349,7 @@ namespace SOLTALIX.App.Core.Presentation
                                         new FactuurDetailsViewModel.Parameter
                                         {
                                             FactuurId = createdFactuur.Id
-                                        },
-                                        addCloseButton: true,
-                                        addNavigationContainer: true,
-                                        closePresentationWhenClosed: true);
+                                        });
                             }
                         );
                     }
@@ -387,7 +383,7 @@ namespace SOLTALIX.App.Core.Presentation
                     {
                         _snackbar.ShowSnackbar(
                             success ? successText : notSuccessText,
-                            showActionWithText: fromAdd ? SharedTextSource.GetText("Show") : null,
+                            actionTitle: fromAdd ? SharedTextSource.GetText("Show") : null,
                             duration: SnackbarDuration.Long,
                             action: fromAdd ? () =>
                             {
@@ -397,10 +393,7 @@ namespace SOLTALIX.App.Core.Presentation
                                     .NavigateAsModal<FactuurDetailsViewModel, FactuurDetailsViewModel.Parameter>(new FactuurDetailsViewModel.Parameter
                                         {
                                             FactuurId = factuurId
-                                        },
-                                        addCloseButton: true,
-                                        addNavigationContainer: true,
-                                        closePresentationWhenClosed: true
+                                        }
                                     ).GetAwaiter();
                             } : (Action)null
                         );

@@ -23,6 +23,8 @@ namespace SOLTALIX.App.Core.Services
         private readonly ISaldoDao _saldoDao;
         private readonly IMapper _mapper;
 
+        private const string ErrorMessageGetDataErrorOccured = "Getting the saldo details failed";
+
         private CancellationTokenSource _getDataTokenSource;
 
         /// <summary>
@@ -59,7 +61,7 @@ namespace SOLTALIX.App.Core.Services
 
                     // Storage is updated only on success, so a cancelled or failed fetch keeps the
                     // previously cached balances.
-                    _saldoDao.AddOrUpdateGrootboekSaldoDetails(domainSaldoDetails);
+                    _saldoDao.AddRange(domainSaldoDetails);
 
                     // return to caller
                     return ServiceResult.SuccessResult((IList<GrootboekSaldoDetails>)domainSaldoDetails);

@@ -82,7 +82,7 @@ namespace SOLTALIX.App.Core.ViewModels
         /// Relies on the Environments enum ordering Production below every test environment; any
         /// value above Production counts as a test environment.
         /// </summary>
-        public bool IsTestEnvironment => Endpoints.CurrentEnvironment.Environment > Environments.Production;
+        public bool IsTestEnvironment => Endpoints.CurrentEnvironment.Environment > Constants.Models.EnvironmentType.Production;
 
         public IDashboardPresentation DashboardPresentation { get; }
 
@@ -246,11 +246,7 @@ namespace SOLTALIX.App.Core.ViewModels
             var wysiwygEditor = Mvx.IoCProvider.Resolve<IRichTextEditorWrapper>();
             string title = "WYSIWY Test";
             string html = "<p><strong>bold</strong> test</p> <p></p><p></p><p></p><p></p><p></p><p></p><p></p><p></p><p></p><p></p><p></p><p></p><p></p><p></p><p></p><p></p><p></p><p>ABCDEFG</p>";
-            var res = await wysiwygEditor.EditRichText(title, html);
-            if (!res.Success)
-            {
-                await UserDialogs.AlertAsync(res.ErrorMessage);
-            }
+            await wysiwygEditor.EditRichText(title, html);
         }
 
         #endregion

@@ -138,7 +138,7 @@ namespace SOLTALIX.App.Core.ViewModels.Relaties
         public void Prepare(Parameter parameter)
         {
             _parameter = parameter;
-            FormMode = _parameter.EditRelatieId.HasValue ? FormMode.Edit : FormMode.Add;
+            FormMode = _parameter.EditRelatieId.HasValue ? FormMode.Edit : FormMode.Create;
             VestigingsAdresPostcodeSearchEnabled = !IsInEditMode;
             PostAdresPostcodeSearchEnabled = !IsInEditMode;
 
@@ -274,7 +274,7 @@ namespace SOLTALIX.App.Core.ViewModels.Relaties
             return true;
         }
 
-        protected override async Task<(bool Success, Relatie Model)> SaveCreate()
+        protected override async Task<(bool success, Relatie result)> SaveCreate()
         {
             var result = await Presentation.Create(Relatie, GetSelectedMailinglijsten());
 
@@ -288,7 +288,7 @@ namespace SOLTALIX.App.Core.ViewModels.Relaties
             return (false, null);
         }
 
-        protected override async Task<(bool Success, Relatie Model)> SaveEdit()
+        protected override async Task<(bool success, Relatie result)> SaveEdit()
         {
             // The mandate change is pushed through only when three things hold: the contact has
             // subscriptions with direct debit, the before-save actions are showing, and the user
@@ -628,7 +628,7 @@ namespace SOLTALIX.App.Core.ViewModels.Relaties
                 },
                 PostAdresIsVestigingsAdres = new FormField<bool>
                 {
-                    PropertyName = nameof(Relatie.PostAdresIsVestigingsAdres),
+                    PropertyName = nameof(RelatieForm.PostAdresIsVestigingsAdres),
                     Label = TextSource.GetText("PostAdresIsVestigingsAdres"),
                     DefaultValue = true
                 },
@@ -708,7 +708,7 @@ namespace SOLTALIX.App.Core.ViewModels.Relaties
                 EmailFacturen = new StringFormField
                 {
                     PropertyName = nameof(RelatieForm.EmailFacturen),
-                    ValidationPropertyName = nameof(Relatie.EmailFactuur),
+                    ValidationPropertyName = "EmailFactuur",
                     Label = TextSource.GetText("EmailFacturen"),
                     Validators = new List<FormFieldValidator<string>>
                     {
@@ -718,7 +718,7 @@ namespace SOLTALIX.App.Core.ViewModels.Relaties
                 EmailHerinneringen = new StringFormField
                 {
                     PropertyName = nameof(RelatieForm.EmailHerinneringen),
-                    ValidationPropertyName = nameof(Relatie.EmailHerinnering),
+                    ValidationPropertyName = "EmailHerinnering",
                     Label = TextSource.GetText("EmailHerinneringen"),
                     Validators = new List<FormFieldValidator<string>>
                     {
