@@ -34,7 +34,8 @@ namespace SOLTALIX.App.Core.Ui.Controls
             if (e.NewTextValue == DateTime.ToDefaultDateTimeFormat())
                 return;
 
-            if (DateTime.TryParseExact(e.NewTextValue, AppConstants.Formatting.DefaultDateTimeFormat, CultureInfo.CurrentCulture, DateTimeStyles.AssumeLocal, out var local))
+            if (DateTime.TryParseExact(e.NewTextValue, AppConstants.Formatting.DefaultDateTimeFormat, CultureInfo.CurrentCulture,
+                    DateTimeStyles.AssumeLocal, out var local))
                 DateTime = local.ToUtcDateTime();
         }
     }

@@ -8,7 +8,8 @@ namespace SOLTALIX.App.Core.Ui.Controls
     public class DiscreteButton : Button
     {
         public static readonly BindableProperty AllCapsProperty =
-            BindableProperty.Create(nameof(AllCaps), typeof(bool), typeof(DiscreteButton), true, propertyChanged: (bindable, oldValue, newValue) => ((DiscreteButton)bindable).UpdateTextTransform());
+            BindableProperty.Create(nameof(AllCaps), typeof(bool), typeof(DiscreteButton), true,
+                propertyChanged: (bindable, oldValue, newValue) => ((DiscreteButton)bindable).UpdateTextTransform());
 
         public DiscreteButton()
         {

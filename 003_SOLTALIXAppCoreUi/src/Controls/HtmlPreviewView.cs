@@ -13,7 +13,8 @@ namespace SOLTALIX.App.Core.Ui.Controls
     public class HtmlPreviewView : WebView
     {
         public static readonly BindableProperty ContentProperty =
-            BindableProperty.Create(nameof(Content), typeof(string), typeof(HtmlPreviewView), propertyChanged: async (bindable, oldValue, newValue) => await ((HtmlPreviewView)bindable).ShowContent());
+            BindableProperty.Create(nameof(Content), typeof(string), typeof(HtmlPreviewView),
+                propertyChanged: async (bindable, oldValue, newValue) => await ((HtmlPreviewView)bindable).ShowContent());
 
         private bool _pageLoaded;
 

@@ -11,13 +11,16 @@ namespace SOLTALIX.App.Core.Ui.Controls
         private const string PrimaryColorKey = "Primary";
 
         public static readonly BindableProperty GlyphProperty =
-            BindableProperty.Create(nameof(Glyph), typeof(string), typeof(Icon), propertyChanged: (bindable, oldValue, newValue) => ((Icon)bindable).Text = (string)newValue);
+            BindableProperty.Create(nameof(Glyph), typeof(string), typeof(Icon),
+                propertyChanged: (bindable, oldValue, newValue) => ((Icon)bindable).Text = (string)newValue);
 
         public static readonly BindableProperty ColorProperty =
-            BindableProperty.Create(nameof(Color), typeof(Color), typeof(Icon), Color.Default, propertyChanged: (bindable, oldValue, newValue) => ((Icon)bindable).UpdateTextColor());
+            BindableProperty.Create(nameof(Color), typeof(Color), typeof(Icon), Color.Default,
+                propertyChanged: (bindable, oldValue, newValue) => ((Icon)bindable).UpdateTextColor());
 
         public static readonly BindableProperty SizeProperty =
-            BindableProperty.Create(nameof(Size), typeof(double), typeof(Icon), 24d, propertyChanged: (bindable, oldValue, newValue) => ((Icon)bindable).FontSize = (double)newValue);
+            BindableProperty.Create(nameof(Size), typeof(double), typeof(Icon), 24d,
+                propertyChanged: (bindable, oldValue, newValue) => ((Icon)bindable).FontSize = (double)newValue);
 
         public Icon()
         {

@@ -13,13 +13,16 @@ namespace SOLTALIX.App.Core.Ui.Controls
         private const string UncheckedGlyph = "\uE835";
 
         public static readonly BindableProperty CardContentProperty =
-            BindableProperty.Create(nameof(CardContent), typeof(View), typeof(ListItemCard), propertyChanged: (bindable, oldValue, newValue) => ((ListItemCard)bindable)._contentView.Content = (View)newValue);
+            BindableProperty.Create(nameof(CardContent), typeof(View), typeof(ListItemCard),
+                propertyChanged: (bindable, oldValue, newValue) => ((ListItemCard)bindable)._contentView.Content = (View)newValue);
 
         public static readonly BindableProperty SelectedProperty =
-            BindableProperty.Create(nameof(Selected), typeof(bool), typeof(ListItemCard), false, propertyChanged: (bindable, oldValue, newValue) => ((ListItemCard)bindable).UpdateSelected());
+            BindableProperty.Create(nameof(Selected), typeof(bool), typeof(ListItemCard), false,
+                propertyChanged: (bindable, oldValue, newValue) => ((ListItemCard)bindable).UpdateSelected());
 
         public static readonly BindableProperty MultiSelectEnabledProperty =
-            BindableProperty.Create(nameof(MultiSelectEnabled), typeof(bool), typeof(ListItemCard), false, propertyChanged: (bindable, oldValue, newValue) => ((ListItemCard)bindable)._checkIcon.IsVisible = (bool)newValue);
+            BindableProperty.Create(nameof(MultiSelectEnabled), typeof(bool), typeof(ListItemCard), false,
+                propertyChanged: (bindable, oldValue, newValue) => ((ListItemCard)bindable)._checkIcon.IsVisible = (bool)newValue);
 
         private readonly Icon _checkIcon;
         private readonly ContentView _contentView;

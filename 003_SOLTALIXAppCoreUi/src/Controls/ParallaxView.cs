@@ -17,13 +17,16 @@ namespace SOLTALIX.App.Core.Ui.Controls
             BindableProperty.Create(nameof(ScrollView), typeof(ScrollView), typeof(ParallaxView), propertyChanged: OnScrollViewChanged);
 
         public static readonly BindableProperty TopContentProperty =
-            BindableProperty.Create(nameof(TopContent), typeof(View), typeof(ParallaxView), propertyChanged: (bindable, oldValue, newValue) => ((ParallaxView)bindable)._topContentView.Content = (View)newValue);
+            BindableProperty.Create(nameof(TopContent), typeof(View), typeof(ParallaxView),
+                propertyChanged: (bindable, oldValue, newValue) => ((ParallaxView)bindable)._topContentView.Content = (View)newValue);
 
         public static readonly BindableProperty MainContentProperty =
-            BindableProperty.Create(nameof(MainContent), typeof(View), typeof(ParallaxView), propertyChanged: (bindable, oldValue, newValue) => ((ParallaxView)bindable)._mainContentView.Content = (View)newValue);
+            BindableProperty.Create(nameof(MainContent), typeof(View), typeof(ParallaxView),
+                propertyChanged: (bindable, oldValue, newValue) => ((ParallaxView)bindable)._mainContentView.Content = (View)newValue);
 
         public static readonly BindableProperty TopContentVisibleProperty =
-            BindableProperty.Create(nameof(TopContentVisible), typeof(bool), typeof(ParallaxView), true, propertyChanged: (bindable, oldValue, newValue) => ((ParallaxView)bindable)._topContentView.IsVisible = (bool)newValue);
+            BindableProperty.Create(nameof(TopContentVisible), typeof(bool), typeof(ParallaxView), true,
+                propertyChanged: (bindable, oldValue, newValue) => ((ParallaxView)bindable)._topContentView.IsVisible = (bool)newValue);
 
         private readonly ContentView _topContentView;
         private readonly ContentView _mainContentView;

@@ -12,10 +12,12 @@ namespace SOLTALIX.App.Core.Ui.Controls
             BindableProperty.Create(nameof(Text), typeof(string), typeof(SettingItem));
 
         public static readonly BindableProperty ImageSourceProperty =
-            BindableProperty.Create(nameof(ImageSource), typeof(ImageSource), typeof(SettingItem), propertyChanged: (bindable, oldValue, newValue) => ((SettingItem)bindable)._image.IsVisible = newValue != null);
+            BindableProperty.Create(nameof(ImageSource), typeof(ImageSource), typeof(SettingItem),
+                propertyChanged: (bindable, oldValue, newValue) => ((SettingItem)bindable)._image.IsVisible = newValue != null);
 
         public static readonly BindableProperty RightViewProperty =
-            BindableProperty.Create(nameof(RightView), typeof(View), typeof(SettingItem), propertyChanged: (bindable, oldValue, newValue) => ((SettingItem)bindable)._rightView.Content = (View)newValue);
+            BindableProperty.Create(nameof(RightView), typeof(View), typeof(SettingItem),
+                propertyChanged: (bindable, oldValue, newValue) => ((SettingItem)bindable)._rightView.Content = (View)newValue);
 
         private readonly Image _image;
         private readonly ContentView _rightView;

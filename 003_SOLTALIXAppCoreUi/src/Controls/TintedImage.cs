@@ -11,7 +11,8 @@ namespace SOLTALIX.App.Core.Ui.Controls
     public class TintedImage : Image
     {
         public static readonly BindableProperty TintColorProperty =
-            BindableProperty.Create(nameof(TintColor), typeof(Color), typeof(TintedImage), Color.Default, propertyChanged: (bindable, oldValue, newValue) => ((TintedImage)bindable).UpdateTint());
+            BindableProperty.Create(nameof(TintColor), typeof(Color), typeof(TintedImage), Color.Default,
+                propertyChanged: (bindable, oldValue, newValue) => ((TintedImage)bindable).UpdateTint());
 
         public Color TintColor
         {
