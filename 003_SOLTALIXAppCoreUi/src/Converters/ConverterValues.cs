@@ -3,11 +3,18 @@ using System.Collections;
 namespace SOLTALIX.App.Core.Ui.Converters
 {
     /// <summary>
-    /// What the converters count as no value: null, an empty string, or a collection without
-    /// items.
+    /// What the converters count as no value.
     /// </summary>
     internal static class ConverterValues
     {
+        /// <summary>
+        /// Null or an empty string.
+        /// </summary>
+        public static bool IsNullOrEmptyText(object value) => value == null || value as string == string.Empty;
+
+        /// <summary>
+        /// Null, an empty string, or a collection without items.
+        /// </summary>
         public static bool IsNullOrEmpty(object value)
         {
             switch (value)

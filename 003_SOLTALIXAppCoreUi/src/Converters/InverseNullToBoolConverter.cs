@@ -11,7 +11,7 @@ namespace SOLTALIX.App.Core.Ui.Converters
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            return value == null || value as string == string.Empty;
+            return ConverterValues.IsNullOrEmptyText(value);
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)

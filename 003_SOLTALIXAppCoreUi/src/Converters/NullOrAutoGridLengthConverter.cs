@@ -11,7 +11,7 @@ namespace SOLTALIX.App.Core.Ui.Converters
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            return value == null || value as string == string.Empty ? new GridLength(0) : GridLength.Auto;
+            return ConverterValues.IsNullOrEmptyText(value) ? new GridLength(0) : GridLength.Auto;
         }
 
         public object ConvertBack(object value, Type targetType, object parameter, CultureInfo culture)

@@ -11,7 +11,7 @@ namespace SOLTALIX.App.Core.Ui.Converters
     {
         public object Convert(object value, Type targetType, object parameter, CultureInfo culture)
         {
-            if (value == null || value as string == string.Empty)
+            if (ConverterValues.IsNullOrEmptyText(value))
                 return 0d;
 
             return parameter == null ? -1d : System.Convert.ToDouble(parameter, CultureInfo.InvariantCulture);
