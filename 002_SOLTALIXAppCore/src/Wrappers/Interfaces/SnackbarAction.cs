@@ -3,7 +3,7 @@ using System;
 namespace SOLTALIX.App.Core.Wrappers.Interfaces
 {
     /// <summary>
-    /// The button of a snackbar: its title and what a tap on it runs.
+    /// The button of a snackbar: its text and what a tap on it does.
     /// </summary>
     public class SnackbarAction
     {
@@ -13,8 +13,8 @@ namespace SOLTALIX.App.Core.Wrappers.Interfaces
             Action = action;
         }
 
-        public string Title { get; set; }
+        public string Title { get; }
 
-        public Action Action { get; set; }
+        public Action Action { get; }
     }
 }
