@@ -29,6 +29,7 @@ namespace DeviceHost
         private readonly List<Exception> _errors = new List<Exception>();
         private List<Action<string>> _typeActions = new List<Action<string>>();
         private List<Action> _tapActions = new List<Action>();
+        private int _inRow;
 
         private Phone(string dataDir)
         {
@@ -332,28 +333,28 @@ namespace DeviceHost
                     var text = label.Text ?? string.Concat(label.FormattedText?.Spans.Select(s => s.Text) ?? Enumerable.Empty<string>());
                     if (HasTap(label))
                     {
-                        screen.Tap(text, () => SendTap(label));
+                        screen.Tap(Name(label, text), () => SendTap(label));
                     }
-                    else if (!string.IsNullOrWhiteSpace(text))
+                    else if (!string.IsNullOrWhiteSpace(text) && _inRow == 0)
                     {
                         screen.Line(text);
                     }
 
                     return;
                 case Button button:
-                    screen.Tap("(" + button.Text + ")", button.SendClicked, enabled);
+                    screen.Tap("(" + Name(button, button.Text, (button.ImageSource as FileImageSource)?.File) + ")", button.SendClicked, enabled);
                     return;
                 case ImageButton imageButton:
-                    screen.Tap("(" + (imageButton.Source?.ToString() ?? "knop") + ")", imageButton.SendClicked, enabled);
+                    screen.Tap("(" + Name(imageButton, (imageButton.Source as FileImageSource)?.File) + ")", imageButton.SendClicked, enabled);
                     return;
                 case Entry entry:
-                    screen.Field($"{entry.Placeholder}: {(entry.IsPassword ? new string('*', entry.Text?.Length ?? 0) : entry.Text)}", () => Focus(entry), t => TypeInto(entry, t), enabled);
+                    screen.Field($"{FieldName(entry.Placeholder)}: {(entry.IsPassword ? new string('*', entry.Text?.Length ?? 0) : entry.Text)}", () => Focus(entry), t => TypeInto(entry, t), enabled);
                     return;
                 case Editor editor:
-                    screen.Field($"{editor.Placeholder}: {editor.Text}", () => Focus(editor), t => TypeInto(editor, t), enabled);
+                    screen.Field($"{FieldName(editor.Placeholder)}: {editor.Text}", () => Focus(editor), t => TypeInto(editor, t), enabled);
                     return;
                 case SearchBar searchBar:
-                    screen.Field($"{searchBar.Placeholder}: {searchBar.Text}", () => Focus(searchBar), t =>
+                    screen.Field($"{FieldName(searchBar.Placeholder)}: {searchBar.Text}", () => Focus(searchBar), t =>
                     {
                         TypeInto(searchBar, t);
                         searchBar.OnSearchButtonPressed();
@@ -383,17 +384,12 @@ namespace DeviceHost
                     return;
             }
 
-            if (element is View tappable && HasTap(tappable))
+            if (element is View tappable && HasTap(tappable) && !HasInnerTapOverSameTexts(tappable))
             {
-                var texts = new ScreenWriter();
-                WriteChildren(texts, element);
-                var inner = texts.ToString().Replace(Environment.NewLine, " | ").Trim(' ', '|');
-                screen.Tap(string.IsNullOrEmpty(inner) ? "<" + element.GetType().Name + ">" : inner, () => SendTap(tappable), enabled);
-                if (texts.Taps.Count > 0 || texts.Types.Count > 0)
-                {
-                    WriteChildren(screen, element);
-                }
-
+                screen.Tap(Name(tappable, string.Join(" | ", Texts(element))), () => SendTap(tappable), enabled);
+                _inRow++;
+                WriteChildren(screen, element);
+                _inRow--;
                 return;
             }
 
@@ -407,6 +403,93 @@ namespace DeviceHost
                 Write(screen, child);
             }
         }
+
+        /// <summary>
+        /// The first of the texts with something readable (icon font glyphs are not), else the
+        /// view's AutomationId, else the command it is bound to, else its type.
+        /// </summary>
+        private static string Name(View view, params string[] texts)
+        {
+            return texts.Select(Readable).FirstOrDefault(t => t.Length > 0) ?? view.AutomationId ?? CommandPath(view) ?? "<" + view.GetType().Name + ">";
+        }
+
+        private static string Readable(string text) => new string((text ?? string.Empty).Where(c => c < '\uE000' || c > '\uF8FF').ToArray()).Trim();
+
+        /// <summary>
+        /// Whether a tappable view inside this one shows the same texts: a finger on them reaches
+        /// the inner one, so the outer one gets no line of its own.
+        /// </summary>
+        private static bool HasInnerTapOverSameTexts(View view)
+        {
+            var texts = Texts(view).ToList();
+            return texts.Count > 0 && Descendants(view).OfType<View>().Any(d => HasTap(d) && d.IsVisible && Texts(d).Concat(d is Label l ? new[] { Readable(l.Text) } : Array.Empty<string>()).SequenceEqual(texts));
+        }
+
+        private static IEnumerable<Element> Descendants(Element element)
+        {
+            foreach (var child in ((IElementController)element).LogicalChildren)
+            {
+                yield return child;
+                foreach (var inner in Descendants(child))
+                {
+                    yield return inner;
+                }
+            }
+        }
+
+        /// <summary>The texts of the visible labels inside an element, in order.</summary>
+        private static IEnumerable<string> Texts(Element element)
+        {
+            foreach (var child in ((IElementController)element).LogicalChildren)
+            {
+                if (child is VisualElement visual && !visual.IsVisible)
+                {
+                    continue;
+                }
+
+                var text = Readable((child as Label)?.Text);
+                if (text.Length > 0)
+                {
+                    yield return text;
+                }
+
+                foreach (var inner in Texts(child))
+                {
+                    yield return inner;
+                }
+            }
+        }
+
+        /// <summary>A compiled (XamlC) binding's last property name.</summary>
+        private static string CompiledPath(object binding)
+        {
+            var handlers = binding?.GetType().GetField("_handlers", BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(binding) as Array;
+            var last = handlers?.Length > 0 ? handlers.GetValue(handlers.Length - 1) : null;
+            return last?.GetType().GetProperty("PropertyName", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Instance)?.GetValue(last) as string;
+        }
+
+        /// <summary>The path of the binding on the view's Command (or its tap's), e.g. "NextCommand".</summary>
+        private static string CommandPath(View view)
+        {
+            var getContext = typeof(BindableObject).GetMethod("GetContext", BindingFlags.NonPublic | BindingFlags.Instance);
+            var targets = new List<BindableObject> { view };
+            targets.AddRange(view.GestureRecognizers.OfType<TapGestureRecognizer>());
+            foreach (var target in targets)
+            {
+                var property = target.GetType().GetField("CommandProperty", BindingFlags.Public | BindingFlags.Static | BindingFlags.FlattenHierarchy)?.GetValue(null) as BindableProperty;
+                var context = property == null ? null : getContext?.Invoke(target, new object[] { property });
+                var binding = context?.GetType().GetField("Binding")?.GetValue(context);
+                var path = (binding as Binding)?.Path ?? CompiledPath(binding);
+                if (!string.IsNullOrEmpty(path) && path != ".")
+                {
+                    return path;
+                }
+            }
+
+            return null;
+        }
+
+        private static string FieldName(string placeholder) => string.IsNullOrEmpty(placeholder) ? "veld" : placeholder;
 
         private static string Describe(View view) => view.AutomationId ?? string.Empty;
 
