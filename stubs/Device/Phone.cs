@@ -96,13 +96,17 @@ namespace DeviceHost
             return phone;
         }
 
-        /// <summary>Waits until the main loop has been quiet for QuietPeriod and no HTTP request is in flight.</summary>
+        /// <summary>
+        /// Waits until the main loop has been quiet for QuietPeriod, no HTTP request is in flight
+        /// and no spinner is on screen; false when IdleTimeout passed first.
+        /// </summary>
         public bool WaitForIdle()
         {
             var deadline = DateTime.UtcNow + IdleTimeout;
             while (DateTime.UtcNow < deadline)
             {
-                if (AndroidDevice.Loop.IsQuiet(QuietPeriod) && AndroidDevice.HttpIdle)
+                if (AndroidDevice.Loop.IsQuiet(QuietPeriod) && AndroidDevice.HttpIdle
+                    && !AndroidDevice.Loop.InvokeAsync(() => AndroidDevice.Dialogs.Any(d => HasSpinner(d.Window.DecorView))).GetAwaiter().GetResult())
                 {
                     return true;
                 }
@@ -331,7 +335,7 @@ namespace DeviceHost
             {
                 case Label label:
                     var text = label.Text ?? string.Concat(label.FormattedText?.Spans.Select(s => s.Text) ?? Enumerable.Empty<string>());
-                    if (HasTap(label))
+                    if (HasTap(label) && !IsDeadTap(label))
                     {
                         screen.Tap(Name(label, text), () => SendTap(label));
                     }
@@ -493,6 +497,13 @@ namespace DeviceHost
 
         private static string Describe(View view) => view.AutomationId ?? string.Empty;
 
+        /// <summary>A label-like button (an icon) whose Command is not set: a tap on it does nothing.</summary>
+        private static bool IsDeadTap(View view)
+        {
+            var command = view.GetType().GetProperty("Command");
+            return command != null && typeof(System.Windows.Input.ICommand).IsAssignableFrom(command.PropertyType) && command.GetValue(view) == null;
+        }
+
         private static bool HasTap(View view) => view.GestureRecognizers.OfType<TapGestureRecognizer>().Any();
 
         private static void SendTap(View view)
@@ -596,6 +607,17 @@ namespace DeviceHost
             }
 
             WriteNativeChildren(screen, view);
+        }
+
+        private static bool HasSpinner(AView view)
+        {
+            if (view is Android.Widget.ProgressBar)
+            {
+                return view.Visibility == Android.Views.ViewStates.Visible;
+            }
+
+            var group = view as Android.Views.ViewGroup;
+            return group != null && Enumerable.Range(0, group.ChildCount).Any(i => HasSpinner(group.GetChildAt(i)));
         }
 
         private void WriteNativeChildren(ScreenWriter screen, AView view)
