@@ -1,0 +1,119 @@
+using System;
+using System.Diagnostics;
+using System.IO;
+using System.Linq;
+using System.Text.RegularExpressions;
+using DeviceHost;
+using Xunit;
+
+[assembly: CollectionBehavior(DisableTestParallelization = true)]
+
+namespace SOLTALIX.App.Tests
+{
+    /// <summary>
+    /// The app on the stand-in phone, against its own backend on a free loopback port; a test
+    /// acts as a user through the screen text: find a numbered line, tap it, type into it.
+    /// </summary>
+    public sealed class AppUnderTest : IDisposable
+    {
+        public const string User = "demo";
+        public const string Password = "Welkom01!";
+        public const string Pin = "12345";
+
+        private readonly Process _backend;
+
+        private AppUnderTest(Process backend, Phone phone, string screen)
+        {
+            _backend = backend;
+            Phone = phone;
+            Screen = screen;
+        }
+
+        public Phone Phone { get; }
+
+        /// <summary>The screen after the last step.</summary>
+        public string Screen { get; private set; }
+
+        public static AppUnderTest Start()
+        {
+            var backend = StartBackend(out var apiUrl);
+            var phone = Phone.Start(typeof(SOLTALIX.App.Droid.MainActivity).Assembly, apiUrl);
+            return new AppUnderTest(backend, phone, phone.Screen());
+        }
+
+        /// <summary>Starts the app and goes through login, PIN, walkthrough and administratie to the dashboard.</summary>
+        public static AppUnderTest LoggedIn(string administratie = "Demo Handel B.V.")
+        {
+            var app = Start();
+            app.Type("Gebruikersnaam", User);
+            app.Type("Wachtwoord", Password);
+            app.Tap("(Inloggen)");
+            app.EnterPin(Pin);
+            app.EnterPin(Pin);
+            app.Tap("(Sluiten)");
+            app.Tap(administratie);
+            return app;
+        }
+
+        /// <summary>The number of the first actionable line that contains text.</summary>
+        public int Line(string text)
+        {
+            var line = Screen.Split('\n').FirstOrDefault(l => Regex.IsMatch(l, @"^\[\d+\]") && l.Contains(text))
+                ?? throw new InvalidOperationException($"No line with '{text}' on the screen:\n{Screen}");
+            return int.Parse(Regex.Match(line, @"^\[(\d+)\]").Groups[1].Value);
+        }
+
+        public string Tap(string text) => Screen = Phone.Tap(Line(text));
+
+        /// <summary>Types into the field that follows the label (or holds the placeholder) text.</summary>
+        public string Type(string label, string value)
+        {
+            var lines = Screen.Split('\n').ToList();
+            var at = lines.FindIndex(l => l.Contains(label));
+            var field = lines.Skip(at).First(l => Regex.IsMatch(l, @"^\[\d+\] (veld:|.*: )"));
+            return Screen = Phone.Type(int.Parse(Regex.Match(field, @"^\[(\d+)\]").Groups[1].Value), value);
+        }
+
+        public void EnterPin(string pin)
+        {
+            foreach (var digit in pin)
+            {
+                Tap($"({digit})");
+            }
+        }
+
+        public void Dispose()
+        {
+            try
+            {
+                _backend.Kill(true);
+            }
+            catch (InvalidOperationException)
+            {
+            }
+        }
+
+        private static Process StartBackend(out string apiUrl)
+        {
+            var output = AppContext.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar);
+            var root = output;
+            while (!File.Exists(Path.Combine(root, "SOLTALIX.App.sln")))
+            {
+                root = Path.GetDirectoryName(root);
+            }
+
+            // tests/SOLTALIX.App.Tests/bin/<Configuration>/<TargetFramework>
+            var configuration = Path.GetFileName(Path.GetDirectoryName(output));
+            var dll = Path.Combine(root, "stubs", "Backend", "bin", configuration, Path.GetFileName(output), "Backend.dll");
+            var backend = Process.Start(new ProcessStartInfo("dotnet", $"\"{dll}\" --port 0")
+            {
+                RedirectStandardOutput = true,
+                UseShellExecute = false,
+            });
+            var first = backend.StandardOutput.ReadLine() ?? throw new InvalidOperationException("The backend did not start");
+            apiUrl = Regex.Match(first, @"http://\S+").Value;
+            _ = backend.StandardOutput.ReadToEndAsync();
+            return backend;
+        }
+    }
+}
