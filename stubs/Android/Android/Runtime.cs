@@ -199,6 +199,9 @@ namespace Android.Runtime
         public static void Start(string dataDir)
         {
             DataDir = dataDir;
+            // The phone's locale: a Dutch phone.
+            System.Globalization.CultureInfo.DefaultThreadCurrentCulture = new System.Globalization.CultureInfo("nl-NL");
+            System.Globalization.CultureInfo.DefaultThreadCurrentUICulture = System.Globalization.CultureInfo.DefaultThreadCurrentCulture;
             Loop = new MainLoop();
             Activities.Clear();
             Dialogs.Clear();
