@@ -320,14 +320,15 @@ namespace DeviceHost
 
         private void Write(ScreenWriter screen, Element element)
         {
-            if (element is VisualElement visual && (!visual.IsVisible || visual.Opacity <= 0))
-            {
-                return;
-            }
-
+            // As on Android, a hidden element has its renderer too (a hidden date picker opens its dialog on focus).
             if (element is VisualElement withRenderer)
             {
                 Renderer(withRenderer);
+            }
+
+            if (element is VisualElement visual && (!visual.IsVisible || visual.Opacity <= 0))
+            {
+                return;
             }
 
             var enabled = (element as VisualElement)?.IsEnabled ?? true;
@@ -351,6 +352,9 @@ namespace DeviceHost
                 case ImageButton imageButton:
                     screen.Tap("(" + Name(imageButton, (imageButton.Source as FileImageSource)?.File) + ")", imageButton.SendClicked, enabled);
                     return;
+                case Entry entry when IsInputTransparent(entry):
+                    screen.Line($"{FieldName(entry.Placeholder)}: {entry.Text}");
+                    return;
                 case Entry entry:
                     screen.Field($"{FieldName(entry.Placeholder)}: {(entry.IsPassword ? new string('*', entry.Text?.Length ?? 0) : entry.Text)}", () => Focus(entry), t => TypeInto(entry, t), enabled);
                     return;
@@ -367,6 +371,9 @@ namespace DeviceHost
                 case Switch toggle:
                     screen.Tap((toggle.IsToggled ? "[aan] " : "[uit] ") + Describe(toggle), () => toggle.IsToggled = !toggle.IsToggled, enabled);
                     return;
+                case CheckBox checkBox when IsInputTransparent(checkBox):
+                    screen.Line((checkBox.IsChecked ? "[x] " : "[ ] ") + Describe(checkBox));
+                    return;
                 case CheckBox checkBox:
                     screen.Tap((checkBox.IsChecked ? "[x] " : "[ ] ") + Describe(checkBox), () => checkBox.IsChecked = !checkBox.IsChecked, enabled);
                     return;
@@ -378,6 +385,11 @@ namespace DeviceHost
                     return;
                 case TimePicker timePicker:
                     screen.Field($"tijd: {timePicker.Time:hh\\:mm} (type uu:mm)", null, t => timePicker.Time = TimeSpan.Parse(t), enabled);
+                    return;
+                case RefreshView refresh when refresh.Command != null:
+                    // Pull to refresh, as the renderer sets it.
+                    screen.Tap("(vernieuwen)", () => ((IVisualElementController)refresh).SetValueFromRenderer(RefreshView.IsRefreshingProperty, true), enabled);
+                    WriteChildren(screen, element);
                     return;
                 case CarouselView carousel:
                     if (carousel.CurrentItem != null && carousel.ItemTemplate != null)
@@ -502,6 +514,20 @@ namespace DeviceHost
         {
             var command = view.GetType().GetProperty("Command");
             return command != null && typeof(System.Windows.Input.ICommand).IsAssignableFrom(command.PropertyType) && command.GetValue(view) == null;
+        }
+
+        /// <summary>Touches go through the view (or a parent that passes it on) to what lies under it: it takes no typing.</summary>
+        private static bool IsInputTransparent(VisualElement element)
+        {
+            for (var e = element; e != null; e = e.Parent as VisualElement)
+            {
+                if (e.InputTransparent && (e == element || (e as Layout)?.CascadeInputTransparent != false))
+                {
+                    return true;
+                }
+            }
+
+            return false;
         }
 
         private static bool HasTap(View view) => view.GestureRecognizers.OfType<TapGestureRecognizer>().Any();

@@ -20,6 +20,8 @@ using Android.Runtime;
 using Xamarin.Forms.Internals;
 using AView = Android.Views.View;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Xamarin.Forms.DatePicker), typeof(Xamarin.Forms.Platform.Android.DatePickerRenderer))]
+
 namespace Xamarin.Forms
 {
     [AttributeUsage(AttributeTargets.Assembly, AllowMultiple = true)]
@@ -569,6 +571,55 @@ namespace Xamarin.Forms.Platform.Android
     {
         public CheckBoxRenderer(Context context) : base(context)
         {
+        }
+    }
+
+    /// <summary>
+    /// A date field: when it takes the focus it opens Android's date dialog (a date and OK or
+    /// Annuleren); OK sets the date, and the element loses the focus when the dialog closes.
+    /// </summary>
+    public class DatePickerRenderer : ViewRenderer<DatePicker, global::Android.Widget.EditText>
+    {
+        public DatePickerRenderer(Context context) : base(context)
+        {
+        }
+
+        protected override void OnElementChanged(ElementChangedEventArgs<DatePicker> e)
+        {
+            base.OnElementChanged(e);
+            if (e.NewElement != null)
+            {
+                Control.FocusChange += (s, args) =>
+                {
+                    if (args.HasFocus)
+                    {
+                        ShowDialog();
+                    }
+                };
+            }
+        }
+
+        private void ShowDialog()
+        {
+            ((IVisualElementController)Element).SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, true);
+            var picker = new global::Android.Widget.DatePicker(Context) { DateTime = Element.Date };
+            void Done()
+            {
+                Control.ClearFocus();
+                ((IVisualElementController)Element).SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, false);
+            }
+
+            var dialog = new global::Android.App.AlertDialog.Builder(Context)
+                .SetView(picker)
+                .SetNegativeButton("Annuleren", (s, e) => Done())
+                .SetPositiveButton("OK", (s, e) =>
+                {
+                    Element.Date = picker.DateTime.Date;
+                    Done();
+                })
+                .SetOnCancelListener((s, e) => Done())
+                .Create();
+            dialog.Show();
         }
     }
 
