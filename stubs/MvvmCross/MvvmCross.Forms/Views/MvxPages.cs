@@ -25,6 +25,7 @@ namespace MvvmCross.Forms.Views
             {
                 _viewModel = value;
                 BindingContext = value;
+                OnPropertyChanged(nameof(ViewModel));
                 OnViewModelSet();
             }
         }
@@ -70,6 +71,7 @@ namespace MvvmCross.Forms.Views
             {
                 _viewModel = value;
                 BindingContext = value;
+                OnPropertyChanged(nameof(ViewModel));
                 OnViewModelSet();
             }
         }
