@@ -199,8 +199,11 @@ namespace Android.Runtime
         public static void Start(string dataDir)
         {
             DataDir = dataDir;
-            // The phone's locale: a Dutch phone.
-            System.Globalization.CultureInfo.DefaultThreadCurrentCulture = new System.Globalization.CultureInfo("nl-NL");
+            // The phone's locale: a Dutch phone (whose number formats have two decimals, as Mono's
+            // culture tables on Android give; the machine's ICU data gives three).
+            var dutch = new System.Globalization.CultureInfo("nl-NL");
+            dutch.NumberFormat.NumberDecimalDigits = 2;
+            System.Globalization.CultureInfo.DefaultThreadCurrentCulture = dutch;
             System.Globalization.CultureInfo.DefaultThreadCurrentUICulture = System.Globalization.CultureInfo.DefaultThreadCurrentCulture;
             Loop = new MainLoop();
             Activities.Clear();
