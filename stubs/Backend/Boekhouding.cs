@@ -229,7 +229,7 @@ namespace SOLTALIX.Backend
                     && (!f.MutNummerVan.HasValue || m.MutatieNummer >= f.MutNummerVan) && (!f.MutNummerTot.HasValue || m.MutatieNummer <= f.MutNummerTot)
                     && (!f.BedragVan.HasValue || m.Bedrag >= f.BedragVan) && (!f.BedragTot.HasValue || m.Bedrag <= f.BedragTot)
                     && (f.Soort == MutatieSoort.OpeningsSaldo || m.Soort == f.Soort)
-                    && (!f.RelatieId.HasValue || m.RelatieId == f.RelatieId || m.MutatieRegels.Any(r => r.RelatieId == f.RelatieId))
+                    && (f.RelatieId is null or 0 || m.RelatieId == f.RelatieId || m.MutatieRegels.Any(r => r.RelatieId == f.RelatieId))
                     && (string.IsNullOrEmpty(f.BtwCode) || m.MutatieRegels.Any(r => string.Equals(r.BtwCode, f.BtwCode, StringComparison.OrdinalIgnoreCase)))
                     && (string.IsNullOrEmpty(f.Factuur) || Paging.Matches(f.Factuur, new[] { m.FactuurNummer }.Concat(m.MutatieRegels.Select(r => r.Factuur)).ToArray()))
                     && (string.IsNullOrEmpty(f.Omschrijving) || Paging.Matches(f.Omschrijving, m.Omschrijving ?? "\0"))
