@@ -22,10 +22,8 @@ namespace SOLTALIX.Backend
             {
                 var directory = Directory(c, c.Id());
                 new Check("Validation")
-                    .That(directory.ParentDirectoryId != null, "Id", "De hoofdmap kan niet worden verwijderd.")
-                    .That(!directory.IsMailEnHerkenInbox, "Id", "De Mail en Herken inbox kan niet worden verwijderd.")
-                    .That(c.Adm.Directories.All(d => d.ParentDirectoryId != directory.Id) && c.Adm.Files.All(f => f.DirectoryId != directory.Id), "Id", "Alleen een lege map kan worden verwijderd.");
-                c.Adm.Directories.Remove(directory);
+                    .That(directory.ParentDirectoryId != null, "Id", "De hoofdmap kan niet worden verwijderd.");
+                Remove(c.Adm, directory);
                 return new FileDto { Id = directory.Id, Naam = directory.Naam, Datum = directory.Datum, ScanStatus = ScanStatus.GeenStatus };
             }, key);
 
@@ -108,6 +106,14 @@ namespace SOLTALIX.Backend
         }
 
         private static DirectoryDto Directory(Call c, int id) => c.Adm.Directories.FirstOrDefault(d => d.Id == id) ?? throw ApiError.NotFound("Deze map bestaat niet.");
+
+        /// <summary>Removes the folder with its whole subtree: its folders and files.</summary>
+        private static void Remove(AdministratieData adm, DirectoryDto directory)
+        {
+            adm.Directories.Where(d => d.ParentDirectoryId == directory.Id).ToList().ForEach(d => Remove(adm, d));
+            adm.Files.RemoveAll(f => f.DirectoryId == directory.Id);
+            adm.Directories.Remove(directory);
+        }
 
         private static StoredFile File(Call c, int id) => c.Adm.Files.FirstOrDefault(f => f.Id == id) ?? throw ApiError.NotFound("Dit bestand bestaat niet.");
 

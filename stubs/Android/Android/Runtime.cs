@@ -140,6 +140,9 @@ namespace Android.Runtime
 
         public int RequestCode { get; }
 
+        /// <summary>Takes the answer (whether the person gave a file) instead of the caller's OnActivityResult.</summary>
+        public Action<bool> Answered { get; set; }
+
         /// <summary>"file", "gallery" or "camera".</summary>
         public string Kind => Intent.Action == Android.Provider.MediaStore.ActionImageCapture ? "camera"
             : (Intent.Type ?? string.Empty).StartsWith("image/") ? "gallery" : "file";
@@ -271,6 +274,17 @@ namespace Android.Runtime
             pausing?.StopInternal();
         }
 
+        /// <summary>
+        /// Opens the camera picker for a part of the device that takes the photo itself (a camera
+        /// view); done gets whether a photo was written to outputPath.
+        /// </summary>
+        public static void TakePhoto(string outputPath, Action<bool> done)
+        {
+            var intent = new Intent(Android.Provider.MediaStore.ActionImageCapture);
+            intent.PutExtra(Android.Provider.MediaStore.ExtraOutput, Android.Net.Uri.FromFile(new Java.IO.File(outputPath)));
+            Loop.Post(() => PendingRequest = new ActivityRequest(TopActivity, intent, -1) { Answered = done });
+        }
+
         /// <summary>Answers the open picker with a file of this machine, or cancels it (null).</summary>
         public static void AnswerRequest(string path)
         {
@@ -291,6 +305,12 @@ namespace Android.Runtime
                     data = new Intent();
                     data.SetData(Android.Net.Uri.FromFile(new Java.IO.File(path)));
                 }
+            }
+
+            if (request.Answered != null)
+            {
+                request.Answered(result == Result.Ok);
+                return;
             }
 
             request.Caller.ActivityResultInternal(request.RequestCode, result, data);

@@ -12,6 +12,7 @@ namespace SOLTALIX.App.Core.Ui.Views.Bestanden
 {
     [DesignTimeVisible(false)]
     [DetailPresentation]
+    [XamlCompilation(XamlCompilationOptions.Compile)]
     public partial class FolderPage : BaseContentPage<FolderViewModel>
     {
         public FolderPage()
