@@ -151,7 +151,19 @@ namespace DeviceHost
         /// <summary>Answers the open file, gallery or camera picker with a file of this machine.</summary>
         public string Pick(string path) => Act(() => () => AndroidDevice.AnswerRequest(Path.GetFullPath(path)), "pick");
 
-        /// <summary>Runs one command line (tap N, type N text, back, pick PATH) and returns the screen after it.</summary>
+        /// <summary>
+        /// Another app shares a file of this machine with the app: an intent with this action and
+        /// the file as its clip data, delivered to the app's activity on top.
+        /// </summary>
+        public string Share(string action, string path) => Act(() =>
+        {
+            var top = AndroidDevice.TopActivity ?? throw new InvalidOperationException("The app is not running.");
+            var intent = new Intent(Android.App.Application.Context, top.GetType()).SetAction(action);
+            intent.ClipData = new ClipData(Android.Net.Uri.FromFile(new Java.IO.File(Path.GetFullPath(path))));
+            return () => AndroidDevice.StartActivity(null, intent);
+        }, "share");
+
+        /// <summary>Runs one command line (tap N, type N text, back, pick PATH, share ACTION PATH) and returns the screen after it.</summary>
         public string Run(string command)
         {
             var parts = command.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
@@ -165,8 +177,10 @@ namespace DeviceHost
                     return Back();
                 case "pick" when parts.Length >= 2:
                     return Pick(command.Trim().Substring(5).Trim());
+                case "share" when parts.Length == 3:
+                    return Share(parts[1], parts[2]);
                 default:
-                    return "Commands: tap N | type N text | back | pick PATH | quit\n" + Screen();
+                    return "Commands: tap N | type N text | back | pick PATH | share ACTION PATH | quit\n" + Screen();
             }
         }
 
