@@ -334,14 +334,15 @@ namespace DeviceHost
 
         private void Write(ScreenWriter screen, Element element)
         {
-            if (element is VisualElement visual && (!visual.IsVisible || visual.Opacity <= 0))
-            {
-                return;
-            }
-
+            // Hidden elements have their renderers too (a hidden picker opens its dialog on focus).
             if (element is VisualElement withRenderer)
             {
                 Renderer(withRenderer);
+            }
+
+            if (element is VisualElement visual && (!visual.IsVisible || visual.Opacity <= 0))
+            {
+                return;
             }
 
             var enabled = (element as VisualElement)?.IsEnabled ?? true;

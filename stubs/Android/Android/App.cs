@@ -481,6 +481,28 @@ namespace Android.App
         }
     }
 
+    /// <summary>A date dialog: the device types the date into its date field; Annuleren cancels it.</summary>
+    public class DatePickerDialog : AlertDialog
+    {
+        public DatePickerDialog(Context context, EventHandler<DateSetEventArgs> callBack, int year, int monthOfYear, int dayOfMonth) : base(context)
+        {
+            var picker = new Android.Widget.DatePicker(context) { DateTime = new DateTime(year, monthOfYear + 1, dayOfMonth) };
+            SetView(picker);
+            DialogBuilder.SetNegativeButton("Annuleren", (s, e) => Cancel()).SetPositiveButton("OK", (s, e) =>
+                callBack?.Invoke(this, new DateSetEventArgs(picker.DateTime.Date)));
+        }
+
+        public class DateSetEventArgs : EventArgs
+        {
+            public DateSetEventArgs(DateTime date)
+            {
+                Date = date;
+            }
+
+            public DateTime Date { get; }
+        }
+    }
+
     public class DialogClickEventArgs : EventArgs
     {
         public DialogClickEventArgs(int which)

@@ -20,6 +20,8 @@ using Android.Runtime;
 using Xamarin.Forms.Internals;
 using AView = Android.Views.View;
 
+[assembly: Xamarin.Forms.ExportRenderer(typeof(Xamarin.Forms.DatePicker), typeof(Xamarin.Forms.Platform.Android.DatePickerRenderer))]
+
 namespace Xamarin.Forms
 {
     [AttributeUsage(AttributeTargets.Assembly, AllowMultiple = true)]
@@ -498,7 +500,7 @@ namespace Xamarin.Forms.Platform.Android
         {
         }
 
-        private void OnFocusChangeRequested(object sender, VisualElement.FocusRequestArgs e)
+        protected virtual void OnFocusChangeRequested(object sender, VisualElement.FocusRequestArgs e)
         {
             var view = NativeView ?? this;
             if (e.Focus)
@@ -570,6 +572,44 @@ namespace Xamarin.Forms.Platform.Android
         public CheckBoxRenderer(Context context) : base(context)
         {
         }
+    }
+
+    /// <summary>
+    /// Xamarin.Forms' DatePicker: focusing it opens the date dialog; a chosen date is set on the
+    /// picker, and the dialog's closing (a date or a cancel) unfocuses it.
+    /// </summary>
+    public class DatePickerRenderer : ViewRenderer<DatePicker, global::Android.Widget.EditText>
+    {
+        private static readonly BindablePropertyKey IsFocusedKey = (BindablePropertyKey)typeof(VisualElement)
+            .GetField("IsFocusedPropertyKey", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+
+        private global::Android.App.DatePickerDialog _dialog;
+
+        public DatePickerRenderer(Context context) : base(context)
+        {
+        }
+
+        protected override void OnFocusChangeRequested(object sender, VisualElement.FocusRequestArgs e)
+        {
+            e.Result = true;
+            if (!e.Focus)
+            {
+                _dialog?.Dismiss();
+                return;
+            }
+
+            var date = Element.Date;
+            _dialog = new global::Android.App.DatePickerDialog(Context, (s, args) =>
+            {
+                Element.Date = args.Date;
+                SetFocused(false);
+            }, date.Year, date.Month - 1, date.Day);
+            _dialog.CancelEvent += (s, args) => SetFocused(false);
+            SetFocused(true);
+            _dialog.Show();
+        }
+
+        private void SetFocused(bool focused) => ((IElementController)Element).SetValueFromRenderer(IsFocusedKey, focused);
     }
 
     public abstract class PlatformEffect : PlatformEffect<global::Android.Views.ViewGroup, AView>

@@ -51,7 +51,7 @@ namespace SOLTALIX.App.Core.Models.Filters
                 _relatie = value;
                 // int.Parse throws if the picker Id is null or not numeric; a null picker clears
                 // RelatieId to null.
-                RelatieId = _relatie == null ? default : int.Parse(_relatie?.Id);
+                RelatieId = _relatie == null ? default(int?) : int.Parse(_relatie?.Id);
             }
         }
     }
@@ -94,7 +94,7 @@ namespace SOLTALIX.App.Core.Models.Filters
             set
             {
                 _relatie = value;
-                RelatieId = _relatie == null ? default : int.Parse(_relatie?.Id);
+                RelatieId = _relatie == null ? default(int?) : int.Parse(_relatie?.Id);
             }
         }
 
@@ -155,7 +155,7 @@ namespace SOLTALIX.App.Core.Models.Filters
             set
             {
                 _relatie = value;
-                RelatieId = _relatie == null ? default : int.Parse(_relatie?.Id);
+                RelatieId = _relatie == null ? default(int?) : int.Parse(_relatie?.Id);
             }
         }
 
