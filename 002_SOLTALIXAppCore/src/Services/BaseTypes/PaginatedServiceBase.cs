@@ -74,11 +74,12 @@ namespace SOLTALIX.App.Core.Services.BaseTypes
         }
 
         /// <summary>
-        /// Fetches a further page; unlike GetDataImpl it never calls OnSuccessfulResponse.
+        /// Fetches the page after the stored one, with the request's filter; unlike GetDataImpl it
+        /// never calls OnSuccessfulResponse.
         /// </summary>
         public virtual async Task<ServiceResult<TResult>> LoadMoreData(IListRequestDto listRequest = null)
         {
-            var response = await _client.GetItems(listRequest);
+            var response = await _client.GetItems(GetPagingInformation(listRequest).NextPageListRequest(listRequest));
 
             if (response.Success)
             {
