@@ -74,6 +74,11 @@ namespace SOLTALIX.App.Tests
             var api = new BackendApi();
             Assert.Equal(File.ReadAllBytes(pdf), api.Download((int)api.File(Path.GetFileName(pdf))["id"]));
             Assert.Equal(new byte[] { 0xFF, 0xD8 }, api.Download((int)api.File("Foto bon.jpg")["id"]).Take(2));
+
+            // The stored PDF has no page table: its preview fails with a message.
+            app.Tap(Path.GetFileNameWithoutExtension(pdf));
+            app.Tap("(Openen)");
+            Assert.Contains("Het document kon niet worden geladen.", app.Screen);
         }
 
         [Fact]
