@@ -128,6 +128,29 @@ namespace SOLTALIX.App.Tests
             Assert.Empty(app.Phone.Errors);
         }
 
+        [Fact]
+        public void Without_grootboek_and_archive_rights_a_row_and_a_shared_file_are_refused()
+        {
+            var data = JObject.Parse(System.IO.File.ReadAllText(AppUnderTest.BackendDataFile));
+            var rechten = data["users"][0]["permissies"];
+            rechten.Single(p => (int)p["permissionKey"] == 6)["view"] = false;
+            rechten.Single(p => (int)p["permissionKey"] == 1)["create"] = false;
+            var dataFile = System.IO.Path.Combine(System.IO.Path.GetTempPath(), $"soltalix-rechten-{Guid.NewGuid():N}.json");
+            System.IO.File.WriteAllText(dataFile, data.ToString());
+
+            using var app = AppUnderTest.LoggedIn(dataFile: dataFile);
+            Book(new BackendApi());
+            app.Tap("tab Meer");
+            app.Tap("Balans");
+            app.Tap("Bank");
+            Assert.Contains("Je hebt geen rechten voor deze actie.", app.Screen);
+            Assert.Contains("== Balans ==", app.Screen);
+
+            app.Share("EBINTERNALSHARE", BestandenTests.Jpeg());
+            Assert.Contains("Je hebt geen permissies om bestanden toe te voegen", app.Screen);
+            Assert.Contains("== Balans ==", app.Screen);
+        }
+
         private static int Year => DateTime.Today.Year;
 
         /// <summary>
