@@ -78,7 +78,7 @@ namespace SOLTALIX.App.Core.Services.BaseTypes
         /// </summary>
         public virtual async Task<ServiceResult<TResult>> LoadMoreData(IListRequestDto listRequest = null)
         {
-            var response = await _client.GetItems(listRequest);
+            var response = await _client.GetItems(GetPagingInformation(listRequest).NextPageListRequest(listRequest));
 
             if (response.Success)
             {
@@ -102,14 +102,16 @@ namespace SOLTALIX.App.Core.Services.BaseTypes
         }
 
         /// <summary>
-        /// Shared by GetData and ReloadAllPages; reloadAllData only decides the overwrite flag
-        /// given to ProcessItems.
+        /// Shared by GetData and ReloadAllPages; reloadAllData decides the pages asked for and the
+        /// overwrite flag given to ProcessItems.
         /// </summary>
         private async Task<ServiceResult<TResult>> GetDataImpl(bool reloadAllData, IListRequestDto listRequest)
         {
             Logger.Debug(this, $"Getting latest {typeof(TModel).FriendlyName().ToLowerInvariant()}s from server");
 
-            var response = await _client.GetItems(listRequest);
+            var response = await _client.GetItems(reloadAllData
+                ? GetPagingInformation(listRequest).ReloadCurrentPagesListRequest(listRequest)
+                : PagingInformationExtensions.NextPageListRequest(null, listRequest));
 
             if (response.Success)
             {
