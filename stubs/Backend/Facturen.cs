@@ -78,7 +78,7 @@ namespace SOLTALIX.Backend
                     && (string.IsNullOrWhiteSpace(f.TrefwoordRegels) || x.FactuurRegels.Any(r => Paging.Matches(f.TrefwoordRegels, r.Omschrijving, r.Code)))
                     && (string.IsNullOrWhiteSpace(f.MachtigingsKenmerk) || Paging.Matches(f.MachtigingsKenmerk, x.IncassoGegevens?.MachtigingKenmerk ?? "\0"))
                     && (!f.AutomatischeIncasso || x.Incasseren)
-                    && (!f.RelatieId.HasValue || x.RelatieId == f.RelatieId)
+                    && (f.RelatieId.GetValueOrDefault() == 0 || x.RelatieId == f.RelatieId)
                     && Paging.Matches(f.SearchTerm, x.FactuurNummer, x.RelatieNaam, x.Kenmerk));
                 var sorted = f.SortBy switch
                 {
@@ -96,7 +96,7 @@ namespace SOLTALIX.Backend
             {
                 var factuur = Json.Copy<Factuur>(c.Body<CreateFactuurDto>());
                 factuur.Id = c.Adm.NextId("facturen", c.Adm.Facturen, x => x.Id);
-                factuur.FactuurNummer = NextNummer(c.Adm);
+                factuur.FactuurNummer = Nummer(c.Adm, factuur.FactuurNummer, null) ?? NextNummer(c.Adm);
                 foreach (var regel in factuur.FactuurRegels ?? new List<FactuurRegelDto>())
                 {
                     regel.Id = NextRegelId(c.Adm);
@@ -126,7 +126,7 @@ namespace SOLTALIX.Backend
 
                 var factuur = Json.Copy<Factuur>((CreateFactuurDto)update);
                 factuur.FactuurRegels = regels;
-                factuur.FactuurNummer = stored.FactuurNummer;
+                factuur.FactuurNummer = Nummer(c.Adm, factuur.FactuurNummer, stored) ?? stored.FactuurNummer;
                 factuur.MailCount = stored.MailCount;
                 factuur.PrintCount = stored.PrintCount;
                 factuur.MutatieNummer = stored.MutatieNummer;
@@ -243,6 +243,14 @@ namespace SOLTALIX.Backend
         private static Factuur Find(Call c) => c.Adm.Facturen.FirstOrDefault(x => x.Id == c.Id()) ?? throw ApiError.NotFound("Deze factuur bestaat niet.");
 
         private static string NextNummer(AdministratieData adm) => Paging.Next(adm.Facturen.Select(f => f.FactuurNummer), $"{Dates.Today.Year}0001");
+
+        /// <summary>The number asked for (trimmed), when given and not in use by another factuur.</summary>
+        private static string Nummer(AdministratieData adm, string nummer, Factuur self)
+        {
+            nummer = string.IsNullOrWhiteSpace(nummer) ? null : nummer.Trim();
+            new Check("Validation").That(nummer == null || adm.Facturen.All(f => f == self || f.FactuurNummer != nummer), "FactuurNummer", "Dit factuurnummer is al in gebruik.");
+            return nummer;
+        }
 
         private static int NextRegelId(AdministratieData adm) =>
             adm.NextId("factuurregels", adm.Facturen.SelectMany(f => f.FactuurRegels ?? new List<FactuurRegelDto>()), r => r.Id);

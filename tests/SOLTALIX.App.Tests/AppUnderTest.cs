@@ -72,6 +72,8 @@ namespace SOLTALIX.App.Tests
 
         public string Tap(string text) => Screen = Phone.Tap(Line(text));
 
+        public string Back() => Screen = Phone.Back();
+
         /// <summary>Types into the field that follows the label (or holds the placeholder) text; a line that is exactly the label goes first.</summary>
         public string Type(string label, string value)
         {
