@@ -74,8 +74,7 @@ namespace SOLTALIX.App.Core.Services.BaseTypes
         }
 
         /// <summary>
-        /// Fetches the page after the stored one, with the request's filter; unlike GetDataImpl it
-        /// never calls OnSuccessfulResponse.
+        /// Fetches a further page; unlike GetDataImpl it never calls OnSuccessfulResponse.
         /// </summary>
         public virtual async Task<ServiceResult<TResult>> LoadMoreData(IListRequestDto listRequest = null)
         {
