@@ -10,7 +10,7 @@ namespace SOLTALIX.App.Tests
     public class BestandenTests
     {
         [Fact]
-        public void Camera_scan_crops_and_deletes_photos_and_stores_two_as_one_pdf()
+        public void Camera_scan_crops_and_deletes_photos_and_stores_two_as_one_pdf_that_is_previewed()
         {
             using var app = OpenArchive();
             app.Tap("(Toevoegen)");
@@ -45,6 +45,11 @@ namespace SOLTALIX.App.Tests
             var api = new BackendApi();
             var file = api.File("Bonnetjes.pdf");
             Assert.StartsWith("%PDF", System.Text.Encoding.ASCII.GetString(api.Download((int)file["id"]).Take(4).ToArray()));
+
+            app.Tap("Bonnetjes");
+            app.Tap("(Openen)");
+            Assert.Contains("== Bonnetjes ==", app.Screen);
+            Assert.Contains("1 / 2", app.Screen);
             Assert.Empty(app.Phone.Errors);
         }
 

@@ -105,7 +105,7 @@ namespace SOLTALIX.App.Tests
         }
 
         [Fact]
-        public void Open_post_details_show_the_bijlage_and_open_it()
+        public void Open_post_details_open_the_bijlage_and_the_factuur_pdf()
         {
             using var app = AppUnderTest.LoggedIn();
             var api = new BackendApi();
@@ -114,6 +114,11 @@ namespace SOLTALIX.App.Tests
             var mutatie = JObject.Parse(Mutatie(1, $"{Year}-04-01", Crediteuren, 2, "INK-78", "Bureau", (Kantoorkosten, 100, 21, "HOOG_INK")));
             mutatie["bestandKoppelId"] = bon;
             api.Post("v4/mutaties", mutatie.ToString());
+            api.Post("v4/facturen", JsonConvert.SerializeObject(new
+            {
+                relatieId = 1, verwerkenInBoekhouding = true, factuurDatum = $"{Year}-05-01",
+                factuurRegels = new[] { new { aantal = 1, btwCode = "HOOG_VERK", prijsPerEenheidExclusief = 500, tegenrekeningId = OmzetHoog, omschrijving = "Advies mei" } }
+            }));
 
             app.Tap("tab Meer");
             app.Tap("Openstaande posten");
@@ -125,6 +130,14 @@ namespace SOLTALIX.App.Tests
             app.Tap("bon.jpg");
             Assert.Contains("== bon ==", app.Screen);
             Assert.Contains(".jpg", app.Screen);
+
+            app.Back();
+            app.Back();
+            app.Tap("(Te ontvangen)");
+            app.Tap($"{Year}0001");
+            app.Tap("(menu) Download");
+            Assert.Contains($"== {Year}0001 ==", app.Screen);
+            Assert.Contains("1 / 1", app.Screen);
             Assert.Empty(app.Phone.Errors);
         }
 
