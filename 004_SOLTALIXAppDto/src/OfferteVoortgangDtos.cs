@@ -12,6 +12,9 @@ namespace SOLTALIX.App.Dto
     {
         [JsonProperty("datum")]
         public DateTime Datum { get; set; }
+
+        [JsonProperty("voortgangsoortNaam")]
+        public string VoortgangsoortNaam { get; set; }
     }
 
     public class OfferteVoortgangDetailsDto : OfferteVoortgangDto

@@ -237,7 +237,9 @@ namespace SOLTALIX.Backend
             new Check("Validation")
                 .That(c.Adm.VoortgangSoorten.Any(v => v.Id == dto.VoortgangsoortId), "VoortgangsoortId", "Kies een soort voortgang.")
                 .Required(dto.Onderwerp, "Onderwerp", "Het onderwerp");
-            return Json.Copy<OfferteVoortgangDto>(dto);
+            var voortgang = Json.Copy<OfferteVoortgangDto>(dto);
+            voortgang.VoortgangsoortNaam = c.Adm.VoortgangSoorten.First(v => v.Id == dto.VoortgangsoortId).Naam;
+            return voortgang;
         }
 
         private static OfferteAfspraakDto ValidAfspraak(Call c, CreateUpdateOfferteAfspraakDto dto)

@@ -65,13 +65,27 @@ namespace SOLTALIX.App.Tests
 
         public string Tap(string text) => Screen = Phone.Tap(Line(text));
 
-        /// <summary>Types into the field that follows the label (or holds the placeholder) text.</summary>
+        /// <summary>Types into the field that follows the label (or holds the placeholder) text; a line that is exactly the label goes first.</summary>
         public string Type(string label, string value)
         {
             var lines = Screen.Split('\n').ToList();
-            var at = lines.FindIndex(l => l.Contains(label));
+            var at = lines.FindIndex(l => l.Trim() == label);
+            at = at >= 0 ? at : lines.FindIndex(l => l.Contains(label));
             var field = lines.Skip(at).First(l => Regex.IsMatch(l, @"^\[\d+\] (veld:|.*: )"));
             return Screen = Phone.Type(int.Parse(Regex.Match(field, @"^\[(\d+)\]").Groups[1].Value), value);
+        }
+
+        /// <summary>Reads the screen again until it shows text: work after a delay (Task.Delay) comes after the phone went idle.</summary>
+        public string WaitFor(string text, int seconds = 10)
+        {
+            var deadline = DateTime.UtcNow.AddSeconds(seconds);
+            while (!Screen.Contains(text) && DateTime.UtcNow < deadline)
+            {
+                System.Threading.Thread.Sleep(100);
+                Screen = Phone.Screen();
+            }
+
+            return Screen;
         }
 
         public void EnterPin(string pin)

@@ -199,8 +199,10 @@ namespace Android.Runtime
         public static void Start(string dataDir)
         {
             DataDir = dataDir;
-            // The phone's locale: a Dutch phone.
-            System.Globalization.CultureInfo.DefaultThreadCurrentCulture = new System.Globalization.CultureInfo("nl-NL");
+            // The phone's locale: a Dutch phone. Android's culture data gives "F" two decimals (ICU's gives three).
+            var dutch = new System.Globalization.CultureInfo("nl-NL");
+            dutch.NumberFormat.NumberDecimalDigits = 2;
+            System.Globalization.CultureInfo.DefaultThreadCurrentCulture = dutch;
             System.Globalization.CultureInfo.DefaultThreadCurrentUICulture = System.Globalization.CultureInfo.DefaultThreadCurrentCulture;
             Loop = new MainLoop();
             Activities.Clear();
