@@ -38,7 +38,7 @@ namespace SOLTALIX.Backend
             {
                 var offerte = Json.Copy<Offerte>(c.Body<CreateOfferteDto>());
                 offerte.Id = c.Adm.NextId("offertes", c.Adm.Offertes, o => o.Id);
-                offerte.OfferteNummer = NextNummer(c.Adm);
+                offerte.OfferteNummer = string.IsNullOrWhiteSpace(offerte.OfferteNummer) ? NextNummer(c.Adm) : offerte.OfferteNummer;
                 offerte.AanmaakDatum = DateTime.UtcNow;
                 offerte.AanmaakGebruikerNaam = c.User.Name;
                 foreach (var regel in offerte.OfferteRegels ?? new List<OfferteRegelDto>())
@@ -78,8 +78,23 @@ namespace SOLTALIX.Backend
             api.Post("v4/offertes/mail", c =>
             {
                 var request = c.Body<OfferteEmailRequestDto>();
-                Find(c, request.OfferteId);
-                return new EmailResponseDto { ErrorMessage = FactuurRoutes.Send(c.Store, request) };
+                var offerte = Find(c, request.OfferteId);
+                var error = FactuurRoutes.Send(c.Store, request);
+                if (error == null)
+                {
+                    // The sent mail goes into the offerte's voortgang, which the app reloads after sending.
+                    var soort = c.Adm.VoortgangSoorten.FirstOrDefault(v => v.Naam == "E-mail") ?? c.Adm.VoortgangSoorten.FirstOrDefault();
+                    offerte.Voortgang.Add(new OfferteVoortgangDto
+                    {
+                        Id = c.Adm.NextId("voortgang", c.Adm.Offertes.SelectMany(o => o.Voortgang), v => v.Id),
+                        VoortgangsoortId = soort?.Id ?? 0,
+                        VoortgangsoortNaam = soort?.Naam,
+                        Onderwerp = request.Subject,
+                        Datum = DateTime.UtcNow
+                    });
+                }
+
+                return new EmailResponseDto { ErrorMessage = error };
             }, key);
 
             api.Get("v4/offertes/{id:int}/maildata/{sjabloonId:int}", c =>

@@ -2,7 +2,9 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Text;
 using System.Text.RegularExpressions;
+using System.Threading.Tasks;
 using DeviceHost;
 using Xunit;
 
@@ -22,9 +24,12 @@ namespace SOLTALIX.App.Tests
 
         private readonly Process _backend;
 
-        private AppUnderTest(Process backend, Phone phone, string screen)
+        private readonly StringBuilder _backendOutput;
+
+        private AppUnderTest(Process backend, StringBuilder backendOutput, Phone phone, string screen)
         {
             _backend = backend;
+            _backendOutput = backendOutput;
             Phone = phone;
             Screen = screen;
         }
@@ -34,17 +39,19 @@ namespace SOLTALIX.App.Tests
         /// <summary>The screen after the last step.</summary>
         public string Screen { get; private set; }
 
-        public static AppUnderTest Start()
+        /// <summary>Starts the backend (with dataFile in place of its data.json, when given) and the app.</summary>
+        public static AppUnderTest Start(string dataFile = null)
         {
-            var backend = StartBackend(out var apiUrl);
+            var backendOutput = new StringBuilder();
+            var backend = StartBackend(dataFile, backendOutput, out var apiUrl);
             var phone = Phone.Start(typeof(SOLTALIX.App.Droid.MainActivity).Assembly, apiUrl);
-            return new AppUnderTest(backend, phone, phone.Screen());
+            return new AppUnderTest(backend, backendOutput, phone, phone.Screen());
         }
 
         /// <summary>Starts the app and goes through login, PIN, walkthrough and administratie to the dashboard.</summary>
-        public static AppUnderTest LoggedIn(string administratie = "Demo Handel B.V.")
+        public static AppUnderTest LoggedIn(string administratie = "Demo Handel B.V.", string dataFile = null)
         {
-            var app = Start();
+            var app = Start(dataFile);
             app.Type("Gebruikersnaam", User);
             app.Type("Wachtwoord", Password);
             app.Tap("(Inloggen)");
@@ -107,7 +114,22 @@ namespace SOLTALIX.App.Tests
             }
         }
 
-        private static Process StartBackend(out string apiUrl)
+        /// <summary>What the backend printed (e.g. "Mail to ...: subject" for each mail it sends).</summary>
+        public string BackendOutput
+        {
+            get
+            {
+                lock (_backendOutput)
+                {
+                    return _backendOutput.ToString();
+                }
+            }
+        }
+
+        /// <summary>The backend's own data file, e.g. to write a changed copy for Start(dataFile).</summary>
+        public static string BackendDataFile => Path.Combine(Path.GetDirectoryName(BackendDll()), "data.json");
+
+        private static string BackendDll()
         {
             var output = AppContext.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar);
             var root = output;
@@ -118,15 +140,30 @@ namespace SOLTALIX.App.Tests
 
             // tests/SOLTALIX.App.Tests/bin/<Configuration>/<TargetFramework>
             var configuration = Path.GetFileName(Path.GetDirectoryName(output));
-            var dll = Path.Combine(root, "stubs", "Backend", "bin", configuration, Path.GetFileName(output), "Backend.dll");
-            var backend = Process.Start(new ProcessStartInfo("dotnet", $"\"{dll}\" --port 0")
+            return Path.Combine(root, "stubs", "Backend", "bin", configuration, Path.GetFileName(output), "Backend.dll");
+        }
+
+        private static Process StartBackend(string dataFile, StringBuilder output, out string apiUrl)
+        {
+            var data = dataFile == null ? string.Empty : $" --data \"{dataFile}\"";
+            var backend = Process.Start(new ProcessStartInfo("dotnet", $"\"{BackendDll()}\" --port 0{data}")
             {
                 RedirectStandardOutput = true,
                 UseShellExecute = false,
             });
             var first = backend.StandardOutput.ReadLine() ?? throw new InvalidOperationException("The backend did not start");
             apiUrl = Regex.Match(first, @"http://\S+").Value;
-            _ = backend.StandardOutput.ReadToEndAsync();
+            _ = Task.Run(() =>
+            {
+                string line;
+                while ((line = backend.StandardOutput.ReadLine()) != null)
+                {
+                    lock (output)
+                    {
+                        output.AppendLine(line);
+                    }
+                }
+            });
             return backend;
         }
     }
