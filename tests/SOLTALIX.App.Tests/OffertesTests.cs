@@ -85,11 +85,7 @@ namespace SOLTALIX.App.Tests
             app.Tap("(Opslaan)");
             app.WaitFor("3 x | Bruidstaart | € 150,00");
 
-            app.Tap("1 x | Bezorging");
-            app.WaitFor("== Regel wijzigen ==");
-            app.Tap("(menu) Verwijderen");
-            app.WaitFor("Weet je zeker dat je deze regel wilt verwijderen?");
-            app.Tap("(OK)");
+            DeleteInForm(app, "1 x | Bezorging", "deze regel");
             app.WaitFor("== 20260001 ==");
             Assert.DoesNotContain("Bezorging", app.WaitFor("€ 181,50"));
             Assert.Contains("€ 150,00", app.Screen);
@@ -118,11 +114,7 @@ namespace SOLTALIX.App.Tests
             app.WaitFor("De voortgang is gewijzigd.");
             Assert.Contains("Telefoongesprek | Klant teruggebeld", app.Screen);
 
-            app.Tap("Klant teruggebeld");
-            app.WaitFor("== Voortgang wijzigen ==");
-            app.Tap("(menu) Verwijderen");
-            app.WaitFor("Weet je zeker dat je deze voortgang wilt verwijderen?");
-            app.Tap("(OK)");
+            DeleteInForm(app, "Klant teruggebeld", "deze voortgang");
             Assert.DoesNotContain("Klant teruggebeld", app.WaitFor("De voortgang is verwijderd."));
         }
 
@@ -146,11 +138,7 @@ namespace SOLTALIX.App.Tests
             app.WaitFor("De afspraak is gewijzigd.");
             Assert.Contains("Demo Gebruiker | Proeverij met bruidspaar", app.Screen);
 
-            app.Tap("Proeverij met bruidspaar");
-            app.WaitFor("== Afspraak wijzigen ==");
-            app.Tap("(menu) Verwijderen");
-            app.WaitFor("Weet je zeker dat je deze afspraak wilt verwijderen?");
-            app.Tap("(OK)");
+            DeleteInForm(app, "Proeverij met bruidspaar", "deze afspraak");
             Assert.DoesNotContain("Proeverij", app.WaitFor("De afspraak is verwijderd."));
         }
 
@@ -221,6 +209,16 @@ namespace SOLTALIX.App.Tests
             app.Phone.Tap(int.Parse(Regex.Match(field, @"^\[(\d+)\]").Groups[1].Value));
             app.WaitFor("== Selecteer ");
             app.Tap(item);
+        }
+
+        /// <summary>Opens the row's form, taps Verwijderen and confirms ("Weet je zeker dat je {what} wilt verwijderen?").</summary>
+        private static void DeleteInForm(AppUnderTest app, string row, string what)
+        {
+            app.Tap(row);
+            app.WaitFor(" wijzigen ==");
+            app.Tap("(menu) Verwijderen");
+            app.WaitFor($"Weet je zeker dat je {what} wilt verwijderen?");
+            app.Tap("(OK)");
         }
 
         /// <summary>Reads the screen again until text is gone from it (10 s at most).</summary>
