@@ -357,6 +357,17 @@ namespace DeviceHost
                 case Editor editor:
                     screen.Field($"{FieldName(editor.Placeholder)}: {editor.Text}", () => Focus(editor), t => TypeInto(editor, t), enabled);
                     return;
+                case WebView webView when (Renderer(webView) as AView)?.FindFocusTarget() is Android.Webkit.WebView page:
+                    if (page.IsEditable)
+                    {
+                        screen.Field($"web: {page.Text}", null, page.Type, enabled);
+                    }
+                    else if (!string.IsNullOrEmpty(page.Text))
+                    {
+                        screen.Line(page.Text);
+                    }
+
+                    return;
                 case SearchBar searchBar:
                     screen.Field($"{FieldName(searchBar.Placeholder)}: {searchBar.Text}", () => Focus(searchBar), t =>
                     {

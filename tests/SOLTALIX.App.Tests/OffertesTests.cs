@@ -100,10 +100,16 @@ namespace SOLTALIX.App.Tests
             app.WaitFor("== Voortgang toevoegen ==");
             Pick(app, "Soort *", "Telefoongesprek");
             app.Type("Onderwerp", "Klant gebeld");
+            app.Tap("Omschrijving");
+            app.WaitFor("web: ");
+            app.Type("web: ", "Wil een proefstuk");
+            app.Tap("(menu) Gereed");
+            app.WaitFor("== Voortgang toevoegen ==");
             app.Tap("(Opslaan)");
             Assert.Contains("De voortgang is toegevoegd.", app.WaitFor("De voortgang is toegevoegd."));
 
             app.Tap("Voortgang");
+            Assert.Contains("Telefoongesprek | Klant gebeld | Wil een proefstuk", app.WaitFor("Wil een proefstuk"));
             app.Tap("Klant gebeld");
             app.WaitFor("== Voortgang wijzigen ==");
             app.Type("Onderwerp", string.Empty);
