@@ -193,7 +193,7 @@ namespace SOLTALIX.App.Tests
         }
 
         [Fact]
-        public void Without_edit_rights_the_details_offer_no_changes()
+        public void Without_edit_rights_the_details_offer_only_the_pdf()
         {
             var data = JObject.Parse(File.ReadAllText(Data()));
             var permissie = data["users"][0]["permissies"].First(p => (int)p["permissionKey"] == 12);
@@ -205,6 +205,10 @@ namespace SOLTALIX.App.Tests
             Assert.DoesNotContain("(menu) Meer", app.Screen);
             Assert.DoesNotContain("Voortgang toevoegen", app.Screen);
             Assert.DoesNotContain("Product of dienst toevoegen", app.Screen);
+
+            app.Tap("(menu) Download");
+            Assert.Contains("== 20260001 ==", app.WaitFor("(menu) Delen"));
+            Assert.Contains("1 / 1", app.Screen);
         }
 
         /// <summary>Opens the picker of the field under label and picks item.</summary>
