@@ -151,7 +151,19 @@ namespace DeviceHost
         /// <summary>Answers the open file, gallery or camera picker with a file of this machine.</summary>
         public string Pick(string path) => Act(() => () => AndroidDevice.AnswerRequest(Path.GetFullPath(path)), "pick");
 
-        /// <summary>Runs one command line (tap N, type N text, back, pick PATH) and returns the screen after it.</summary>
+        /// <summary>
+        /// Another app shares a file of this machine with the app: an intent with this action and
+        /// the file as its clip data, delivered to the app's activity on top.
+        /// </summary>
+        public string Share(string action, string path) => Act(() =>
+        {
+            var top = AndroidDevice.TopActivity ?? throw new InvalidOperationException("The app is not running.");
+            var intent = new Intent(Android.App.Application.Context, top.GetType()).SetAction(action);
+            intent.ClipData = new ClipData(Android.Net.Uri.FromFile(new Java.IO.File(Path.GetFullPath(path))));
+            return () => AndroidDevice.StartActivity(null, intent);
+        }, "share");
+
+        /// <summary>Runs one command line (tap N, type N text, back, pick PATH, share ACTION PATH) and returns the screen after it.</summary>
         public string Run(string command)
         {
             var parts = command.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
@@ -165,8 +177,10 @@ namespace DeviceHost
                     return Back();
                 case "pick" when parts.Length >= 2:
                     return Pick(command.Trim().Substring(5).Trim());
+                case "share" when parts.Length == 3:
+                    return Share(parts[1], parts[2]);
                 default:
-                    return "Commands: tap N | type N text | back | pick PATH | quit\n" + Screen();
+                    return "Commands: tap N | type N text | back | pick PATH | share ACTION PATH | quit\n" + Screen();
             }
         }
 
@@ -320,7 +334,7 @@ namespace DeviceHost
 
         private void Write(ScreenWriter screen, Element element)
         {
-            // As on Android, a hidden element has its renderer too (a hidden date picker opens its dialog on focus).
+            // Hidden elements have their renderers too (a hidden picker opens its dialog on focus).
             if (element is VisualElement withRenderer)
             {
                 Renderer(withRenderer);
@@ -360,6 +374,17 @@ namespace DeviceHost
                     return;
                 case Editor editor:
                     screen.Field($"{FieldName(editor.Placeholder)}: {editor.Text}", () => Focus(editor), t => TypeInto(editor, t), enabled);
+                    return;
+                case WebView webView when (Renderer(webView) as AView)?.FindFocusTarget() is Android.Webkit.WebView page:
+                    if (page.IsEditable)
+                    {
+                        screen.Field($"web: {page.Text}", null, page.Type, enabled);
+                    }
+                    else if (!string.IsNullOrEmpty(page.Text))
+                    {
+                        screen.Line(page.Text);
+                    }
+
                     return;
                 case SearchBar searchBar:
                     screen.Field($"{FieldName(searchBar.Placeholder)}: {searchBar.Text}", () => Focus(searchBar), t =>

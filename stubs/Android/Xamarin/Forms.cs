@@ -500,7 +500,7 @@ namespace Xamarin.Forms.Platform.Android
         {
         }
 
-        private void OnFocusChangeRequested(object sender, VisualElement.FocusRequestArgs e)
+        protected virtual void OnFocusChangeRequested(object sender, VisualElement.FocusRequestArgs e)
         {
             var view = NativeView ?? this;
             if (e.Focus)
@@ -575,52 +575,41 @@ namespace Xamarin.Forms.Platform.Android
     }
 
     /// <summary>
-    /// A date field: when it takes the focus it opens Android's date dialog (a date and OK or
-    /// Annuleren); OK sets the date, and the element loses the focus when the dialog closes.
+    /// Xamarin.Forms' DatePicker: focusing it opens the date dialog; a chosen date is set on the
+    /// picker, and the dialog's closing (a date or a cancel) unfocuses it.
     /// </summary>
     public class DatePickerRenderer : ViewRenderer<DatePicker, global::Android.Widget.EditText>
     {
+        private static readonly BindablePropertyKey IsFocusedKey = (BindablePropertyKey)typeof(VisualElement)
+            .GetField("IsFocusedPropertyKey", BindingFlags.Public | BindingFlags.NonPublic | BindingFlags.Static).GetValue(null);
+
+        private global::Android.App.DatePickerDialog _dialog;
+
         public DatePickerRenderer(Context context) : base(context)
         {
         }
 
-        protected override void OnElementChanged(ElementChangedEventArgs<DatePicker> e)
+        protected override void OnFocusChangeRequested(object sender, VisualElement.FocusRequestArgs e)
         {
-            base.OnElementChanged(e);
-            if (e.NewElement != null)
+            e.Result = true;
+            if (!e.Focus)
             {
-                Control.FocusChange += (s, args) =>
-                {
-                    if (args.HasFocus)
-                    {
-                        ShowDialog();
-                    }
-                };
-            }
-        }
-
-        private void ShowDialog()
-        {
-            ((IVisualElementController)Element).SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, true);
-            var picker = new global::Android.Widget.DatePicker(Context) { DateTime = Element.Date };
-            void Done()
-            {
-                Control.ClearFocus();
-                ((IVisualElementController)Element).SetValueFromRenderer(VisualElement.IsFocusedPropertyKey, false);
+                _dialog?.Dismiss();
+                return;
             }
 
-            var dialog = new global::Android.App.AlertDialog.Builder(Context)
-                .SetView(picker)
-                .SetNegativeButton("Annuleren", (s, e) => Done())
-                .SetPositiveButton("OK", (s, e) =>
-                {
-                    Element.Date = picker.DateTime.Date;
-                    Done();
-                })
-                .SetOnCancelListener((s, e) => Done())
-                .Create();
-            dialog.Show();
+            var date = Element.Date;
+            _dialog = new global::Android.App.DatePickerDialog(Context, (s, args) =>
+            {
+                Element.Date = args.Date;
+                SetFocused(false);
+            }, date.Year, date.Month - 1, date.Day);
+            _dialog.CancelEvent += (s, args) => SetFocused(false);
+            SetFocused(true);
+            _dialog.Show();
         }
+
+        private void SetFocused(bool focused) => ((IElementController)Element).SetValueFromRenderer(IsFocusedKey, focused);
     }
 
     public abstract class PlatformEffect : PlatformEffect<global::Android.Views.ViewGroup, AView>
