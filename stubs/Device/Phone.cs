@@ -367,7 +367,8 @@ namespace DeviceHost
                     screen.Tap("(" + Name(imageButton, (imageButton.Source as FileImageSource)?.File) + ")", imageButton.SendClicked, enabled);
                     return;
                 case Entry entry when IsInputTransparent(entry):
-                    screen.Line($"{FieldName(entry.Placeholder)}: {entry.Text}");
+                    // A tap passes on, as to what lies under it; typing does not reach it.
+                    screen.Field($"{FieldName(entry.Placeholder)}: {entry.Text}", () => Focus(entry), null, enabled);
                     return;
                 case Entry entry:
                     screen.Field($"{FieldName(entry.Placeholder)}: {(entry.IsPassword ? new string('*', entry.Text?.Length ?? 0) : entry.Text)}", () => Focus(entry), t => TypeInto(entry, t), enabled);
@@ -413,8 +414,8 @@ namespace DeviceHost
                     return;
                 case RefreshView refresh when refresh.Command != null:
                     // Pull to refresh, as the renderer sets it.
-                    screen.Tap("(vernieuwen)", () => ((IVisualElementController)refresh).SetValueFromRenderer(RefreshView.IsRefreshingProperty, true), enabled);
                     WriteChildren(screen, element);
+                    screen.Tap("(vernieuwen)", () => ((IVisualElementController)refresh).SetValueFromRenderer(RefreshView.IsRefreshingProperty, true), enabled);
                     return;
                 case CarouselView carousel:
                     if (carousel.CurrentItem != null && carousel.ItemTemplate != null)
