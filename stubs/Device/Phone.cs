@@ -30,6 +30,7 @@ namespace DeviceHost
         private List<Action<string>> _typeActions = new List<Action<string>>();
         private List<Action> _tapActions = new List<Action>();
         private int _inRow;
+        private bool _asleep;
 
         private Phone(string dataDir)
         {
@@ -72,6 +73,8 @@ namespace DeviceHost
             }
 
             Environment.SetEnvironmentVariable("SOLTALIX_DATA_DIR", dataDir);
+            OpenedOnScreen.Install();
+
             var phone = new Phone(dataDir);
             AndroidDevice.Start(dataDir);
             AndroidDevice.AssetsDir = Path.Combine(AppContext.BaseDirectory, "Assets");
@@ -148,10 +151,25 @@ namespace DeviceHost
             }
         }, "back");
 
+        /// <summary>The Home button: the app goes to the background (its activity pauses and stops).</summary>
+        public string Sleep() => Act(() => () =>
+        {
+            _asleep = true;
+            AndroidDevice.TopActivity?.PauseInternal();
+            AndroidDevice.TopActivity?.StopInternal();
+        }, "sleep");
+
+        /// <summary>The app is opened again from the background.</summary>
+        public string Resume() => Act(() => () =>
+        {
+            _asleep = false;
+            AndroidDevice.TopActivity?.RestartInternal();
+        }, "resume");
+
         /// <summary>Answers the open file, gallery or camera picker with a file of this machine.</summary>
         public string Pick(string path) => Act(() => () => AndroidDevice.AnswerRequest(Path.GetFullPath(path)), "pick");
 
-        /// <summary>Runs one command line (tap N, type N text, back, pick PATH) and returns the screen after it.</summary>
+        /// <summary>Runs one command line (tap N, type N text, back, pick PATH, sleep, resume) and returns the screen after it.</summary>
         public string Run(string command)
         {
             var parts = command.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
@@ -165,8 +183,12 @@ namespace DeviceHost
                     return Back();
                 case "pick" when parts.Length >= 2:
                     return Pick(command.Trim().Substring(5).Trim());
+                case "sleep":
+                    return Sleep();
+                case "resume":
+                    return Resume();
                 default:
-                    return "Commands: tap N | type N text | back | pick PATH | quit\n" + Screen();
+                    return "Commands: tap N | type N text | back | pick PATH | sleep | resume | quit\n" + Screen();
             }
         }
 
@@ -226,6 +248,12 @@ namespace DeviceHost
             while (AndroidDevice.Messages.TryDequeue(out var message))
             {
                 screen.Line("* " + message);
+            }
+
+            if (_asleep)
+            {
+                screen.Line("(de app staat op de achtergrond)");
+                return screen.ToString();
             }
 
             var request = AndroidDevice.PendingRequest;
@@ -335,7 +363,14 @@ namespace DeviceHost
             {
                 case Label label:
                     var text = label.Text ?? string.Concat(label.FormattedText?.Spans.Select(s => s.Text) ?? Enumerable.Empty<string>());
-                    if (HasTap(label) && !IsDeadTap(label))
+                    var tappedSpans = label.FormattedText?.Spans.Where(s => s.GestureRecognizers.OfType<TapGestureRecognizer>().Any()).ToList();
+                    if (label.Text == null && tappedSpans?.Count > 0)
+                    {
+                        // A finger on a link span taps that span's recognizers, with the label as sender.
+                        tappedSpans.ForEach(span => screen.Tap(tappedSpans.Count == 1 ? text : span.Text, () =>
+                            span.GestureRecognizers.OfType<TapGestureRecognizer>().ToList().ForEach(r => r.SendTapped(label))));
+                    }
+                    else if (HasTap(label) && !IsDeadTap(label))
                     {
                         screen.Tap(Name(label, text), () => SendTap(label));
                     }
@@ -378,6 +413,11 @@ namespace DeviceHost
                     return;
                 case TimePicker timePicker:
                     screen.Field($"tijd: {timePicker.Time:hh\\:mm} (type uu:mm)", null, t => timePicker.Time = TimeSpan.Parse(t), enabled);
+                    return;
+                case RefreshView refresh:
+                    // A pull down on the list: the view starts refreshing, which runs its command.
+                    screen.Tap("(vernieuwen)", () => refresh.IsRefreshing = true, enabled);
+                    WriteChildren(screen, refresh);
                     return;
                 case CarouselView carousel:
                     if (carousel.CurrentItem != null && carousel.ItemTemplate != null)
@@ -652,6 +692,45 @@ namespace DeviceHost
             }
 
             public override string ToString() => _text.ToString();
+        }
+    }
+
+    /// <summary>
+    /// The console with what the app's openers (Xamarin.Essentials' Browser, Launcher, Email...)
+    /// write, e.g. "[Browser] https://...", also shown on the phone's screen.
+    /// </summary>
+    internal sealed class OpenedOnScreen : TextWriter
+    {
+        private static readonly string[] Openers = { "Browser", "Launcher", "Email", "Sms", "PhoneDialer", "Share", "Settings" };
+        private static bool _installed;
+        private readonly TextWriter _console;
+
+        private OpenedOnScreen(TextWriter console)
+        {
+            _console = console;
+        }
+
+        public static void Install()
+        {
+            if (!_installed)
+            {
+                _installed = true;
+                Console.SetOut(new OpenedOnScreen(Console.Out));
+            }
+        }
+
+        public override Encoding Encoding => _console.Encoding;
+
+        public override void Write(char value) => _console.Write(value);
+
+        public override void WriteLine(string value)
+        {
+            if (value != null && Openers.Any(o => value.StartsWith("[" + o + "] ", StringComparison.Ordinal)))
+            {
+                AndroidDevice.Message(value);
+            }
+
+            _console.WriteLine(value);
         }
     }
 

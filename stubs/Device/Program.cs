@@ -1,5 +1,5 @@
 // Plays the phone on a terminal: starts the app, prints each screen, reads commands from stdin
-// (tap N, type N text, back, pick PATH, quit). Options: --api URL (else SOLTALIX_API_URL),
+// (tap N, type N text, back, pick PATH, sleep, resume, quit). Options: --api URL (else SOLTALIX_API_URL),
 // --data DIR (else a fresh temp folder), --app ASSEMBLY (else SOLTALIX.App.Droid).
 using System;
 using System.IO;

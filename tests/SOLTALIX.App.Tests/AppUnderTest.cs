@@ -2,6 +2,7 @@ using System;
 using System.Diagnostics;
 using System.IO;
 using System.Linq;
+using System.Text;
 using System.Text.RegularExpressions;
 using DeviceHost;
 using Xunit;
@@ -21,24 +22,50 @@ namespace SOLTALIX.App.Tests
         public const string Pin = "12345";
 
         private readonly Process _backend;
+        private readonly StringBuilder _backendOutput;
 
-        private AppUnderTest(Process backend, Phone phone, string screen)
+        private AppUnderTest(Process backend, StringBuilder backendOutput, string apiUrl, Phone phone)
         {
             _backend = backend;
+            _backendOutput = backendOutput;
+            ApiUrl = apiUrl;
             Phone = phone;
-            Screen = screen;
+            Screen = phone.Screen();
         }
 
-        public Phone Phone { get; }
+        public Phone Phone { get; private set; }
+
+        /// <summary>The backend's address, e.g. http://127.0.0.1:1234/api/.</summary>
+        public string ApiUrl { get; }
+
+        /// <summary>What the backend printed so far (e.g. the mails it sent).</summary>
+        public string BackendOutput
+        {
+            get
+            {
+                lock (_backendOutput)
+                {
+                    return _backendOutput.ToString();
+                }
+            }
+        }
 
         /// <summary>The screen after the last step.</summary>
         public string Screen { get; private set; }
 
-        public static AppUnderTest Start()
+        /// <summary>Starts a fresh backend (with extra arguments, e.g. "--data FILE") and the app on a fresh phone.</summary>
+        public static AppUnderTest Start(string backendArguments = "")
         {
-            var backend = StartBackend(out var apiUrl);
-            var phone = Phone.Start(typeof(SOLTALIX.App.Droid.MainActivity).Assembly, apiUrl);
-            return new AppUnderTest(backend, phone, phone.Screen());
+            var output = new StringBuilder();
+            var backend = StartBackend(backendArguments, output, out var apiUrl);
+            return new AppUnderTest(backend, output, apiUrl, Phone.Start(typeof(SOLTALIX.App.Droid.MainActivity).Assembly, apiUrl));
+        }
+
+        /// <summary>The app is closed and started again on the same data folder, against the same backend.</summary>
+        public string Restart()
+        {
+            Phone = Phone.Start(typeof(SOLTALIX.App.Droid.MainActivity).Assembly, ApiUrl, Phone.DataDir);
+            return Screen = Phone.Screen();
         }
 
         /// <summary>Starts the app and goes through login, PIN, walkthrough and administratie to the dashboard.</summary>
@@ -93,26 +120,43 @@ namespace SOLTALIX.App.Tests
             }
         }
 
-        private static Process StartBackend(out string apiUrl)
+        /// <summary>The repository's root folder (where SOLTALIX.App.sln is).</summary>
+        public static string Root
         {
-            var output = AppContext.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar);
-            var root = output;
-            while (!File.Exists(Path.Combine(root, "SOLTALIX.App.sln")))
+            get
             {
-                root = Path.GetDirectoryName(root);
+                var root = AppContext.BaseDirectory;
+                while (!File.Exists(Path.Combine(root, "SOLTALIX.App.sln")))
+                {
+                    root = Path.GetDirectoryName(root);
+                }
+
+                return root;
             }
+        }
+
+        private static Process StartBackend(string arguments, StringBuilder output, out string apiUrl)
+        {
+            var bin = AppContext.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar);
 
             // tests/SOLTALIX.App.Tests/bin/<Configuration>/<TargetFramework>
-            var configuration = Path.GetFileName(Path.GetDirectoryName(output));
-            var dll = Path.Combine(root, "stubs", "Backend", "bin", configuration, Path.GetFileName(output), "Backend.dll");
-            var backend = Process.Start(new ProcessStartInfo("dotnet", $"\"{dll}\" --port 0")
+            var configuration = Path.GetFileName(Path.GetDirectoryName(bin));
+            var dll = Path.Combine(Root, "stubs", "Backend", "bin", configuration, Path.GetFileName(bin), "Backend.dll");
+            var backend = Process.Start(new ProcessStartInfo("dotnet", $"\"{dll}\" --port 0 {arguments}")
             {
                 RedirectStandardOutput = true,
                 UseShellExecute = false,
             });
             var first = backend.StandardOutput.ReadLine() ?? throw new InvalidOperationException("The backend did not start");
             apiUrl = Regex.Match(first, @"http://\S+").Value;
-            _ = backend.StandardOutput.ReadToEndAsync();
+            backend.OutputDataReceived += (s, e) =>
+            {
+                lock (output)
+                {
+                    output.AppendLine(e.Data);
+                }
+            };
+            backend.BeginOutputReadLine();
             return backend;
         }
     }

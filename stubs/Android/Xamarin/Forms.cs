@@ -421,6 +421,21 @@ namespace Xamarin.Forms.Platform.Android
             {
                 ((IPageController)come).SendAppearing();
             }
+
+            // Android's carousel renderer shows the item at Position and makes it the current one.
+            foreach (var carousel in now.SelectMany(Descendants).OfType<CarouselView>().Where(c => c.CurrentItem == null))
+            {
+                var item = carousel.ItemsSource?.Cast<object>().Skip(carousel.Position).FirstOrDefault();
+                if (item != null)
+                {
+                    carousel.CurrentItem = item;
+                }
+            }
+        }
+
+        private static IEnumerable<Element> Descendants(Element element)
+        {
+            return ((IElementController)element).LogicalChildren.SelectMany(c => new[] { c }.Concat(Descendants(c)));
         }
     }
 
