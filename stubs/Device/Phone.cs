@@ -75,6 +75,9 @@ namespace DeviceHost
             Environment.SetEnvironmentVariable("SOLTALIX_DATA_DIR", dataDir);
             OpenedOnScreen.Install();
 
+            // The installed app's version, as Android reports it to the app.
+            Xamarin.Essentials.AppInfo.VersionString = appAssembly.GetName().Version.ToString(3);
+            Xamarin.Essentials.AppInfo.BuildString = appAssembly.GetName().Version.Revision.ToString();
             var phone = new Phone(dataDir);
             AndroidDevice.Start(dataDir);
             AndroidDevice.AssetsDir = Path.Combine(AppContext.BaseDirectory, "Assets");
@@ -101,7 +104,8 @@ namespace DeviceHost
 
         /// <summary>
         /// Waits until the main loop has been quiet for QuietPeriod, no HTTP request is in flight
-        /// and no spinner is on screen; false when IdleTimeout passed first.
+        /// and no spinner is on top (one under an alert waits for the person); false when
+        /// IdleTimeout passed first.
         /// </summary>
         public bool WaitForIdle()
         {
@@ -109,7 +113,7 @@ namespace DeviceHost
             while (DateTime.UtcNow < deadline)
             {
                 if (AndroidDevice.Loop.IsQuiet(QuietPeriod) && AndroidDevice.HttpIdle
-                    && !AndroidDevice.Loop.InvokeAsync(() => AndroidDevice.Dialogs.Any(d => HasSpinner(d.Window.DecorView))).GetAwaiter().GetResult())
+                    && !AndroidDevice.Loop.InvokeAsync(() => AndroidDevice.Dialogs.LastOrDefault() is Dialog top && HasSpinner(top.Window.DecorView)).GetAwaiter().GetResult())
                 {
                     return true;
                 }

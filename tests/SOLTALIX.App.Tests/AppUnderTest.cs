@@ -58,7 +58,15 @@ namespace SOLTALIX.App.Tests
         {
             var output = new StringBuilder();
             var backend = StartBackend(backendArguments, output, out var apiUrl);
-            return new AppUnderTest(backend, output, apiUrl, Phone.Start(typeof(SOLTALIX.App.Droid.MainActivity).Assembly, apiUrl));
+            try
+            {
+                return new AppUnderTest(backend, output, apiUrl, Phone.Start(typeof(SOLTALIX.App.Droid.MainActivity).Assembly, apiUrl));
+            }
+            catch
+            {
+                backend.Kill(true);
+                throw;
+            }
         }
 
         /// <summary>The app is closed and started again on the same data folder, against the same backend.</summary>
@@ -91,6 +99,15 @@ namespace SOLTALIX.App.Tests
         }
 
         public string Tap(string text) => Screen = Phone.Tap(Line(text));
+
+        public string Back() => Screen = Phone.Back();
+
+        /// <summary>The screen after a wait, for what the app does after a delay of its own.</summary>
+        public string After(TimeSpan wait)
+        {
+            System.Threading.Thread.Sleep(wait);
+            return Screen = Phone.Screen();
+        }
 
         /// <summary>Types into the field that follows the label (or holds the placeholder) text.</summary>
         public string Type(string label, string value)
@@ -147,16 +164,18 @@ namespace SOLTALIX.App.Tests
                 RedirectStandardOutput = true,
                 UseShellExecute = false,
             });
-            var first = backend.StandardOutput.ReadLine() ?? throw new InvalidOperationException("The backend did not start");
-            apiUrl = Regex.Match(first, @"http://\S+").Value;
+            var started = new System.Threading.Tasks.TaskCompletionSource<string>();
             backend.OutputDataReceived += (s, e) =>
             {
+                started.TrySetResult(e.Data);
                 lock (output)
                 {
                     output.AppendLine(e.Data);
                 }
             };
             backend.BeginOutputReadLine();
+            var first = started.Task.GetAwaiter().GetResult() ?? throw new InvalidOperationException("The backend did not start");
+            apiUrl = Regex.Match(first, @"http://\S+").Value;
             return backend;
         }
     }
