@@ -77,9 +77,9 @@ namespace SOLTALIX.App.Tests
         }
 
         /// <summary>Starts the app and goes through login, PIN, walkthrough and administratie to the dashboard.</summary>
-        public static AppUnderTest LoggedIn(string administratie = "Demo Handel B.V.")
+        public static AppUnderTest LoggedIn(string administratie = "Demo Handel B.V.", string backendArguments = "")
         {
-            var app = Start();
+            var app = Start(backendArguments);
             app.Type("Gebruikersnaam", User);
             app.Type("Wachtwoord", Password);
             app.Tap("(Inloggen)");
@@ -135,6 +135,16 @@ namespace SOLTALIX.App.Tests
             catch (InvalidOperationException)
             {
             }
+        }
+
+        /// <summary>A copy of the backend's starting data (stubs/Backend/data.json) with a change, for Start("--data FILE").</summary>
+        public static string DataFile(Action<System.Text.Json.Nodes.JsonNode> change)
+        {
+            var data = System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(Path.Combine(Root, "stubs", "Backend", "data.json")));
+            change(data);
+            var file = Path.Combine(Path.GetTempPath(), $"soltalix-data-{Guid.NewGuid():N}.json");
+            File.WriteAllText(file, data.ToJsonString());
+            return file;
         }
 
         /// <summary>The repository's root folder (where SOLTALIX.App.sln is).</summary>

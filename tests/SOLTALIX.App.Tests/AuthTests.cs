@@ -162,10 +162,7 @@ namespace SOLTALIX.App.Tests
         [Fact]
         public void A_version_the_server_no_longer_supports_offers_the_store()
         {
-            var data = JsonNode.Parse(File.ReadAllText(Path.Combine(AppUnderTest.Root, "stubs", "Backend", "data.json")));
-            data["minimumVersion"] = "2.0.0";
-            var file = Path.Combine(Path.GetTempPath(), $"soltalix-v2-{Guid.NewGuid():N}.json");
-            File.WriteAllText(file, data.ToJsonString());
+            var file = AppUnderTest.DataFile(data => data["minimumVersion"] = "2.0.0");
             using var app = AppUnderTest.Start($"--data \"{file}\"");
 
             app.Type("Gebruikersnaam", AppUnderTest.User);

@@ -42,6 +42,26 @@ namespace SOLTALIX.App.Tests
         }
 
         [Fact]
+        public void Without_the_permissions_the_widgets_and_the_add_button_stay_away()
+        {
+            var file = AppUnderTest.DataFile(data =>
+            {
+                foreach (var permissie in data["users"][0]["permissies"].AsArray())
+                {
+                    permissie["create"] = false;
+                    permissie["view"] = (int)permissie["permissionKey"] is not (2 or 3);
+                }
+            });
+            using var app = AppUnderTest.LoggedIn(backendArguments: $"--data \"{file}\"");
+
+            Assert.Contains("Te ontvangen", app.Screen);
+            Assert.DoesNotContain("Timer", app.Screen);
+            Assert.DoesNotContain("Saldo betalingsmiddelen", app.Screen);
+            Assert.DoesNotContain("Winst en verlies", app.Screen);
+            Assert.DoesNotContain("(Toevoegen)", app.Screen);
+        }
+
+        [Fact]
         public void The_add_button_offers_each_form()
         {
             using var app = AppUnderTest.LoggedIn();
