@@ -173,7 +173,19 @@ namespace DeviceHost
         /// <summary>Answers the open file, gallery or camera picker with a file of this machine.</summary>
         public string Pick(string path) => Act(() => () => AndroidDevice.AnswerRequest(Path.GetFullPath(path)), "pick");
 
-        /// <summary>Runs one command line (tap N, type N text, back, pick PATH, sleep, resume) and returns the screen after it.</summary>
+        /// <summary>
+        /// Another app shares a file of this machine with the app: an intent with this action and
+        /// the file as its clip data, delivered to the app's activity on top.
+        /// </summary>
+        public string Share(string action, string path) => Act(() =>
+        {
+            var top = AndroidDevice.TopActivity ?? throw new InvalidOperationException("The app is not running.");
+            var intent = new Intent(Android.App.Application.Context, top.GetType()).SetAction(action);
+            intent.ClipData = new ClipData(Android.Net.Uri.FromFile(new Java.IO.File(Path.GetFullPath(path))));
+            return () => AndroidDevice.StartActivity(null, intent);
+        }, "share");
+
+        /// <summary>Runs one command line (tap N, type N text, back, pick PATH, share ACTION PATH, sleep, resume) and returns the screen after it.</summary>
         public string Run(string command)
         {
             var parts = command.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
@@ -187,12 +199,14 @@ namespace DeviceHost
                     return Back();
                 case "pick" when parts.Length >= 2:
                     return Pick(command.Trim().Substring(5).Trim());
+                case "share" when parts.Length == 3:
+                    return Share(parts[1], parts[2]);
                 case "sleep":
                     return Sleep();
                 case "resume":
                     return Resume();
                 default:
-                    return "Commands: tap N | type N text | back | pick PATH | sleep | resume | quit\n" + Screen();
+                    return "Commands: tap N | type N text | back | pick PATH | share ACTION PATH | sleep | resume | quit\n" + Screen();
             }
         }
 
@@ -352,14 +366,15 @@ namespace DeviceHost
 
         private void Write(ScreenWriter screen, Element element)
         {
-            if (element is VisualElement visual && (!visual.IsVisible || visual.Opacity <= 0))
-            {
-                return;
-            }
-
+            // Hidden elements have their renderers too (a hidden picker opens its dialog on focus).
             if (element is VisualElement withRenderer)
             {
                 Renderer(withRenderer);
+            }
+
+            if (element is VisualElement visual && (!visual.IsVisible || visual.Opacity <= 0))
+            {
+                return;
             }
 
             var enabled = (element as VisualElement)?.IsEnabled ?? true;
@@ -395,6 +410,17 @@ namespace DeviceHost
                     return;
                 case Editor editor:
                     screen.Field($"{FieldName(editor.Placeholder)}: {editor.Text}", () => Focus(editor), t => TypeInto(editor, t), enabled);
+                    return;
+                case WebView webView when (Renderer(webView) as AView)?.FindFocusTarget() is Android.Webkit.WebView page:
+                    if (page.IsEditable)
+                    {
+                        screen.Field($"web: {page.Text}", null, page.Type, enabled);
+                    }
+                    else if (!string.IsNullOrEmpty(page.Text))
+                    {
+                        screen.Line(page.Text);
+                    }
+
                     return;
                 case SearchBar searchBar:
                     screen.Field($"{FieldName(searchBar.Placeholder)}: {searchBar.Text}", () => Focus(searchBar), t =>

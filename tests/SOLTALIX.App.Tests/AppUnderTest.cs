@@ -4,6 +4,7 @@ using System.IO;
 using System.Linq;
 using System.Text;
 using System.Text.RegularExpressions;
+using System.Threading.Tasks;
 using DeviceHost;
 using Xunit;
 
@@ -22,15 +23,16 @@ namespace SOLTALIX.App.Tests
         public const string Pin = "12345";
 
         private readonly Process _backend;
+
         private readonly StringBuilder _backendOutput;
 
-        private AppUnderTest(Process backend, StringBuilder backendOutput, string apiUrl, Phone phone)
+        private AppUnderTest(Process backend, StringBuilder backendOutput, string apiUrl, Phone phone, string screen)
         {
             _backend = backend;
             _backendOutput = backendOutput;
             ApiUrl = apiUrl;
             Phone = phone;
-            Screen = phone.Screen();
+            Screen = screen;
         }
 
         public Phone Phone { get; private set; }
@@ -38,35 +40,16 @@ namespace SOLTALIX.App.Tests
         /// <summary>The backend's address, e.g. http://127.0.0.1:1234/api/.</summary>
         public string ApiUrl { get; }
 
-        /// <summary>What the backend printed so far (e.g. the mails it sent).</summary>
-        public string BackendOutput
-        {
-            get
-            {
-                lock (_backendOutput)
-                {
-                    return _backendOutput.ToString();
-                }
-            }
-        }
-
         /// <summary>The screen after the last step.</summary>
         public string Screen { get; private set; }
 
-        /// <summary>Starts a fresh backend (with extra arguments, e.g. "--data FILE") and the app on a fresh phone.</summary>
-        public static AppUnderTest Start(string backendArguments = "")
+        /// <summary>Starts the backend (with dataFile in place of its data.json, when given) and the app.</summary>
+        public static AppUnderTest Start(string dataFile = null)
         {
-            var output = new StringBuilder();
-            var backend = StartBackend(backendArguments, output, out var apiUrl);
-            try
-            {
-                return new AppUnderTest(backend, output, apiUrl, Phone.Start(typeof(SOLTALIX.App.Droid.MainActivity).Assembly, apiUrl));
-            }
-            catch
-            {
-                backend.Kill(true);
-                throw;
-            }
+            var backendOutput = new StringBuilder();
+            var backend = StartBackend(dataFile, backendOutput, out var apiUrl);
+            var phone = Phone.Start(typeof(SOLTALIX.App.Droid.MainActivity).Assembly, apiUrl);
+            return new AppUnderTest(backend, backendOutput, apiUrl, phone, phone.Screen());
         }
 
         /// <summary>The app is closed and started again on the same data folder, against the same backend.</summary>
@@ -77,9 +60,9 @@ namespace SOLTALIX.App.Tests
         }
 
         /// <summary>Starts the app and goes through login, PIN, walkthrough and administratie to the dashboard.</summary>
-        public static AppUnderTest LoggedIn(string administratie = "Demo Handel B.V.", string backendArguments = "")
+        public static AppUnderTest LoggedIn(string administratie = "Demo Handel B.V.", string dataFile = null)
         {
-            var app = Start(backendArguments);
+            var app = Start(dataFile);
             app.Type("Gebruikersnaam", User);
             app.Type("Wachtwoord", Password);
             app.Tap("(Inloggen)");
@@ -102,20 +85,27 @@ namespace SOLTALIX.App.Tests
 
         public string Back() => Screen = Phone.Back();
 
-        /// <summary>The screen after a wait, for what the app does after a delay of its own.</summary>
-        public string After(TimeSpan wait)
-        {
-            System.Threading.Thread.Sleep(wait);
-            return Screen = Phone.Screen();
-        }
-
-        /// <summary>Types into the field that follows the label (or holds the placeholder) text.</summary>
+        /// <summary>Types into the field that follows the label (or holds the placeholder) text; a line that is exactly the label goes first.</summary>
         public string Type(string label, string value)
         {
             var lines = Screen.Split('\n').ToList();
-            var at = lines.FindIndex(l => l.Contains(label));
+            var at = lines.FindIndex(l => l.Trim() == label);
+            at = at >= 0 ? at : lines.FindIndex(l => l.Contains(label));
             var field = lines.Skip(at).First(l => Regex.IsMatch(l, @"^\[\d+\] (veld:|.*: )"));
             return Screen = Phone.Type(int.Parse(Regex.Match(field, @"^\[(\d+)\]").Groups[1].Value), value);
+        }
+
+        /// <summary>Reads the screen again until it shows text: work after a delay (Task.Delay) comes after the phone went idle.</summary>
+        public string WaitFor(string text, int seconds = 10)
+        {
+            var deadline = DateTime.UtcNow.AddSeconds(seconds);
+            while (!Screen.Contains(text) && DateTime.UtcNow < deadline)
+            {
+                System.Threading.Thread.Sleep(100);
+                Screen = Phone.Screen();
+            }
+
+            return Screen;
         }
 
         public void EnterPin(string pin)
@@ -125,6 +115,12 @@ namespace SOLTALIX.App.Tests
                 Tap($"({digit})");
             }
         }
+
+        /// <summary>Answers the open file, gallery or camera picker with a file of this machine.</summary>
+        public string Pick(string path) => Screen = Phone.Pick(path);
+
+        /// <summary>Another app shares a file with the app through an intent with this action.</summary>
+        public string Share(string action, string path) => Screen = Phone.Share(action, path);
 
         public void Dispose()
         {
@@ -137,55 +133,56 @@ namespace SOLTALIX.App.Tests
             }
         }
 
-        /// <summary>A copy of the backend's starting data (stubs/Backend/data.json) with a change, for Start("--data FILE").</summary>
-        public static string DataFile(Action<System.Text.Json.Nodes.JsonNode> change)
-        {
-            var data = System.Text.Json.Nodes.JsonNode.Parse(File.ReadAllText(Path.Combine(Root, "stubs", "Backend", "data.json")));
-            change(data);
-            var file = Path.Combine(Path.GetTempPath(), $"soltalix-data-{Guid.NewGuid():N}.json");
-            File.WriteAllText(file, data.ToJsonString());
-            return file;
-        }
-
-        /// <summary>The repository's root folder (where SOLTALIX.App.sln is).</summary>
-        public static string Root
+        /// <summary>What the backend printed (e.g. "Mail to ...: subject" for each mail it sends).</summary>
+        public string BackendOutput
         {
             get
             {
-                var root = AppContext.BaseDirectory;
-                while (!File.Exists(Path.Combine(root, "SOLTALIX.App.sln")))
+                lock (_backendOutput)
                 {
-                    root = Path.GetDirectoryName(root);
+                    return _backendOutput.ToString();
                 }
-
-                return root;
             }
         }
 
-        private static Process StartBackend(string arguments, StringBuilder output, out string apiUrl)
+        /// <summary>The backend's own data file, e.g. to write a changed copy for Start(dataFile).</summary>
+        public static string BackendDataFile => Path.Combine(Path.GetDirectoryName(BackendDll()), "data.json");
+
+        private static string BackendDll()
         {
-            var bin = AppContext.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar);
+            var output = AppContext.BaseDirectory.TrimEnd(Path.DirectorySeparatorChar);
+            var root = output;
+            while (!File.Exists(Path.Combine(root, "SOLTALIX.App.sln")))
+            {
+                root = Path.GetDirectoryName(root);
+            }
 
             // tests/SOLTALIX.App.Tests/bin/<Configuration>/<TargetFramework>
-            var configuration = Path.GetFileName(Path.GetDirectoryName(bin));
-            var dll = Path.Combine(Root, "stubs", "Backend", "bin", configuration, Path.GetFileName(bin), "Backend.dll");
-            var backend = Process.Start(new ProcessStartInfo("dotnet", $"\"{dll}\" --port 0 {arguments}")
+            var configuration = Path.GetFileName(Path.GetDirectoryName(output));
+            return Path.Combine(root, "stubs", "Backend", "bin", configuration, Path.GetFileName(output), "Backend.dll");
+        }
+
+        private static Process StartBackend(string dataFile, StringBuilder output, out string apiUrl)
+        {
+            var data = dataFile == null ? string.Empty : $" --data \"{dataFile}\"";
+            var backend = Process.Start(new ProcessStartInfo("dotnet", $"\"{BackendDll()}\" --port 0{data}")
             {
                 RedirectStandardOutput = true,
                 UseShellExecute = false,
             });
-            var started = new System.Threading.Tasks.TaskCompletionSource<string>();
-            backend.OutputDataReceived += (s, e) =>
-            {
-                started.TrySetResult(e.Data);
-                lock (output)
-                {
-                    output.AppendLine(e.Data);
-                }
-            };
-            backend.BeginOutputReadLine();
-            var first = started.Task.GetAwaiter().GetResult() ?? throw new InvalidOperationException("The backend did not start");
+            var first = backend.StandardOutput.ReadLine() ?? throw new InvalidOperationException("The backend did not start");
             apiUrl = Regex.Match(first, @"http://\S+").Value;
+            _ = Task.Run(() =>
+            {
+                string line;
+                while ((line = backend.StandardOutput.ReadLine()) != null)
+                {
+                    lock (output)
+                    {
+                        output.AppendLine(line);
+                    }
+                }
+            });
             return backend;
         }
     }

@@ -162,8 +162,7 @@ namespace SOLTALIX.App.Tests
         [Fact]
         public void A_version_the_server_no_longer_supports_offers_the_store()
         {
-            var file = AppUnderTest.DataFile(data => data["minimumVersion"] = "2.0.0");
-            using var app = AppUnderTest.Start($"--data \"{file}\"");
+            using var app = AppUnderTest.Start(DashboardTests.Data(data => data["minimumVersion"] = "2.0.0"));
 
             app.Type("Gebruikersnaam", AppUnderTest.User);
             app.Type("Wachtwoord", AppUnderTest.Password);

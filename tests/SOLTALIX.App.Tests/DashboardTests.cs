@@ -1,5 +1,6 @@
 using System;
 using System.Globalization;
+using System.IO;
 using System.Linq;
 using System.Net.Http;
 using System.Net.Http.Headers;
@@ -27,13 +28,11 @@ namespace SOLTALIX.App.Tests
             Assert.Contains($"{month} | € 371,00", app.Screen);
 
             app.Phone.Tap(Below(app, "Saldo betalingsmiddelen", "(Details)"));
-            app.After(TimeSpan.Zero);
-            Assert.Contains("1000 | Kas | € 250,00", app.Screen);
+            Assert.Contains("1000 | Kas | € 250,00", app.WaitFor("1000 | Kas"));
             app.Back();
 
             app.Phone.Tap(Below(app, "Te ontvangen", "(Details)"));
-            app.After(TimeSpan.Zero);
-            Assert.Contains("F1 | € 121,00", app.Screen);
+            Assert.Contains("F1 | € 121,00", app.WaitFor("F1 |"));
             app.Tap("(menu) Sluiten");
 
             app.Tap($"{month} |");
@@ -44,7 +43,7 @@ namespace SOLTALIX.App.Tests
         [Fact]
         public void Without_the_permissions_the_widgets_and_the_add_button_stay_away()
         {
-            var file = AppUnderTest.DataFile(data =>
+            var file = Data(data =>
             {
                 foreach (var permissie in data["users"][0]["permissies"].AsArray())
                 {
@@ -52,7 +51,7 @@ namespace SOLTALIX.App.Tests
                     permissie["view"] = (int)permissie["permissionKey"] is not (2 or 3);
                 }
             });
-            using var app = AppUnderTest.LoggedIn(backendArguments: $"--data \"{file}\"");
+            using var app = AppUnderTest.LoggedIn(dataFile: file);
 
             Assert.Contains("Te ontvangen", app.Screen);
             Assert.DoesNotContain("Timer", app.Screen);
@@ -90,7 +89,7 @@ namespace SOLTALIX.App.Tests
 
             app.Tap("(Start)");
             Assert.Contains("(melding) Timer loopt", app.Screen);
-            app.After(TimeSpan.FromSeconds(1.1));
+            app.WaitFor("00:00:01");
             app.Tap("(Registreer)");
             Assert.Contains("== Uren toevoegen ==", app.Screen);
 
@@ -155,10 +154,9 @@ namespace SOLTALIX.App.Tests
             app.Tap("(Vraag om feedback na volgende save actie)");
             app.Tap("(Toevoegen)");
             app.Tap("(Relatie toevoegen)");
-            app.Phone.Type(Below(app, "\nBedrijf\n", "veld:"), "Jansen BV");
+            app.Type("Bedrijf", "Jansen BV");
             app.Tap("(Opslaan)");
-            app.After(TimeSpan.FromSeconds(1.2));
-            Assert.Contains("-- Beoordeel de app --", app.Screen);
+            Assert.Contains("-- Beoordeel de app --", app.WaitFor("-- Beoordeel de app --"));
 
             app.Tap("(Nee, bedankt)");
             Assert.Contains("== Feedback ==", app.Screen);
@@ -193,6 +191,16 @@ namespace SOLTALIX.App.Tests
             var below = app.Screen.Substring(app.Screen.IndexOf(heading, StringComparison.Ordinal));
             var line = below.Split('\n').First(l => l.StartsWith("[", StringComparison.Ordinal) && l.Contains(text));
             return int.Parse(line.Substring(1, line.IndexOf(']') - 1));
+        }
+
+        /// <summary>A copy of the backend's starting data with a change, for AppUnderTest.Start.</summary>
+        internal static string Data(Action<JsonNode> change)
+        {
+            var data = JsonNode.Parse(File.ReadAllText(AppUnderTest.BackendDataFile));
+            change(data);
+            var file = Path.Combine(Path.GetTempPath(), $"soltalix-data-{Guid.NewGuid():N}.json");
+            File.WriteAllText(file, data.ToJsonString());
+            return file;
         }
 
         /// <summary>Books a memoriaal through the backend: the amount on one rekening against another, today.</summary>
