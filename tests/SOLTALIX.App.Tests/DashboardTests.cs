@@ -79,6 +79,12 @@ namespace SOLTALIX.App.Tests
             Assert.Contains("== Dashboard ==", app.Screen);
             app.Tap("(Toevoegen)");
             Assert.DoesNotContain("Lid toevoegen", app.Screen);
+            app.Back();
+            app.Tap("] Demo Handel B.V.");
+            app.Tap("Sportvereniging De Demo");
+            app.Tap("(Toevoegen)");
+            app.Tap("(Lid toevoegen)");
+            Assert.Contains("== Lid toevoegen ==", app.Screen);
             Assert.Empty(app.Phone.Errors);
         }
 
