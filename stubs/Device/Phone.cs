@@ -30,6 +30,7 @@ namespace DeviceHost
         private List<Action<string>> _typeActions = new List<Action<string>>();
         private List<Action> _tapActions = new List<Action>();
         private int _inRow;
+        private bool _asleep;
 
         private Phone(string dataDir)
         {
@@ -72,6 +73,11 @@ namespace DeviceHost
             }
 
             Environment.SetEnvironmentVariable("SOLTALIX_DATA_DIR", dataDir);
+            OpenedOnScreen.Install();
+
+            // The installed app's version, as Android reports it to the app.
+            Xamarin.Essentials.AppInfo.VersionString = appAssembly.GetName().Version.ToString(3);
+            Xamarin.Essentials.AppInfo.BuildString = appAssembly.GetName().Version.Revision.ToString();
             var phone = new Phone(dataDir);
             AndroidDevice.Start(dataDir);
             AndroidDevice.AssetsDir = Path.Combine(AppContext.BaseDirectory, "Assets");
@@ -98,7 +104,8 @@ namespace DeviceHost
 
         /// <summary>
         /// Waits until the main loop has been quiet for QuietPeriod, no HTTP request is in flight
-        /// and no spinner is on screen; false when IdleTimeout passed first.
+        /// and no spinner is on top (one under an alert waits for the person); false when
+        /// IdleTimeout passed first.
         /// </summary>
         public bool WaitForIdle()
         {
@@ -106,7 +113,7 @@ namespace DeviceHost
             while (DateTime.UtcNow < deadline)
             {
                 if (AndroidDevice.Loop.IsQuiet(QuietPeriod) && AndroidDevice.HttpIdle
-                    && !AndroidDevice.Loop.InvokeAsync(() => AndroidDevice.Dialogs.Any(d => HasSpinner(d.Window.DecorView))).GetAwaiter().GetResult())
+                    && !AndroidDevice.Loop.InvokeAsync(() => AndroidDevice.Dialogs.LastOrDefault() is Dialog top && HasSpinner(top.Window.DecorView)).GetAwaiter().GetResult())
                 {
                     return true;
                 }
@@ -148,6 +155,21 @@ namespace DeviceHost
             }
         }, "back");
 
+        /// <summary>The Home button: the app goes to the background (its activity pauses and stops).</summary>
+        public string Sleep() => Act(() => () =>
+        {
+            _asleep = true;
+            AndroidDevice.TopActivity?.PauseInternal();
+            AndroidDevice.TopActivity?.StopInternal();
+        }, "sleep");
+
+        /// <summary>The app is opened again from the background.</summary>
+        public string Resume() => Act(() => () =>
+        {
+            _asleep = false;
+            AndroidDevice.TopActivity?.RestartInternal();
+        }, "resume");
+
         /// <summary>Answers the open file, gallery or camera picker with a file of this machine.</summary>
         public string Pick(string path) => Act(() => () => AndroidDevice.AnswerRequest(Path.GetFullPath(path)), "pick");
 
@@ -163,7 +185,7 @@ namespace DeviceHost
             return () => AndroidDevice.StartActivity(null, intent);
         }, "share");
 
-        /// <summary>Runs one command line (tap N, type N text, back, pick PATH, share ACTION PATH) and returns the screen after it.</summary>
+        /// <summary>Runs one command line (tap N, type N text, back, pick PATH, share ACTION PATH, sleep, resume) and returns the screen after it.</summary>
         public string Run(string command)
         {
             var parts = command.Trim().Split(' ', 3, StringSplitOptions.RemoveEmptyEntries);
@@ -179,8 +201,12 @@ namespace DeviceHost
                     return Pick(command.Trim().Substring(5).Trim());
                 case "share" when parts.Length == 3:
                     return Share(parts[1], parts[2]);
+                case "sleep":
+                    return Sleep();
+                case "resume":
+                    return Resume();
                 default:
-                    return "Commands: tap N | type N text | back | pick PATH | share ACTION PATH | quit\n" + Screen();
+                    return "Commands: tap N | type N text | back | pick PATH | share ACTION PATH | sleep | resume | quit\n" + Screen();
             }
         }
 
@@ -240,6 +266,12 @@ namespace DeviceHost
             while (AndroidDevice.Messages.TryDequeue(out var message))
             {
                 screen.Line("* " + message);
+            }
+
+            if (_asleep)
+            {
+                screen.Line("(de app staat op de achtergrond)");
+                return screen.ToString();
             }
 
             var request = AndroidDevice.PendingRequest;
@@ -350,7 +382,14 @@ namespace DeviceHost
             {
                 case Label label:
                     var text = label.Text ?? string.Concat(label.FormattedText?.Spans.Select(s => s.Text) ?? Enumerable.Empty<string>());
-                    if (HasTap(label) && !IsDeadTap(label))
+                    var tappedSpans = label.FormattedText?.Spans.Where(s => s.GestureRecognizers.OfType<TapGestureRecognizer>().Any()).ToList();
+                    if (label.Text == null && tappedSpans?.Count > 0)
+                    {
+                        // A finger on a link span taps that span's recognizers, with the label as sender.
+                        tappedSpans.ForEach(span => screen.Tap(tappedSpans.Count == 1 ? text : span.Text, () =>
+                            span.GestureRecognizers.OfType<TapGestureRecognizer>().ToList().ForEach(r => r.SendTapped(label))));
+                    }
+                    else if (HasTap(label) && !IsDeadTap(label))
                     {
                         screen.Tap(Name(label, text), () => SendTap(label));
                     }
@@ -412,9 +451,9 @@ namespace DeviceHost
                 case TimePicker timePicker:
                     screen.Field($"tijd: {timePicker.Time:hh\\:mm} (type uu:mm)", null, t => timePicker.Time = TimeSpan.Parse(t), enabled);
                     return;
-                case RefreshView refresh when refresh.Command != null:
-                    // Pull to refresh, as the renderer sets it.
-                    WriteChildren(screen, element);
+                case RefreshView refresh:
+                    // A pull down on the list: the view starts refreshing (as its renderer sets it), which runs its command.
+                    WriteChildren(screen, refresh);
                     screen.Tap("(vernieuwen)", () => ((IVisualElementController)refresh).SetValueFromRenderer(RefreshView.IsRefreshingProperty, true), enabled);
                     return;
                 case CarouselView carousel:
@@ -704,6 +743,45 @@ namespace DeviceHost
             }
 
             public override string ToString() => _text.ToString();
+        }
+    }
+
+    /// <summary>
+    /// The console with what the app's openers (Xamarin.Essentials' Browser, Launcher, Email...)
+    /// write, e.g. "[Browser] https://...", also shown on the phone's screen.
+    /// </summary>
+    internal sealed class OpenedOnScreen : TextWriter
+    {
+        private static readonly string[] Openers = { "Browser", "Launcher", "Email", "Sms", "PhoneDialer", "Share", "Settings" };
+        private static bool _installed;
+        private readonly TextWriter _console;
+
+        private OpenedOnScreen(TextWriter console)
+        {
+            _console = console;
+        }
+
+        public static void Install()
+        {
+            if (!_installed)
+            {
+                _installed = true;
+                Console.SetOut(new OpenedOnScreen(Console.Out));
+            }
+        }
+
+        public override Encoding Encoding => _console.Encoding;
+
+        public override void Write(char value) => _console.Write(value);
+
+        public override void WriteLine(string value)
+        {
+            if (value != null && Openers.Any(o => value.StartsWith("[" + o + "] ", StringComparison.Ordinal)))
+            {
+                AndroidDevice.Message(value);
+            }
+
+            _console.WriteLine(value);
         }
     }
 

@@ -26,15 +26,19 @@ namespace SOLTALIX.App.Tests
 
         private readonly StringBuilder _backendOutput;
 
-        private AppUnderTest(Process backend, StringBuilder backendOutput, Phone phone, string screen)
+        private AppUnderTest(Process backend, StringBuilder backendOutput, string apiUrl, Phone phone, string screen)
         {
             _backend = backend;
             _backendOutput = backendOutput;
+            ApiUrl = apiUrl;
             Phone = phone;
             Screen = screen;
         }
 
-        public Phone Phone { get; }
+        public Phone Phone { get; private set; }
+
+        /// <summary>The backend's address, e.g. http://127.0.0.1:1234/api/.</summary>
+        public string ApiUrl { get; }
 
         /// <summary>The screen after the last step.</summary>
         public string Screen { get; private set; }
@@ -45,7 +49,14 @@ namespace SOLTALIX.App.Tests
             var backendOutput = new StringBuilder();
             var backend = StartBackend(dataFile, backendOutput, out var apiUrl);
             var phone = Phone.Start(typeof(SOLTALIX.App.Droid.MainActivity).Assembly, apiUrl);
-            return new AppUnderTest(backend, backendOutput, phone, phone.Screen());
+            return new AppUnderTest(backend, backendOutput, apiUrl, phone, phone.Screen());
+        }
+
+        /// <summary>The app is closed and started again on the same data folder, against the same backend.</summary>
+        public string Restart()
+        {
+            Phone = Phone.Start(typeof(SOLTALIX.App.Droid.MainActivity).Assembly, ApiUrl, Phone.DataDir);
+            return Screen = Phone.Screen();
         }
 
         /// <summary>Starts the app and goes through login, PIN, walkthrough and administratie to the dashboard.</summary>
