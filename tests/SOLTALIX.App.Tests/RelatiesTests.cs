@@ -105,23 +105,9 @@ namespace SOLTALIX.App.Tests
             app.Tap("Anna de Vries | 1");
             Assert.Contains("== Anna de Vries ==", app.Screen);
 
-            var opened = new StringWriter();
-            var console = Console.Out;
-            Console.SetOut(opened);
-            try
-            {
-                app.Tap("(CallCommand)");
-                app.Tap("(MessageCommand)");
-                app.Tap("(EmailCommand)");
-            }
-            finally
-            {
-                Console.SetOut(console);
-            }
-
-            Assert.Contains("[PhoneDialer] 0611111111", opened.ToString());
-            Assert.Contains("[Sms] 0611111111", opened.ToString());
-            Assert.Contains("[Email] anna@devries.example", opened.ToString());
+            Assert.Contains("[PhoneDialer] 0611111111", app.Tap("(CallCommand)"));
+            Assert.Contains("[Sms] 0611111111", app.Tap("(MessageCommand)"));
+            Assert.Contains("[Email] anna@devries.example", app.Tap("(EmailCommand)"));
 
             app.Tap("(menu) Wijzigen");
             app.WaitFor("== Lid wijzigen ==");
