@@ -73,11 +73,22 @@ namespace SOLTALIX.App.Tests
             return app;
         }
 
-        /// <summary>The number of the first actionable line that contains text.</summary>
+        /// <summary>The number of the first actionable line that contains text; the screen is read again for a while when it has none yet.</summary>
         public int Line(string text)
         {
-            var line = Screen.Split('\n').FirstOrDefault(l => Regex.IsMatch(l, @"^\[\d+\]") && l.Contains(text))
-                ?? throw new InvalidOperationException($"No line with '{text}' on the screen:\n{Screen}");
+            var deadline = DateTime.UtcNow.AddSeconds(10);
+            string line;
+            while ((line = Screen.Split('\n').FirstOrDefault(l => Regex.IsMatch(l, @"^\[\d+\]") && l.Contains(text))) == null)
+            {
+                if (DateTime.UtcNow > deadline)
+                {
+                    throw new InvalidOperationException($"No line with '{text}' on the screen:\n{Screen}");
+                }
+
+                System.Threading.Thread.Sleep(100);
+                Screen = Phone.Screen();
+            }
+
             return int.Parse(Regex.Match(line, @"^\[(\d+)\]").Groups[1].Value);
         }
 

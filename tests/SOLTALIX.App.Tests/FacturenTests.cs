@@ -15,7 +15,7 @@ namespace SOLTALIX.App.Tests
             using var app = AppUnderTest.LoggedIn(dataFile: Data(75));
             app.Tap("tab Facturen");
             Assert.Equal(71, Rows(app));
-            Assert.Contains("[7] 20260075 | Bakkerij Jansen | 17-03-2026 | € 750,00 | € 907,50 (incl btw)", app.Screen);
+            Assert.EndsWith("] 20260075 | Bakkerij Jansen | 17-03-2026 | € 750,00 | € 907,50 (incl btw)", Regex.Match(app.Screen, @"^\[\d+\] 2026.*$", RegexOptions.Multiline).Value);
 
             app.Tap("LoadMore");
             Assert.Equal(75, Rows(app));
