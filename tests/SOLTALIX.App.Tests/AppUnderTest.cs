@@ -183,7 +183,8 @@ namespace SOLTALIX.App.Tests
             });
             var first = backend.StandardOutput.ReadLine() ?? throw new InvalidOperationException("The backend did not start");
             apiUrl = Regex.Match(first, @"http://\S+").Value;
-            _ = Task.Run(() =>
+            // A thread of its own: a pool thread blocked on the pipe would slow the app's pool work.
+            _ = Task.Factory.StartNew(() =>
             {
                 string line;
                 while ((line = backend.StandardOutput.ReadLine()) != null)
@@ -193,7 +194,7 @@ namespace SOLTALIX.App.Tests
                         output.AppendLine(line);
                     }
                 }
-            });
+            }, TaskCreationOptions.LongRunning);
             return backend;
         }
     }
