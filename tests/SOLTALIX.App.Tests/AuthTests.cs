@@ -84,7 +84,7 @@ namespace SOLTALIX.App.Tests
             Assert.Contains("Onjuiste pincode. Je hebt nog 4 pogingen.", app.Screen);
             app.Tap("(OK)");
             app.EnterPin(AppUnderTest.Pin);
-            Assert.Contains("== Administratie kiezen ==", app.Screen);
+            Assert.Contains("== Administratie kiezen ==", app.WaitFor("== Administratie kiezen =="));
 
             app.Restart();
             for (var i = 0; i < 4; i++)
@@ -123,11 +123,12 @@ namespace SOLTALIX.App.Tests
 
             app.Tap("Wissel van administratie");
             app.Tap("Sportvereniging De Demo");
+            Assert.Contains("] Sportvereniging De Demo", app.WaitFor("] Sportvereniging De Demo"));
             Assert.Contains("== Dashboard ==", app.Screen);
-            Assert.Contains("] Sportvereniging De Demo", app.Screen);
 
+            // The list raises its refresh state after a delay before the page shows.
             app.Tap("] Sportvereniging De Demo");
-            Assert.Contains("== Administratie kiezen ==", app.Screen);
+            Assert.Contains("== Administratie kiezen ==", app.WaitFor("== Administratie kiezen =="));
             app.Tap("Demo Handel B.V.");
             Assert.Contains("] Demo Handel B.V.", app.Screen);
         }
@@ -220,7 +221,7 @@ namespace SOLTALIX.App.Tests
             app.Tap("(OK)");
             Assert.Contains("Voer je pincode in", app.Screen);
             app.EnterPin("54321");
-            Assert.Contains("== Administratie kiezen ==", app.Screen);
+            Assert.Contains("== Administratie kiezen ==", app.WaitFor("== Administratie kiezen =="));
         }
 
         /// <summary>The time the app last went to the background, as kept in its secure storage.</summary>
