@@ -151,7 +151,7 @@ namespace SOLTALIX.Backend
         private static DirectoryDto SaveDirectory(Call c, CreateUpdateDirectoryDto dto, bool create)
         {
             var directory = create ? new DirectoryDto { Datum = DateTime.UtcNow } : Directory(c, dto.Id);
-            var parentId = dto.ParentDirectoryId > 0 ? dto.ParentDirectoryId : directory.ParentDirectoryId ?? c.Adm.Directories.First(d => d.ParentDirectoryId == null).Id;
+            var parentId = dto.ParentDirectoryId;
             bool Below(int? id) => id != null && (id == directory.Id || Below(c.Adm.Directories.FirstOrDefault(d => d.Id == id)?.ParentDirectoryId));
             new Check("Validation")
                 .Required(dto.Naam, "Naam", "De naam")

@@ -67,6 +67,7 @@ namespace SOLTALIX.App.Tests
 
             app.Tap("(OK)");
             Assert.Contains("Kies een pincode van 5 cijfers", app.Screen);
+            Assert.Contains("Met een pincode log je voortaan snel en veilig in.", app.Screen);
             app.EnterPin("54321");
             app.EnterPin("54321");
             Assert.Contains("== Welkom ==", app.Screen);
@@ -210,6 +211,7 @@ namespace SOLTALIX.App.Tests
             app.EnterPin("54320");
             Assert.Contains("De pincodes komen niet overeen.", app.Screen);
             app.Tap("(OK)");
+            Assert.Contains("Kies een nieuwe pincode", app.Screen);
             app.EnterPin("54321");
             app.EnterPin("54321");
             Assert.Contains("Je pincode is gewijzigd.", app.Screen);

@@ -130,6 +130,9 @@ namespace SOLTALIX.App.Tests
             app.Tap("(menu) Herkennen");
             app.Tap("(OK)");
             Assert.Contains("Wordt herkend", app.Screen);
+            System.Threading.Thread.Sleep(5500);
+            app.Tap("(vernieuwen)");
+            Assert.DoesNotContain("Wordt herkend", app.Screen);
 
             app.Tap("(menu) Wijzigen");
             app.Type("Bestandsnaam", string.Empty);
@@ -195,6 +198,10 @@ namespace SOLTALIX.App.Tests
             app.Tap("Mail en Herken inbox");
             app.Tap("(Hierheen verplaatsen)");
             Assert.Contains("Inkoop 2026 is verplaatst naar Mail en Herken inbox.", app.Screen);
+            app.Tap("(menu) Verplaatsen");
+            app.Tap("(Hierheen verplaatsen)");
+            Assert.Contains("Inkoop 2026 is verplaatst naar Digitaal archief.", app.Screen);
+            Assert.Contains(new BackendApi().Get("v4/bestanden")["directories"], d => (string)d["naam"] == "Inkoop 2026");
 
             app.Tap("(menu) Verwijderen");
             Assert.Contains("Weet je zeker dat je deze map wilt verwijderen?", app.Screen);
@@ -203,7 +210,7 @@ namespace SOLTALIX.App.Tests
             app.Tap("(menu) Verwijderen");
             app.Tap("(OK)");
             Assert.Contains("== Digitaal archief ==", app.Screen);
-            Assert.Empty(new BackendApi().Get("v4/bestanden/2")["directories"]);
+            Assert.Single(new BackendApi().Get("v4/bestanden")["directories"]);
         }
 
         [Fact]

@@ -108,6 +108,22 @@ namespace SOLTALIX.App.Tests
         }
 
         [Fact]
+        public void The_timer_notification_opens_the_dashboard_in_the_meer_tab_when_it_is_no_tab()
+        {
+            using var app = AppUnderTest.LoggedIn();
+            app.Tap("(Start)");
+            app.Tap("tab Meer");
+            app.Tap("Menu wijzigen");
+            app.Tap("] Dashboard");
+            app.Tap("(Opslaan)");
+            Assert.Contains("tab Facturen *", app.Screen);
+
+            var screen = app.Share("EBOPENTIMER", BestandenTests.Jpeg());
+            Assert.Contains("== Dashboard ==\n[1] tab Facturen\n[2] tab Relaties\n[3] tab Uren\n[4] tab Meer *", screen);
+            Assert.Contains("(Registreer)", screen);
+        }
+
+        [Fact]
         public void Every_meer_entry_opens_its_page()
         {
             using var app = AppUnderTest.LoggedIn();

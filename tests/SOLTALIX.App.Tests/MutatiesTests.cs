@@ -47,6 +47,26 @@ namespace SOLTALIX.App.Tests
             app.Tap("(Opslaan)");
             app.WaitFor("De mutatie is toegevoegd.");
             Assert.Contains("1100 - Bank | € 100,00 | 2", app.Screen);
+
+            new BackendApi().Post("v4/mutaties", "{\"soort\":1,\"datum\":\"2026-01-05T00:00:00\",\"grootboekRekeningId\":8,\"relatieId\":1,"
+                + "\"factuurNummer\":\"INK-002\",\"mutatieRegels\":[{\"tegenRekeningId\":10,\"bedrag\":65.4,\"btw\":0}]}");
+            app.Tap("(Toevoegen)");
+            app.Tap("(Factuurbetaling verstuurd)");
+            app.Tap("Grootboekrekening *");
+            app.Tap("1100 - Bank");
+            foreach (var factuur in new[] { "INK-001 | € 21,00", "INK-002 | € 65,40" })
+            {
+                app.Tap("Regel toevoegen");
+                app.Tap(factuur);
+            }
+
+            app.Type("INK-002", string.Empty);
+            app.Tap("(Opslaan)");
+            Assert.Contains("veld: \nDit veld is verplicht.", app.Screen);
+            app.Type("INK-002", "65,40");
+            app.Tap("(Opslaan)");
+            app.WaitFor("De mutatie is toegevoegd.");
+            Assert.Contains("1100 - Bank | € 86,40 |", app.Screen);
             Assert.Empty(app.Phone.Errors);
         }
 
@@ -90,6 +110,17 @@ namespace SOLTALIX.App.Tests
             app.WaitFor("De mutatie is toegevoegd.");
             Assert.Contains("GO | ", app.Screen);
             Assert.Contains("1000 - Kas | € 12,10", app.Screen);
+
+            app.Tap("(Toevoegen)");
+            app.Tap("(Geld uitgegeven)");
+            app.Tap("Regel toevoegen");
+            app.Type("Bedrag (excl) *", "500");
+            app.Tap("Tegenrekening *");
+            app.Tap("4000 - Inkoopkosten");
+            app.Tap("(Opslaan)");
+            app.Tap("Bedragen invoeren *");
+            app.Tap("Inclusief btw");
+            Assert.Contains("€ 86,78\nBtw hoog 21% inkoop", app.Screen);
         }
 
         [Fact]

@@ -89,6 +89,8 @@ namespace SOLTALIX.App.Tests
             app.WaitFor("== 20260001 ==");
             Assert.DoesNotContain("Bezorging", app.WaitFor("€ 181,50"));
             Assert.Contains("€ 150,00", app.Screen);
+            app.Back();
+            Assert.Contains("€ 150,00 | € 181,50", app.WaitFor("20260001 |"));
         }
 
         [Fact]

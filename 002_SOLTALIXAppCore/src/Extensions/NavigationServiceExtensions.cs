@@ -50,7 +50,8 @@ namespace SOLTALIX.App.Core.Extensions
         }
 
         /// <summary>
-        /// Selects the view's tab when it is one; otherwise opens the view as the menu does.
+        /// Selects the view's tab when it is one; otherwise selects the Meer tab, which hosts the
+        /// views of the menu, and opens the view there as the menu does.
         /// </summary>
         public static async Task NavigateToAppView(this IMvxNavigationService navigationService, AppView appView)
         {
@@ -59,7 +60,10 @@ namespace SOLTALIX.App.Core.Extensions
             if (isTab)
                 await navigationService.ChangePresentation(new PresentationHintWithParameter(viewModelType, null));
             else
+            {
+                await navigationService.ChangePresentation(new PresentationHintWithParameter(typeof(MeerTabViewModel), null));
                 await navigationService.Navigate(viewModelType);
+            }
         }
 
         public static Task PopModalStack(this IMvxNavigationService navigationService)

@@ -598,12 +598,12 @@ namespace SOLTALIX.App.Core.Presentation
                 return serviceResult;
             }
 
+            // After a line changes, the quote details are loaded again so the caller, and the list
+            // rebuilt after them, get totals worked out by the server, not only the changed line.
+            var details = await GetDetails(serviceResult.Result.Id);
             await UpdateCollection();
             RaiseListModifiedChanged();
-
-            // After a line changes, the quote details are loaded again so the caller gets totals
-            // worked out by the server, not only the changed line.
-            return await GetDetails(serviceResult.Result.Id);
+            return details;
         }
 
         public async Task OpenPdf(Offerte offerte)

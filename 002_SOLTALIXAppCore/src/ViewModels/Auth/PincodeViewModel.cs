@@ -430,7 +430,8 @@ namespace SOLTALIX.App.Core.ViewModels.Auth
             _isConfirmingPincode = false;
             EnteredPincode = string.Empty;
             _firstEnteredPincode = string.Empty;
-            Explanation = TextSource.GetText("CreatePincode");
+            Explanation = TextSource.GetText(Type == PincodeViewType.Validate ? "EnterPincode" : Type == PincodeViewType.Change ? "ChooseNewPin" : "CreatePincode");
+            RaisePropertyChanged(() => ShowIntro);
         }
 
         private async Task NavigateToNextStep()

@@ -111,12 +111,6 @@ namespace SOLTALIX.App.Core.ViewModels.Bestanden
 
         protected override async Task InitializeDataTask()
         {
-            // A refresh already in progress makes this call return without fetching again.
-            if (Refreshing)
-            {
-                return;
-            }
-
             var result = await _bestandenPresentation.RefreshFile(_file.Id);
 
             if (!result.Success)

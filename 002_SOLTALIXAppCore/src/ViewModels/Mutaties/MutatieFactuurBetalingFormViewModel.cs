@@ -137,7 +137,11 @@ namespace SOLTALIX.App.Core.ViewModels.Mutaties
         
         protected override async Task<bool> PrepareSave()
         {
-            if (!await BaseForm.Validate())
+            var valid = await BaseForm.Validate();
+            foreach (var openPost in SelectedOpenPosten)
+                valid &= await openPost.BedragFormField.Validate();
+
+            if (!valid)
             {
                 BaseForm.SetLiveValidation(true);
                 ScrollToFirstError();
@@ -145,8 +149,7 @@ namespace SOLTALIX.App.Core.ViewModels.Mutaties
             }
 
             // The selected open items are turned into booking lines only after validation passes,
-            // and before the lines are copied onto Mutatie. They are added to MutatieRegels, so
-            // running this again would append them a second time.
+            // and before the lines are copied onto Mutatie.
             OpenPostenToMutatieRegels();
 
             BaseForm.UpdateModel(Mutatie);
@@ -257,6 +260,7 @@ namespace SOLTALIX.App.Core.ViewModels.Mutaties
         /// </summary>
         private void OpenPostenToMutatieRegels()
         {
+            MutatieRegels.Clear();
             foreach (var openPost in SelectedOpenPosten)
             {
                 MutatieRegels.Add(new MutatieRegel

@@ -81,8 +81,8 @@ namespace SOLTALIX.App.Core.ViewModels.Mutaties
 
         private async Task InclusiefExclusiefChanged()
         {
-            // Received invoices use cost-account codes, everything else revenue-account codes.
-            var btwType = MutatieSoort == MutatieSoort.FactuurOntvangen ? BtwCodeType.Inkoop : BtwCodeType.Verkoop;
+            // Money spent and received invoices use purchase codes, everything else sales codes.
+            var btwType = MutatieSoort == MutatieSoort.FactuurOntvangen || MutatieSoort == MutatieSoort.GeldUitgegeven ? BtwCodeType.Inkoop : BtwCodeType.Verkoop;
             // The lines' VAT codes are recalculated first so the following total reflects the new
             // mode.
             await _presentation.CalculateBtwCode(MutatieRegels, btwType, IsInclusiefBtw);
