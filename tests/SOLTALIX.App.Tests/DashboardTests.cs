@@ -118,7 +118,8 @@ namespace SOLTALIX.App.Tests
             app.Tap("(Opslaan)");
             Assert.Contains("tab Facturen *", app.Screen);
 
-            var screen = app.Share("EBOPENTIMER", BestandenTests.Jpeg());
+            app.Share("EBOPENTIMER", BestandenTests.Jpeg());
+            var screen = app.WaitFor("== Dashboard ==");
             Assert.Contains("== Dashboard ==\n[1] tab Facturen\n[2] tab Relaties\n[3] tab Uren\n[4] tab Meer *", screen);
             Assert.Contains("(Registreer)", screen);
         }

@@ -120,7 +120,7 @@ namespace SOLTALIX.App.Tests
             app.Tap("(Opslaan)");
             app.Tap("Bedragen invoeren *");
             app.Tap("Inclusief btw");
-            Assert.Contains("€ 86,78\nBtw hoog 21% inkoop", app.Screen);
+            Assert.Contains("€ 86,78\nBtw hoog 21% inkoop", app.WaitFor("€ 86,78"));
         }
 
         [Fact]
