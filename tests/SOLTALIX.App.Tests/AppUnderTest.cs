@@ -99,11 +99,28 @@ namespace SOLTALIX.App.Tests
         /// <summary>Types into the field that follows the label (or holds the placeholder) text; a line that is exactly the label goes first.</summary>
         public string Type(string label, string value)
         {
+            var deadline = DateTime.UtcNow.AddSeconds(10);
+            string field;
+            while ((field = Field(label)) == null && DateTime.UtcNow < deadline)
+            {
+                System.Threading.Thread.Sleep(100);
+                Screen = Phone.Screen();
+            }
+
+            if (field == null)
+            {
+                throw new InvalidOperationException($"No field for '{label}' on the screen:\n{Screen}");
+            }
+
+            return Screen = Phone.Type(int.Parse(Regex.Match(field, @"^\[(\d+)\]").Groups[1].Value), value);
+        }
+
+        private string Field(string label)
+        {
             var lines = Screen.Split('\n').ToList();
             var at = lines.FindIndex(l => l.Trim() == label);
             at = at >= 0 ? at : lines.FindIndex(l => l.Contains(label));
-            var field = lines.Skip(at).First(l => Regex.IsMatch(l, @"^\[\d+\] (veld:|.*: )"));
-            return Screen = Phone.Type(int.Parse(Regex.Match(field, @"^\[(\d+)\]").Groups[1].Value), value);
+            return at < 0 ? null : lines.Skip(at).FirstOrDefault(l => Regex.IsMatch(l, @"^\[\d+\] (veld:|.*: )"));
         }
 
         /// <summary>Reads the screen again until it shows text: work after a delay (Task.Delay) comes after the phone went idle.</summary>
