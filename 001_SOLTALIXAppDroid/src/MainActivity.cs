@@ -201,7 +201,7 @@ namespace SOLTALIX.App.Droid
         private void ProcessExternalFile(Android.Net.Uri uri, string mimeType)
         {
             var result = ProcessFileUri(uri, false, mimeType);
-            if (result.Success)
+            if (result?.Success == true)
             {
                 var resultFile = result.Files.FirstOrDefault();
                 Mvx.IoCProvider.Resolve<IUserService>().SetIncomingFilePath(resultFile.Path, resultFile.FileName);
@@ -209,7 +209,7 @@ namespace SOLTALIX.App.Droid
             else
             {
                 var userdialog = Mvx.IoCProvider.Resolve<IUserDialogs>();
-                userdialog.Alert(result.ErrorMessage, "Fout bij selecteren bestand");
+                userdialog.Alert(result?.ErrorMessage, "Fout bij selecteren bestand");
             }
         }
 
@@ -287,7 +287,7 @@ namespace SOLTALIX.App.Droid
 
                 // The size is checked before anything is copied, so an oversized file never
                 // reaches temporary storage.
-                if (inputStream.Length > FileProviderConstants.MaxFileSizeBytes)
+                if (documentFile.Length() > FileProviderConstants.MaxFileSizeBytes)
                 {
                     var res = FileResult.ErrorResult(string.Format(_loc.GetText("FileTooLarge"), documentFile.Name));
                     if (isFilePickerResult)

@@ -128,16 +128,22 @@ namespace AndroidX.DocumentFile.Provider
 {
     public class DocumentFile : Java.Lang.Object
     {
-        private DocumentFile(string name)
+        private readonly string _path;
+
+        private DocumentFile(string path)
         {
-            Name = name;
+            _path = path;
+            Name = System.IO.Path.GetFileName(path);
         }
 
         public string Name { get; }
 
+        /// <summary>The size in bytes, 0 when the file does not exist.</summary>
+        public long Length() => System.IO.File.Exists(_path) ? new System.IO.FileInfo(_path).Length : 0;
+
         public static DocumentFile FromSingleUri(Context context, Android.Net.Uri singleUri)
         {
-            return new DocumentFile(System.IO.Path.GetFileName(singleUri.FilePath));
+            return new DocumentFile(singleUri.FilePath);
         }
     }
 }
