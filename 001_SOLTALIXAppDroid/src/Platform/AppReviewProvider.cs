@@ -56,6 +56,7 @@ namespace SOLTALIX.App.Droid.Platform
 
                 if (!task.IsSuccessful || _didLaunchReviewFlow)
                 {
+                    _taskCompletionSource.TrySetResult(false);
                     return;
                 }
 
