@@ -94,7 +94,7 @@ namespace SOLTALIX.App.Tests
             using var app = AppUnderTest.LoggedIn();
 
             app.Tap("(Start)");
-            Assert.Contains("(melding) Timer loopt", app.Screen);
+            Assert.Contains("(melding) Timer: Timer loopt", app.Screen);
             app.WaitFor("00:00:01");
             app.Tap("(Registreer)");
             Assert.Contains("== Uren toevoegen ==", app.Screen);

@@ -37,7 +37,8 @@ namespace SOLTALIX.App.Droid.Platform
             // Request code 0 with the same intent reuses one PendingIntent.
             var pendingIntent = PendingIntent.GetActivity(AndroidApplication.Context, 0, intent, PendingIntentFlags.Immutable);
             var builder = new NotificationCompat.Builder(AndroidApplication.Context, _channelIdString)
-                .SetContentTitle(message)
+                .SetContentTitle(title)
+                .SetContentText(message)
                 .SetOngoing(true)
                 .SetSmallIcon(SOLTALIX.App.Droid.Resource.Drawable.ic_access_time_white)
                 .SetContentIntent(pendingIntent)

@@ -560,6 +560,8 @@ namespace Android.App
     {
         internal string Title { get; set; }
 
+        internal string Text { get; set; }
+
         internal PendingIntent ContentIntent { get; set; }
     }
 
@@ -574,7 +576,7 @@ namespace Android.App
         {
             lock (AndroidDevice.Notifications)
             {
-                AndroidDevice.Notifications[id] = notification.Title;
+                AndroidDevice.Notifications[id] = notification.Text == null ? notification.Title : notification.Title + ": " + notification.Text;
             }
         }
 

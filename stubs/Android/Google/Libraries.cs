@@ -101,7 +101,11 @@ namespace AndroidX.Core.App
                 return this;
             }
 
-            public Builder SetContentText(string text) => this;
+            public Builder SetContentText(string text)
+            {
+                _notification.Text = text;
+                return this;
+            }
 
             public Builder SetOngoing(bool ongoing) => this;
 
