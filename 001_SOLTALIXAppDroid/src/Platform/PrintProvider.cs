@@ -90,9 +90,9 @@ namespace SOLTALIX.App.Droid.Platform
             }
             catch (Exception ex)
             {
-                // Exceptions are logged only. No write callback is invoked in that case.
+                // Exceptions are logged and reported to the write callback as a failure.
                 Mvx.IoCProvider.Resolve<ILogService>().Error(this, "Exception during OnWrite", ex, nameof(OnWrite));
-                // just eat it
+                callback.OnWriteFailed(ex.Message);
             }
             finally
             {

@@ -85,6 +85,10 @@ namespace Android.Print
             internal bool Finished { get; private set; }
 
             public virtual void OnWriteFinished(PageRange[] pages) => Finished = true;
+
+            public virtual void OnWriteFailed(string error)
+            {
+            }
         }
     }
 
