@@ -24,7 +24,7 @@ namespace SOLTALIX.App.Droid.Platform.UserDialogs
             {
                 _title = value;
                 // A title set before Show is applied when the view is created.
-                UpdateTitle();
+                _topActivityFunc.Invoke()?.RunOnUiThread(UpdateTitle);
             }
         }
 
