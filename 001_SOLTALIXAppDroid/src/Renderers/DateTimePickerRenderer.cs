@@ -68,8 +68,9 @@ namespace SOLTALIX.App.Droid.Renderers
         {
             // The hour and minute are copied from the current value so that Cancel leaves the
             // bound value unchanged.
-            _currentHour = DateTimePicker.DateTime.Hour;
-            _currentMinutes = DateTimePicker.DateTime.Minute;
+            var localDateTime = DateTimePicker.DateTime.ToLocalTime();
+            _currentHour = localDateTime.Hour;
+            _currentMinutes = localDateTime.Minute;
 
             Android.Views.View view = Android.Views.View.Inflate(Context, Resource.Layout.datepicker, null);
 
@@ -96,15 +97,16 @@ namespace SOLTALIX.App.Droid.Renderers
             // The time field is filled before the dialog is shown, for example 9 and 5 shown as
             // "09:05".
             UpdateTimeEditText();
-            _datePicker.DateTime = DateTimePicker.DateTime.Date;
+            _datePicker.DateTime = localDateTime.Date;
 
             _etxtTime.Click += (sender, e) => OpenTimePicker();
 
             alertDialog.SetView(view);
             alertDialog.Show();
-            // Focus moves to the dialog view, so later taps on the entry can raise focus change
-            // again.
+            // Focus moves to the dialog view, and the entry gives up focus when the dialog closes,
+            // so later taps on the entry can raise focus change again.
             view.RequestFocus();
+            alertDialog.DismissEvent += (sender, e) => Control?.ClearFocus();
         }
 
         private void OpenTimePicker()
