@@ -60,6 +60,14 @@ namespace SOLTALIX.App.Tests
             app.Tap("Omzet hoog tarief");
             Assert.Contains("== 8000 - Omzet hoog tarief ==", app.Screen);
             Assert.Contains($"01-02-{Year} | 2 | F{Year}-001 | € -1.000,00 | Advies", app.Screen);
+
+            app.Back();
+            app.Phone.Tap(app.Line("NextPeriodCommand") - 1);
+            app.Type("datum:", $"31-12-{Year + 1}");
+            app.Tap("(OK)");
+            app.Tap("NextPeriodCommand");
+            Assert.Contains($"veld: 01-01-{Year + 2}", app.Screen);
+            Assert.Contains($"veld: 31-12-{Year + 3}", app.Screen);
         }
 
         [Fact]

@@ -131,7 +131,7 @@ namespace SOLTALIX.App.Core.Extensions
 				&& endDate.Day == endOfPrevYear.Day;
 			if (isPeriodOfYears)
 			{
-				numberOfYears = endDate.Year - startDate.Year;
+				numberOfYears = endDate.Year - endOfPrevYear.Year;
 			}
 
 			return isPeriodOfYears;
