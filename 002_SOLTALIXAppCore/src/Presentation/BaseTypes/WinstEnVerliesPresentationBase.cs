@@ -71,21 +71,28 @@ namespace SOLTALIX.App.Core.Presentation.BaseTypes
             Overzicht = null;
             Refreshing = true;
 
-            var response = await WinstEnVerliesService.GetOverzicht(period, _showGroups);
-            // Reset before the result is checked, so a failed response does not leave Refreshing
-            // true; an exception from the service would.
-            Refreshing = false;
-
-            if (response.Success)
+            try
             {
-                Overzicht = Mapper.Map<WinstEnVerliesOverzicht>(response.Result);
-                return ServiceResult.SuccessResult();
-            }
+                var response = await WinstEnVerliesService.GetOverzicht(period, _showGroups);
+                // Reset before the result is checked, so a failed response does not leave Refreshing
+                // true; the finally block covers an exception from the service.
+                Refreshing = false;
 
-            // The failed response is returned as it came back from the handler, now marked
-            // handled.
-            HandleServiceErrorResult(response);
-            return response;
+                if (response.Success)
+                {
+                    Overzicht = Mapper.Map<WinstEnVerliesOverzicht>(response.Result);
+                    return ServiceResult.SuccessResult();
+                }
+
+                // The failed response is returned as it came back from the handler, now marked
+                // handled.
+                HandleServiceErrorResult(response);
+                return response;
+            }
+            finally
+            {
+                Refreshing = false;
+            }
         }
     }
 }
