@@ -481,13 +481,19 @@ namespace SOLTALIX.App.Core.Presentation
             IList<BtwCode> BtwCodeList;
             if (btwCodeType == BtwCodeType.Inkoop)
             {
-                // Only Result is read and Success is not checked here, so a failed fetch that
-                // leaves Result null fails in the loop below.
+                // Only Result is read and Success is not checked here. A failed fetch that leaves
+                // Result null is logged below and no VAT is calculated.
                 BtwCodeList = (await _btwCodesService.GetInkoopBtwCodes()).Result;
             }
             else
             {
                 BtwCodeList = (await _btwCodesService.GetVerkoopBtwCodes()).Result;
+            }
+
+            if (BtwCodeList is null)
+            {
+                _logService.Error(this, $"CalculateBtwCode stopped, btw codes could not be loaded for {btwCodeType}");
+                return;
             }
 
             // Lines whose code contains "AFW" or "GEEN" keep the VAT they already have. Every
