@@ -96,7 +96,7 @@ namespace SOLTALIX.App.Core.Services
 
                     return new ServiceResult<LoginResponse>()
                     {
-                        Error = loginErrorModel.GetServiceErrorType(),
+                        Error = loginErrorModel != null ? loginErrorModel.GetServiceErrorType() : result.Error.GetServiceErrorType(),
                         ErrorMessage = TextSource.GetText("LoginFailed")
                     };
                 }
