@@ -565,6 +565,11 @@ namespace SOLTALIX.App.Core.Services
         private void DeleteDirectoryInDao(int directoryId)
         {
             var directory = _bestandenDao.GetItemById(directoryId);
+            if (directory == null)
+            {
+                return;
+            }
+
             foreach (var childDirectory in directory.Directories)
             {
                 DeleteDirectoryInDao(childDirectory.Id);
