@@ -214,6 +214,11 @@ namespace SOLTALIX.App.Core.Services
                     return ServiceResult.SuccessResult();
                 }
 
+                if (response.Error == null)
+                {
+                    return DefaultErrorResult();
+                }
+
                 // The server's error type and message are passed through instead of the default
                 // formatted error.
                 return new ServiceResult
