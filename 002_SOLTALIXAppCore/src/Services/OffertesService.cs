@@ -147,7 +147,7 @@ namespace SOLTALIX.App.Core.Services
                     var offerte = GetItemByIdFromStorage(offerteId);
                     if (offerte != null)
                     {
-                        var voortgang = offerte.Voortgang.FirstOrDefault(r => r.Id == offerteVoortgangId);
+                        var voortgang = offerte.Voortgang?.FirstOrDefault(r => r.Id == offerteVoortgangId);
                         if (voortgang != null)
                             offerte.Voortgang.Remove(voortgang);
 
@@ -421,6 +421,11 @@ namespace SOLTALIX.App.Core.Services
                     return ServiceResult.SuccessResult();
                 }
 
+                if (response.Error == null)
+                {
+                    return DefaultErrorResult();
+                }
+
                 // Unlike the other methods, a failure here is mapped straight from the error type
                 // and message, and validation errors are not thrown.
                 return new ServiceResult
@@ -449,7 +454,7 @@ namespace SOLTALIX.App.Core.Services
                     // The update response is mapped without progress notes, so the notes already
                     // in the cache are carried over onto the new object before it replaces the
                     // cached one. Leaving this out would wipe the cached notes.
-                    var existingVoortgang = GetItemByIdFromStorage(offerte.Id).Voortgang;
+                    var existingVoortgang = GetItemByIdFromStorage(offerte.Id)?.Voortgang;
                     offerteMapped.Voortgang = existingVoortgang;
 
                     Dao.AddOrUpdate(offerteMapped);
@@ -712,7 +717,7 @@ namespace SOLTALIX.App.Core.Services
                     var offerte = GetItemByIdFromStorage(offerteId);
                     if (offerte != null)
                     {
-                        var regel = offerte.Agenda.FirstOrDefault(r => r.Id == afspraakId);
+                        var regel = offerte.Agenda?.FirstOrDefault(r => r.Id == afspraakId);
                         if (regel != null)
                             offerte.Agenda.Remove(regel);
 
