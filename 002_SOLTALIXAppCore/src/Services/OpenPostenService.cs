@@ -145,7 +145,7 @@ namespace SOLTALIX.App.Core.Services
 
             // Clearing happens only after a successful response, so a failed refresh keeps the old
             // cached list.
-            if (clear)
+            if (clear && saveInDao)
             {
                 _dao.ClearOpenPostenForType(type);
             }
