@@ -328,7 +328,12 @@ namespace SOLTALIX.App.Core.Services
                 }
 
                 // Unlike the other methods, this builds the error result directly from
-                // result.Error, so a failed delete must always carry an Error object.
+                // result.Error; without an Error object the default error result is used.
+                if (result.Error == null)
+                {
+                    return DefaultErrorResult();
+                }
+
                 return new ServiceResult()
                 {
                     Error = result.Error.ParsedErrorType.ToServiceErrorType(),
