@@ -129,8 +129,8 @@ namespace SOLTALIX.App.Core.Services
 
                 if (result.Success)
                 {
-                    // The local store is only updated, never cleaned here. An edited entry that no
-                    // longer matches the filter stays in the store with its old values.
+                    // An edited entry that no longer matches the filter is removed from the local
+                    // store.
                     AddOrUpdateToDaoIfInFilter(itemToUpdate);
                     return ServiceResult.SuccessResult(itemToUpdate);
                 }
@@ -233,6 +233,10 @@ namespace SOLTALIX.App.Core.Services
             if (urenFilter == null || uurIsInFilter())
             {
                 _urenDao.AddOrUpdate(uur);
+            }
+            else
+            {
+                _urenDao.DeleteItemById(uur.Id);
             }
         }
 
