@@ -299,6 +299,7 @@ namespace SOLTALIX.App.Core.ViewModels.Bestanden
             if (!directoryResult.Success)
             {
                 ErrorMessage = directoryResult.ErrorMessage;
+                await RaisePropertyChanged(nameof(CollectionMessage));
 
                 return;
             }
