@@ -148,9 +148,9 @@ namespace SOLTALIX.App.Core.ViewModels.Bestanden
 
         public async Task SaveEditedImageAsync(Stream stream)
         {
-            // OpenOrCreate does not truncate, so a shorter stream leaves the tail of the old file
+            // Create truncates an existing file, so no tail of the old file remains
             // after the new bytes.
-            using (var fs = new FileStream(ImagePath, FileMode.OpenOrCreate, FileAccess.ReadWrite, FileShare.None))
+            using (var fs = new FileStream(ImagePath, FileMode.Create, FileAccess.ReadWrite, FileShare.None))
             {
                 await stream.CopyToAsync(fs);
             }
