@@ -279,7 +279,7 @@ namespace SOLTALIX.App.Core.ViewModels.Facturen
         {
             // A selected id that does not parse as an int leaves the current fields as they are;
             // on a failed fetch the error is shown and nothing is overwritten.
-            if (int.TryParse(Form.EmailSjabloon.FormValue.Id, out int templateId))
+            if (int.TryParse(Form.EmailSjabloon.FormValue?.Id, out int templateId))
             {
                 var result = await _facturenService.GetMailData(_factuurId, templateId);
                 if (!result.Success)
