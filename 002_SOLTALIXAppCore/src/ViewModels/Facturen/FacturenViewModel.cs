@@ -170,7 +170,7 @@ namespace SOLTALIX.App.Core.ViewModels.Facturen
                 },
                 BedragTot = new CurrencyFormField()
                 {
-                    PropertyName = nameof(FactuurFilterForm.BedragVan),
+                    PropertyName = nameof(FactuurFilterForm.BedragTot),
                     Label = TextSource.GetText("BedragTot"),
                     DisplayNameFunc = (formValue) => $"{TextSource.GetText("BedragTot")}: {formValue}"
                 },
