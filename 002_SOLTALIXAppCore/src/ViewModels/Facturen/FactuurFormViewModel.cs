@@ -775,7 +775,7 @@ namespace SOLTALIX.App.Core.ViewModels.Facturen
         {
             // A relatie picked without a numeric Id, such as an empty selection, leaves all
             // dependent fields unchanged.
-            if (!int.TryParse(Form.Relatie.FormValue.Id, out var relatieId))
+            if (!int.TryParse(Form.Relatie.FormValue?.Id, out var relatieId))
             {
                 return;
             }
