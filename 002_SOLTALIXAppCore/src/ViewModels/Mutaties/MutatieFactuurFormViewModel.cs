@@ -179,7 +179,7 @@ namespace SOLTALIX.App.Core.ViewModels.Mutaties
             }
 
             // Setting IsInclusiefBtw
-            if (nextData.IsInclusiefBtw.Value && BtwPlichtig)
+            if (nextData.IsInclusiefBtw == true && BtwPlichtig)
             {
                 Form.InclusiefExclusiefBtw.SetSelectedById(((int) InclusiefExclusiefBtw.InclusiefBtw).ToString("D"));
             }
@@ -222,7 +222,7 @@ namespace SOLTALIX.App.Core.ViewModels.Mutaties
         private async Task OnRelatieChanged()
         {
             //Get betalingstermijn in dagen
-            var valid = int.TryParse(Form.Relatie.FormValue.Id, out int id);
+            var valid = int.TryParse(Form.Relatie.FormValue?.Id, out int id);
             // A relation Id that is not an integer is ignored and the payment term is left
             // unchanged.
             if (!valid)
