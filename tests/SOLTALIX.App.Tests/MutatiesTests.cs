@@ -121,6 +121,14 @@ namespace SOLTALIX.App.Tests
             app.Tap("Bedragen invoeren *");
             app.Tap("Inclusief btw");
             Assert.Contains("€ 86,78\nBtw hoog 21% inkoop", app.WaitFor("€ 86,78"));
+
+            app.Tap("Regel toevoegen");
+            app.Type("Bedrag (incl) *", "121");
+            app.Type("Btw *", "21");
+            app.Tap("Tegenrekening *");
+            app.Tap("4000 - Inkoopkosten");
+            app.Tap("(Opslaan)");
+            Assert.DoesNotContain("Afwijkend", app.WaitFor("€ 107,78"));
         }
 
         [Fact]

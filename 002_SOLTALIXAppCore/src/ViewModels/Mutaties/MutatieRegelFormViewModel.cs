@@ -272,26 +272,34 @@ namespace SOLTALIX.App.Core.ViewModels.Mutaties
         /// When BTW value changed, calculate an BTW tariff and the Btwcode should match.
         /// If not calculated result in an afwijking tariff 
         /// </summary>
-        private Task BtwBedragChanged()
+        private async Task BtwBedragChanged()
         {
-            var btwPercentage = GetCurrentBtwPercentage().Result;
+            var btwPercentage = await GetCurrentBtwPercentage();
             var tariff = Form.Btw.FormValue / btwPercentage * 100;
+            var basisBedrag = _inclusiefBtw ? Form.Bedrag.FormValue - Form.Btw.FormValue : Form.Bedrag.FormValue;
 
-            if (tariff != Form.Bedrag.FormValue)
+            if (tariff != basisBedrag)
             {
-                Form.Btwcode.SetSelectedById(Form.Btwcode.PickerItems.FirstOrDefault(x => x.Id.Contains("AFW")).Id);
+                var afwijkingCode = Form.Btwcode.PickerItems?.FirstOrDefault(x => x.Id.Contains("AFW"));
+                if (afwijkingCode != null)
+                {
+                    Form.Btwcode.SetSelectedById(afwijkingCode.Id);
+                }
             }
-
-            return Task.CompletedTask;
         }
 
         /// <summary>
-        /// Blocks on the percentage lookup. When an "AFW" code is selected, the VAT field holds a
+        /// Awaits the percentage lookup. When an "AFW" code is selected, the VAT field holds a
         /// manually entered value and is left as is.
         /// </summary>
-        private void CalculateBtw()
+        private async void CalculateBtw()
         {
-            var btwPercentage = GetCurrentBtwPercentage().Result;
+            await CalculateBtwAsync();
+        }
+
+        private async Task CalculateBtwAsync()
+        {
+            var btwPercentage = await GetCurrentBtwPercentage();
             var totaalBedrag = Form.Bedrag.FormValue;
 
             if (Form.Btwcode.FormValue?.Id?.Contains("AFW") == true)
@@ -322,11 +330,18 @@ namespace SOLTALIX.App.Core.ViewModels.Mutaties
 
         /// <summary>
         /// Fetches the code list again on every call and matches the selected picker id against
-        /// BtwCode.Code. Returns null if nothing is selected or nothing matches.
+        /// BtwCode.Code. Returns null if the lookup fails, nothing is selected or nothing matches.
         /// </summary>
         private async Task<double?> GetCurrentBtwPercentage()
         {
-            var btwPercentage = (await GetBtwCodes()).Result.FirstOrDefault(c => c.Code == Form.Btwcode.FormValue?.Id)
+            var btwCodes = await GetBtwCodes();
+            if (!btwCodes.Success)
+            {
+                ShowErrorResultIfUnsuccessful(btwCodes);
+                return null;
+            }
+
+            var btwPercentage = btwCodes.Result?.FirstOrDefault(c => c.Code == Form.Btwcode.FormValue?.Id)
                 ?.Percentage;
             return btwPercentage;
         }
@@ -356,7 +371,7 @@ namespace SOLTALIX.App.Core.ViewModels.Mutaties
         {
             if (HasBtwOption)
             {
-                CalculateBtw();
+                await CalculateBtwAsync();
             }
 
             var formIsValid = await Form.Validate();
