@@ -481,7 +481,7 @@ namespace SOLTALIX.App.Core.ViewModels.Offertes
 		}
 
 		/// <summary>
-		/// Renumbers the lines as "1".."n" in the order they now have in Offerte.OfferteRegels, and
+		/// Renumbers the lines as "1".."n" in the order they now have in the bound OfferteRegels, and
 		/// sends only the lines whose stored Volgorde differs. For example, swapping lines 2 and 3
 		/// sends two lines. Moving the third line to the top sends all three. The comparison is on
 		/// strings, so a stored "01" at position 1 also counts as changed. An empty list still
@@ -490,9 +490,9 @@ namespace SOLTALIX.App.Core.ViewModels.Offertes
 		private async Task UpdateOfferteRegelsVolgorde()
 		{
 			var updatedRegels = new List<ProductDienstRegel>();
-			for (var i = 0; i < Offerte.OfferteRegels.Count; i++)
+			for (var i = 0; i < OfferteRegels.Count; i++)
 			{
-				var regel = Offerte.OfferteRegels[i];
+				var regel = OfferteRegels[i];
 				var volgordeString = $"{i + 1}";
 				if (volgordeString != regel.Volgorde)
 				{
