@@ -303,9 +303,9 @@ namespace SOLTALIX.App.Core.ViewModels.Offertes
         private async Task AddRegel(ProductDienstRegel offerteRegel)
         {
             OfferteRegels ??= new MvxObservableCollection<ProductDienstRegel>();
-            // Both branches give the current count, so new lines are numbered from 0 while
-            // reordering numbers from 1.
-            var volgorde = OfferteRegels.Count() == 0 ? 0 : OfferteRegels.Count();
+            // New lines take the next 1-based position, matching the numbering used when
+            // reordering.
+            var volgorde = OfferteRegels.Count() + 1;
             offerteRegel.Volgorde = $"{volgorde}";
             OfferteRegels.Add(offerteRegel);
             // Totals are recalculated before the list change is raised so the view shows matching
