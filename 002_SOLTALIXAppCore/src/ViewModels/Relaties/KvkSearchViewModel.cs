@@ -140,8 +140,9 @@ namespace SOLTALIX.App.Core.ViewModels.Relaties
         private async System.Threading.Tasks.Task BedrijfSelected(KvkCompanyDto dto)
         {
 
-            // dto is dereferenced below, so a null selection would throw right after being
-            // tracked.
+            // dto is dereferenced below, so a null selection (e.g. a cleared list selection) is
+            // ignored before being tracked.
+            if (dto == null) return;
             TrackKvkSearchEvent(dto != null);
             var relatie = new Relatie
             {
