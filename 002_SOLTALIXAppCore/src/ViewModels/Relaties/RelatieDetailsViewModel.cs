@@ -317,7 +317,7 @@ namespace SOLTALIX.App.Core.ViewModels.Relaties
             {
                 var kvkDetailItem = naamSection.DetailItems.FirstOrDefault(i => i.PropertyName == "KvkNummer");
                 var contactPersoonDetailItem = naamSection.DetailItems.FirstOrDefault(i => i.PropertyName == "Contactpersoon");
-                var btwDetailItem = betaalgegevensSection.DetailItems.FirstOrDefault(i => i.PropertyName == "BtwNummer");
+                var btwDetailItem = betaalgegevensSection?.DetailItems.FirstOrDefault(i => i.PropertyName == "BtwNummer");
                 var bedrijfFieldDetailItem = naamSection.DetailItems.FirstOrDefault(i => i.PropertyName == "Bedrijf");
 
                 bedrijfFieldDetailItem.Label = TextSource.GetText("Naam");
