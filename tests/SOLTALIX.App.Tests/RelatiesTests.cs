@@ -27,6 +27,7 @@ namespace SOLTALIX.App.Tests
             app.Type("IBAN", "NL20INGB0001234567");
             Assert.Contains("veld: INGBNL2A", app.Screen);
             app.Tap("Nieuwsbrief");
+            app.Type("Branche", "Brood");
             app.Tap("(Opslaan)");
             app.WaitFor("De relatie is toegevoegd.");
             Assert.Contains("Bakkerij De Korenschoof B.V. | 1 | Oudegracht 101 | 3511 AB | Utrecht", app.Screen);
@@ -35,6 +36,12 @@ namespace SOLTALIX.App.Tests
             Assert.Contains("== Bakkerij De Korenschoof B.V. ==", app.Screen);
             Assert.Contains("INGBNL2A", app.Screen);
             Assert.Contains("Nieuwsbriefgroepen\nNieuwsbrief", app.Screen);
+            Assert.Contains("Branche\nBrood", app.Screen);
+
+            app.Tap("(menu) Wijzigen");
+            app.Type("Branche", "");
+            app.Tap("(Opslaan)");
+            Assert.DoesNotContain("Brood", app.WaitFor("== Bakkerij De Korenschoof B.V. =="));
             Assert.Empty(app.Phone.Errors);
         }
 

@@ -407,16 +407,16 @@ namespace SOLTALIX.App.Core.ViewModels.Relaties
             {
                 var propName = GetFieldNameForCustomField(customField);
 
-                // Only non-blank values are written back. Clearing a custom field in the form
-                // leaves its earlier stored value unchanged, and no value is ever removed.
-                if (Form[propName] is StringFormField formField && !string.IsNullOrWhiteSpace(formField.FormValue))
+                // Existing values are overwritten, also with a blank value when the field was
+                // cleared. A new value is only added when it is non-blank.
+                if (Form[propName] is StringFormField formField)
                 {
                     var customFieldValue = Relatie.CustomFieldValues.FirstOrDefault(v => v.Index == customField.Index);
                     if (customFieldValue != null)
                     {
                         customFieldValue.Value = formField.FormValue;
                     }
-                    else
+                    else if (!string.IsNullOrWhiteSpace(formField.FormValue))
                     {
                         var newValue = new RelatieCustomFieldValue { Index = customField.Index, Value = formField.FormValue };
                         Relatie.CustomFieldValues.Add(newValue);
