@@ -147,11 +147,17 @@ namespace SOLTALIX.App.Core.ViewModels.Relaties
 
         private async Task AddRelatie()
         {
-            // Actions are enabled again only after the add completes. An exception from AddRelatie
-            // would leave them disabled.
+            // Actions are enabled again only after the add completes, also when AddRelatie
+            // throws.
             SetCanExecuteActions(false);
-            await Presentation.AddRelatie(IsLid);
-            SetCanExecuteActions(true);
+            try
+            {
+                await Presentation.AddRelatie(IsLid);
+            }
+            finally
+            {
+                SetCanExecuteActions(true);
+            }
         }
 
         private async Task SwitchPresentation()
