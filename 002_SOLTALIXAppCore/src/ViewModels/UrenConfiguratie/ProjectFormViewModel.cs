@@ -101,8 +101,8 @@ namespace SOLTALIX.App.Core.ViewModels.UrenConfiguratie
 
         public override async Task Initialize()
         {
-            // Users stays null if loading fails. SaveProject and OnAllUsersValueChanged both
-            // enumerate Users, so they would throw in that case.
+            // Users becomes an empty list if loading fails, because SaveProject and
+            // OnAllUsersValueChanged both enumerate Users.
             await Task.WhenAll(
                 GetUsers()
             );
@@ -135,6 +135,11 @@ namespace SOLTALIX.App.Core.ViewModels.UrenConfiguratie
                     user.IsSelected = user.Id == _selectedUserId.ToString();
                 }
                 Users = usersResult.Result;
+            }
+            else
+            {
+                Users = new List<PickerItem>();
+                ShowErrorResultIfUnsuccessful(usersResult);
             }
         }
 
