@@ -85,6 +85,7 @@ namespace SOLTALIX.App.Core.Ui.Controls
         {
             ((FactuurRegelsView)bindable).OnPropertyChanged(nameof(ViewBackgroundColor));
             ((FactuurRegelsView)bindable).OnPropertyChanged(nameof(SeperatorColor));
+            ((FactuurRegelsView)bindable).OnPropertyChanged(nameof(FactuurRegelsBackgroundColor));
         }
 
         private static void IsEditEnabledPropertyChanged(BindableObject bindable, object oldValue, object newValue)
