@@ -23,7 +23,10 @@ namespace SOLTALIX.App.Core.Ui.Controls
         /// </summary>
         static void OnMutatieRegelsPropertyChanged(BindableObject bindable, object oldValue, object newValue)
         {
-            ((MutatieRegelsView)bindable).SetMutatieRegelsCollectionChanged();
+            var view = (MutatieRegelsView)bindable;
+            if (oldValue is MvxObservableCollection<MutatieRegel> oldRegels)
+                oldRegels.CollectionChanged -= view.MutatieRegels_CollectionChanged;
+            view.SetMutatieRegelsCollectionChanged();
         }
 
         public static readonly BindableProperty AddMutatieRegelCommandProperty = BindableProperty.Create(
@@ -115,6 +118,7 @@ namespace SOLTALIX.App.Core.Ui.Controls
                 // ShowTotal. A null value leaves nothing to listen to.
                 MutatieRegels.CollectionChanged += MutatieRegels_CollectionChanged;
             }
+            ShowTotal = MutatieRegels != null && MutatieRegels.Count > 0;
         }
 
         private void MutatieRegels_CollectionChanged(object sender, NotifyCollectionChangedEventArgs e)
