@@ -210,9 +210,10 @@ namespace SOLTALIX.App.Core.Ui.Views.BaseTypes
                 }
 
                 // The close button is removed before slicing, so it never appears in the "more"
-                // sheet; if it was one of the first two, the slice starts one item later.
+                // sheet; if it was one of the first two, the slice starts one item earlier.
                 var otherToolbarItems = ViewModel.ToolbarItems.Where(i => !i.IsCloseButton).ToList();
-                CreateMoreToolbarIcon(otherToolbarItems.GetRange(additionalToolbarItemsCount, otherToolbarItems.Count - additionalToolbarItemsCount));
+                var startIndex = closeButtonAddedInOverflowMenu ? additionalToolbarItemsCount - 1 : additionalToolbarItemsCount;
+                CreateMoreToolbarIcon(otherToolbarItems.GetRange(startIndex, otherToolbarItems.Count - startIndex));
 
                 // If the closeButton is not added in the overflow menu yet. We should add this button to the right side again after the additional toolbaitems.
                 if (!closeButtonAddedInOverflowMenu && closeButton != null)
