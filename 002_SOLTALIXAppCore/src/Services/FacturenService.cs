@@ -314,8 +314,13 @@ namespace SOLTALIX.App.Core.Services
                     return ServiceResult.SuccessResult();
                 }
                 
-                // Unlike the other methods, this reads Error without a null check, so a failed
-                // response is expected to carry an Error.
+                // Unlike the other methods, this builds the error result directly from Error;
+                // without an Error object the default error result is used.
+                if (response.Error == null)
+                {
+                    return DefaultErrorResult();
+                }
+
                 return new ServiceResult
                 {
                     Error = response.Error.ParsedErrorType.ToServiceErrorType(), ErrorMessage = response.Error.Message
