@@ -145,7 +145,7 @@ namespace SOLTALIX.App.Core.ViewModels.Offertes
 		{
 			// Template ids arrive as strings; a value that does not parse as an int leaves the
 			// current subject, body and copies untouched.
-			if (int.TryParse(Form.EmailSjabloon.FormValue.Id, out int sjabloonId))
+			if (int.TryParse(Form.EmailSjabloon.FormValue?.Id, out int sjabloonId))
 			{
 				var result = await _offertesService.GetMailData(_offerteId, sjabloonId);
 				if (!result.Success)
