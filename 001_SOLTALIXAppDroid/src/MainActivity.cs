@@ -91,15 +91,14 @@ namespace SOLTALIX.App.Droid
             if (IsPlayServicesAvailable())
             {
                 // The task is not awaited. The token is only written to the debug log.
-                _ = GetCurrentFirebaseToken().ConfigureAwait(false);
+                _ = LogCurrentFirebaseToken().ConfigureAwait(false);
             }
 
             // Only the first ClipData item of a share is processed, and the intent's MIME type
             // serves as the fallback when the file name has no extension.
             if (Intent.Action == ActionInternalShare)
             {
-                var item = Intent.ClipData.GetItemAt(0);
-                ProcessExternalFile(item.Uri, Intent.Type);
+                ProcessExternalFile(Intent.ClipData.GetItemAt(0).Uri, Intent.Type);
             }
             else if (Intent.Action == ActionOpenTimer)
             {
@@ -129,8 +128,7 @@ namespace SOLTALIX.App.Droid
         {
             if (intent.Action == ActionInternalShare)
             {
-                var item = intent.ClipData.GetItemAt(0);
-                ProcessExternalFile(item.Uri, intent.Type);
+                ProcessExternalFile(intent.ClipData.GetItemAt(0).Uri, intent.Type);
             }
             else if (intent.Action == ActionOpenTimer)
             {
@@ -143,7 +141,7 @@ namespace SOLTALIX.App.Droid
             Mvx.IoCProvider.Resolve<IUserService>().NavigateOrSetFirstAppView(AppView.Dashboard);
         }
 
-        private async Task GetCurrentFirebaseToken()
+        private async Task LogCurrentFirebaseToken()
         {
             Android.Util.Log.Debug("MainActivity", "Firebase token:" + (await FirebaseInstanceId.Instance.GetInstanceId().AsAsync<IInstanceIdResult>()).Token);
         }
@@ -208,8 +206,7 @@ namespace SOLTALIX.App.Droid
             }
             else
             {
-                var userdialog = Mvx.IoCProvider.Resolve<IUserDialogs>();
-                userdialog.Alert(result?.ErrorMessage, "Fout bij selecteren bestand");
+                Mvx.IoCProvider.Resolve<IUserDialogs>().Alert(result?.ErrorMessage, "Fout bij selecteren bestand");
             }
         }
 
@@ -245,7 +242,7 @@ namespace SOLTALIX.App.Droid
         /// </summary>
         private FileResult ProcessFileUri(Android.Net.Uri uri, bool isFilePickerResult, string mimeType)
         {
-            var _loc = new MvvmCross.Localization.MvxLanguageBinder("SOLTALIX.App", "FileProvider");
+            var textSource = new MvvmCross.Localization.MvxLanguageBinder("SOLTALIX.App", "FileProvider");
             try
             {
                 var documentFile = DocumentFile.FromSingleUri(this, uri);
@@ -263,7 +260,7 @@ namespace SOLTALIX.App.Droid
                 // option. Shared images continue to the checks below.
                 if (isImage && isFilePickerResult)
                 {
-                    var res = FileResult.ErrorResult(string.Format(_loc.GetText("UseGalleryOption"), fileExtension));
+                    var res = FileResult.ErrorResult(string.Format(textSource.GetText("UseGalleryOption"), fileExtension));
                     if (isFilePickerResult)
                         PickFileTaskCompletionSource.SetResult(res);
                     return res;
@@ -271,7 +268,7 @@ namespace SOLTALIX.App.Droid
 
                 if (!FileProviderConstants.AllowedFileExtensions.Contains(fileExtension.ToLower()))
                 {
-                    var res = FileResult.ErrorResult(string.Format(_loc.GetText("ExtensionNotAllowed"), fileExtension));
+                    var res = FileResult.ErrorResult(string.Format(textSource.GetText("ExtensionNotAllowed"), fileExtension));
                     if (isFilePickerResult)
                         PickFileTaskCompletionSource.SetResult(res);
                     return res;
@@ -289,7 +286,7 @@ namespace SOLTALIX.App.Droid
                 // reaches temporary storage.
                 if (documentFile.Length() > FileProviderConstants.MaxFileSizeBytes)
                 {
-                    var res = FileResult.ErrorResult(string.Format(_loc.GetText("FileTooLarge"), documentFile.Name));
+                    var res = FileResult.ErrorResult(string.Format(textSource.GetText("FileTooLarge"), documentFile.Name));
                     if (isFilePickerResult)
                         PickFileTaskCompletionSource.SetResult(res);
                     inputStream.Close();
@@ -326,7 +323,7 @@ namespace SOLTALIX.App.Droid
                 // a generic localized message.
                 if (isFilePickerResult)
                     PickFileTaskCompletionSource.SetException(ex);
-                return FileResult.ErrorResult(_loc.GetText("GeneralError"));
+                return FileResult.ErrorResult(textSource.GetText("GeneralError"));
             }
         }
 

@@ -30,7 +30,7 @@ namespace SOLTALIX.App.Droid
     /// </summary>
     public class Setup : MvxFormsAndroidSetup<Core.App, Core.Ui.App>
     {
-        /// <summary>The API address this run uses instead of the built-in ones (DESIGN: start and settings).</summary>
+        /// <summary>The API address this run uses instead of the built-in ones.</summary>
         public const string ApiUrlVariable = "SOLTALIX_API_URL";
 
         protected override void InitializePlatformServices(IMvxIoCProvider ioc)

@@ -17,14 +17,12 @@ namespace SOLTALIX.App.Droid.Analytics
 			try
 			{
 				var logProvider = Mvx.IoCProvider.Resolve<IDatabaseLogProvider>();
-				var logs = logProvider.GetLogs();
 				// Logs are serialised before Enable is called, so the report holds only entries
 				// written up to this point.
-				var jsonLogs = JsonConvert.SerializeObject(logs);
+				var jsonLogs = JsonConvert.SerializeObject(logProvider.GetLogs());
 				logProvider.Enable();
                 
-                var appCenter = Mvx.IoCProvider.Resolve<IAppCenterLogProvider>();
-                appCenter.Error("ANR Detected", jsonLogs, error);
+                Mvx.IoCProvider.Resolve<IAppCenterLogProvider>().Error("ANR Detected", jsonLogs, error);
 			}
 			catch(Exception e)
 			{

@@ -30,7 +30,7 @@ namespace SOLTALIX.App.Droid.Effects
                 {
                     // Autofill hints and importance exist only from API level 26, so older devices
                     // are left untouched.
-                    if ((int)Build.VERSION.SdkInt >= 26)
+                    if (Build.VERSION.SdkInt >= BuildVersionCodes.O)
                     {
                         editText.ImportantForAutofill = ImportantForAutofill.Yes;
                         // Any type other than Password is hinted as a username.

@@ -27,8 +27,7 @@ namespace SOLTALIX.App.Droid.Effects
                 if (!(Control is Android.Widget.ImageView)) return;
 
                 var control = (Android.Widget.ImageView)Control;
-                var porterDuff = new PorterDuffColorFilter(effect.TintColor.ToAndroid(), PorterDuff.Mode.SrcIn);
-                control.SetColorFilter(porterDuff);
+                control.SetColorFilter(new PorterDuffColorFilter(effect.TintColor.ToAndroid(), PorterDuff.Mode.SrcIn));
             }
             catch (Exception)
             {

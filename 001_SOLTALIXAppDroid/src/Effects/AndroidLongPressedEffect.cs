@@ -55,8 +55,7 @@ namespace SOLTALIX.App.Droid.Effects
             Console.WriteLine("Invoking long click command");
             // The command is read on every press, so a rebound command takes effect without
             // reattaching; a null command does nothing.
-            var command = LongPressedEffect.GetCommand(Element);
-            command?.Execute(LongPressedEffect.GetCommandParameter(Element));
+            LongPressedEffect.GetCommand(Element)?.Execute(LongPressedEffect.GetCommandParameter(Element));
         }
 
         protected override void OnDetached()

@@ -10,15 +10,13 @@ namespace SOLTALIX.App.Droid.Platform
         /// </summary>
         public static float DpToPixels(float dp)
         {
-            var activity = CrossCurrentActivity.Current.Activity;
             // DensityDpi is a whole number, so the scale factor is exact for each density bucket.
-            return dp * ((int)activity.Resources.DisplayMetrics.DensityDpi / 160.0f);
+            return dp * ((int)CrossCurrentActivity.Current.Activity.Resources.DisplayMetrics.DensityDpi / 160.0f);
         }
 
         public static float PixelsToDp(float pixels)
         {
-            var activity = CrossCurrentActivity.Current.Activity;
-            return pixels / ((int)activity.Resources.DisplayMetrics.DensityDpi / 160.0f);
+            return pixels / ((int)CrossCurrentActivity.Current.Activity.Resources.DisplayMetrics.DensityDpi / 160.0f);
         }
     }
 }

@@ -61,8 +61,7 @@ namespace SOLTALIX.App.Droid.Platform
                 _logService.Error(this, "Exception during PickFileTaskCompletionSource", ex, nameof(SelectFileAsync));
                 // A missing file gets its own message. Everything else gets the general error
                 // text.
-                var error = ex is Java.IO.FileNotFoundException ? TextSource.GetText("FileNotFound") : TextSource.GetText("GeneralError");
-                return FileResult.ErrorResult(error);
+                return FileResult.ErrorResult(ex is Java.IO.FileNotFoundException ? TextSource.GetText("FileNotFound") : TextSource.GetText("GeneralError"));
             }
         }
 
@@ -73,8 +72,7 @@ namespace SOLTALIX.App.Droid.Platform
         public static Java.IO.File CreateTempFile(Context context, string fileName, string extension)
         {
             var directory = context.GetExternalFilesDir(Android.OS.Environment.DirectoryDocuments);
-            var newFile = Java.IO.File.CreateTempFile(fileName, extension, directory);
-            return newFile;
+            return Java.IO.File.CreateTempFile(fileName, extension, directory);
         }
 
         public class FileProviderException : Exception

@@ -16,13 +16,13 @@ namespace SOLTALIX.App.Droid.Platform
     /// </summary>
     public class NotificationManager : INotificationManager
     {
-        private const string _channelIdString = "Tijdregistratie";
+        private const string _channelId = "Tijdregistratie";
         private const string _channelName = "Ledgerbook";
         /// <summary>
         /// The same id is used for Notify and Cancel, so a new notification replaces the old one
         /// and RemoveNotification clears it.
         /// </summary>
-        private const int _channelId = 1;
+        private const int _notificationId = 1;
 
         public NotificationManager()
         {
@@ -36,7 +36,7 @@ namespace SOLTALIX.App.Droid.Platform
             intent.SetAction(MainActivity.ActionOpenTimer);
             // Request code 0 with the same intent reuses one PendingIntent.
             var pendingIntent = PendingIntent.GetActivity(AndroidApplication.Context, 0, intent, PendingIntentFlags.Immutable);
-            var builder = new NotificationCompat.Builder(AndroidApplication.Context, _channelIdString)
+            var builder = new NotificationCompat.Builder(AndroidApplication.Context, _channelId)
                 .SetContentTitle(title)
                 .SetContentText(message)
                 .SetOngoing(true)
@@ -45,16 +45,14 @@ namespace SOLTALIX.App.Droid.Platform
                 .SetPriority((int)NotificationPriority.High)
                 .SetLargeIcon(BitmapFactory.DecodeResource(AndroidApplication.Context.Resources, SOLTALIX.App.Droid.Resource.Drawable.ic_stat_name))
                 .SetBadgeIconType( NotificationCompat.BadgeIconNone); // Don't show on home screen
-            var notificationManager = GetAndroidNotificationManager();
             // Ongoing notifications cannot be swiped away. They stay until RemoveNotification
             // runs.
-            notificationManager.Notify(_channelId, builder.Build());
+            GetAndroidNotificationManager().Notify(_notificationId, builder.Build());
         }
 
         public void RemoveNotification()
         {
-            var notificationManager = GetAndroidNotificationManager();
-            notificationManager.Cancel(_channelId);
+            GetAndroidNotificationManager().Cancel(_notificationId);
         }
 
         private void CreateNotificationChannel()
@@ -64,7 +62,7 @@ namespace SOLTALIX.App.Droid.Platform
             {
                 var channelNameJava = new Java.Lang.String(_channelName);
                 var channel = new Android.App.NotificationChannel(
-                    _channelIdString, 
+                    _channelId, 
                     channelNameJava, 
                     Android.App.NotificationImportance.Default)
                 {
@@ -72,8 +70,7 @@ namespace SOLTALIX.App.Droid.Platform
                     Importance = Android.App.NotificationImportance.Low,
                 };
 
-                var notificationManager = GetAndroidNotificationManager();
-                notificationManager.CreateNotificationChannel(channel);
+                GetAndroidNotificationManager().CreateNotificationChannel(channel);
             }
         }
 

@@ -105,8 +105,7 @@ namespace SOLTALIX.App.Droid.Platform
                 _logService.Error(this, "Exception during PickImageTaskCompletionSource", ex, nameof(PickPhotoAsync));
                 // A missing file gets its own message. Every other failure gets the general error
                 // text.
-                var error = ex is Java.IO.FileNotFoundException ? TextSource.GetText("FileNotFound") : TextSource.GetText("GeneralError");
-                return FileResult.ErrorResult(error);
+                return FileResult.ErrorResult(ex is Java.IO.FileNotFoundException ? TextSource.GetText("FileNotFound") : TextSource.GetText("GeneralError"));
             }
         }
 
@@ -155,8 +154,7 @@ namespace SOLTALIX.App.Droid.Platform
 
                         // The camera only reports success. The image itself is in the temp file we
                         // created.
-                        var originalPhotoPath = photoFile.AbsolutePath;
-                        return await ResizeImage(originalPhotoPath);
+                        return await ResizeImage(photoFile.AbsolutePath);
                     }
                     catch (TaskCanceledException)
                     {
@@ -381,16 +379,15 @@ namespace SOLTALIX.App.Droid.Platform
         {
             var fileName = GenerateFileName(false);
             var jpgFileStorageDir = context.GetExternalFilesDir(Android.OS.Environment.DirectoryPictures);
-            var newFile = JavaIOFile.CreateTempFile(fileName, ".jpg", jpgFileStorageDir);
-            return newFile;
+            return JavaIOFile.CreateTempFile(fileName, ".jpg", jpgFileStorageDir);
         }
 
         private static string GenerateFileName(bool withExtension)
         {
             // The timestamp uses local time to the second. Two saves within the same second get
             // the same name, and FileMode.Create makes the later one overwrite the earlier.
-            var str = $"{DateTime.Now:yyyy-MM-dd_HHmmss}";
-            return withExtension ? $"{str}.jpg" : str;
+            var timestamp = $"{DateTime.Now:yyyy-MM-dd_HHmmss}";
+            return withExtension ? $"{timestamp}.jpg" : timestamp;
         }
 
         public bool IsImage(string path)

@@ -24,8 +24,7 @@ namespace SOLTALIX.App.Droid.Platform
                 var printManager = (PrintManager)CrossCurrentActivity.Current.Activity.GetSystemService(Context.PrintService);
                 // The adapter reads the file only when the framework calls OnWrite, so the file
                 // must still exist then.
-                PrintDocumentAdapter printAdapter = new EbPrintDocumentAdapter(path);
-                printManager.Print(printJobName, printAdapter, null);
+                printManager.Print(printJobName, new EbPrintDocumentAdapter(path), null);
             }
             catch (Exception ex) when (ex is Java.Lang.IllegalStateException || ex is Java.Lang.IllegalArgumentException)
             {
@@ -59,11 +58,10 @@ namespace SOLTALIX.App.Droid.Platform
 
             // The file path is used as the document name shown by the print framework.
             builder.SetContentType(Android.Print.PrintContentType.Document);
-            var docInfo = builder.Build();
 
             //we have completed the layout, pass the document information to
             //the layoutresultcallback
-            callback.OnLayoutFinished(docInfo, true);
+            callback.OnLayoutFinished(builder.Build(), true);
         }
 
         /// <summary>

@@ -37,8 +37,7 @@ namespace SOLTALIX.App.Droid.Platform
                 // area.
                 View contentView = activity.Window.DecorView.RootView.FindViewById(Android.Resource.Id.Content);
 
-                var duration = GetSnackbarDuration(message.Duration);
-                var snackbar = Snackbar.Make(contentView, message.Message, duration);
+                var snackbar = Snackbar.Make(contentView, message.Message, GetSnackbarDuration(message.Duration));
 
                 snackbar.View.SetBackgroundColor(message.BackgroundColor?.ToNative() ?? ColorConstants.Primary.ToNative());
 

@@ -50,11 +50,11 @@ namespace SOLTALIX.App.Droid.Renderers
         /// </summary>
         private void MainTabPageRenderer_ChildViewAdded(object sender, ChildViewAddedEventArgs e)
         {
-            if (e.Child is ViewGroup v)
+            if (e.Child is ViewGroup childGroup)
             {
-                for (int i = 0; i < v.ChildCount; i++)
+                for (int i = 0; i < childGroup.ChildCount; i++)
                 {
-                    if (v.GetChildAt(i) is BottomNavigationView bottomNavigationView)
+                    if (childGroup.GetChildAt(i) is BottomNavigationView bottomNavigationView)
                     {
                         _bottomNavigationView = bottomNavigationView;
                         _bottomNavigationView.SetOnNavigationItemReselectedListener(this);
