@@ -144,8 +144,7 @@ namespace SOLTALIX.App.Core.ViewModels
 
         protected override async Task InitializeDataTask()
         {
-            var result = await Presentation.Initialize();
-            ShowErrorResultIfUnsuccessful(result);
+            ShowErrorResultIfUnsuccessful(await Presentation.Initialize());
         }
 
         private void DateChanged()

@@ -143,11 +143,11 @@ namespace SOLTALIX.App.Core.ViewModels
             {
                 // Resolved once when the options are built; both the scan action and its
                 // completion callback use this same instance.
-                var togglePresentation = Mvx.IoCProvider.Resolve<IBestandenPresentation>();
+                var bestandenPresentation = Mvx.IoCProvider.Resolve<IBestandenPresentation>();
                 options.Add(new ActionSheetOption(TextSource.GetText("AddPhoto"), () =>
                 {
                     AnalyticsService.TrackEvent(AnalyticsEvents.DashboardAddButton.ScanMaken);
-                    togglePresentation.AddFile(AddFileViewModel.AddFileMode.Scan, null, togglePresentation.OpenInboxModal);
+                    bestandenPresentation.AddFile(AddFileViewModel.AddFileMode.Scan, null, bestandenPresentation.OpenInboxModal);
                 }, "camera_icon"));
             }
 

@@ -36,11 +36,10 @@ namespace SOLTALIX.App.Core.ViewModels.BaseTypes
 
         public static ToolbarItemConfig CreateCloseButton(ICommand command, object commandParameter = null)
         {
-            var config = new ToolbarItemConfig(CloseItemName, "close_icon", command, commandParameter)
+            return new ToolbarItemConfig(CloseItemName, "close_icon", command, commandParameter)
             {
                 IsCloseButton = true
             };
-            return config;
         }
     }
 }

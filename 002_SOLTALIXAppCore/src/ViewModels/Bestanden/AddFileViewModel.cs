@@ -463,8 +463,8 @@ namespace SOLTALIX.App.Core.ViewModels.Bestanden
             await NavigationService.Close(this);
             // This flag is true for exactly one id, so it picks the single-file text. Zero ids get
             // the multi-file text.
-            bool multiFileMessage = fileIds.Count() == 1;
-            string successMessage = multiFileMessage ? BestandenTextSource.GetText("UploadSuccessSingle") : BestandenTextSource.GetText("UploadSuccessMulti");
+            bool isSingleFile = fileIds.Count() == 1;
+            string successMessage = isSingleFile ? BestandenTextSource.GetText("UploadSuccessSingle") : BestandenTextSource.GetText("UploadSuccessMulti");
 
             _snackbar.ShowSnackbar(
                 successMessage,

@@ -61,7 +61,7 @@ namespace SOLTALIX.App.Core.ViewModels.Bestanden
         {
             var result = base.InitializeCommands();
             ThumbnailSelectedCommand = new MvxAsyncCommand<string>(ThumbnailSelected);
-            GalleryCommand = new MvxAsyncCommand(SelectFormGallery);
+            GalleryCommand = new MvxAsyncCommand(SelectFromGallery);
 
             result.Add(ThumbnailSelectedCommand);
             result.Add(GalleryCommand);
@@ -83,15 +83,15 @@ namespace SOLTALIX.App.Core.ViewModels.Bestanden
             await NavigationService.Navigate<ImagePreviewViewModel, ImagePreviewViewModel.Parameter>(parameters);
         }
 
-        private async Task SelectFormGallery()
+        private async Task SelectFromGallery()
         {
             var galleryResult = await _presentation.GetPictureFromGallery();
 
             if (galleryResult != null && galleryResult.Success)
             {
                 // Only the first picked file is used, even if the gallery result holds several.
-                var resultPath = galleryResult.Files.FirstOrDefault();
-                ImagePaths.Add(resultPath.Path);
+                var pickedFile = galleryResult.Files.FirstOrDefault();
+                ImagePaths.Add(pickedFile.Path);
                 await ScrollThumbnailsToEnd();
             }
         }

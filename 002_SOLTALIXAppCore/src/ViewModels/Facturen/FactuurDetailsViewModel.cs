@@ -235,8 +235,7 @@ namespace SOLTALIX.App.Core.ViewModels.Facturen
 
 		private void UpdateFactuurDetails()
 		{
-			var mapped = _mapper.Map<Observables.Details.Details>(SelectedFactuur);
-			Details = mapped;
+			Details = _mapper.Map<Observables.Details.Details>(SelectedFactuur);
 		}
 
 		private async Task Delete()

@@ -545,7 +545,7 @@ namespace SOLTALIX.App.Core.ViewModels.Facturen
         private Forms.Form[] GetFormsForTracking()
         {
             Forms.Form directMailenForm = new Forms.Form();
-            directMailenForm.Add("DirectMailen", (IFormField)DirectMailenFormField);
+            directMailenForm.Add("DirectMailen", DirectMailenFormField);
             
             return new[] { Form, IncassoGegevensForm, BoekhoudGegevensForm, directMailenForm };
         }
@@ -741,8 +741,7 @@ namespace SOLTALIX.App.Core.ViewModels.Facturen
             // Any count other than one, including zero, counts as multiple so that the account
             // picker is shown; with zero results the account is left null.
             HasMultipleDebiteurenRekeningen = debiteurenRekenigenSearchResult.Count() != 1;
-            var firstSearchResult = debiteurenRekenigenSearchResult.FirstOrDefault();
-            BoekhoudGegevensForm.DebiteurenRekening.FormValue = firstSearchResult;
+            BoekhoudGegevensForm.DebiteurenRekening.FormValue = debiteurenRekenigenSearchResult.FirstOrDefault();
         }
 
         private async Task GetBtwCodes()
@@ -1057,8 +1056,8 @@ namespace SOLTALIX.App.Core.ViewModels.Facturen
                 Validators = new List<FormFieldValidator<int?>>
                 {
                     FormFieldValidator.NotNullValidator<int?>(),
-                    FormFieldValidator.MaxNullableIntValidator(99999),
-                    FormFieldValidator.MinNullableIntValidator(0)
+                    FormFieldValidator.MaxNullableIntValidator(FactuurForm.MaxValueBetalingsTemrijn),
+                    FormFieldValidator.MinNullableIntValidator(FactuurForm.MinValueBetalingsTermijn)
                 }
             };
             Form.FactuurTekst = new StringFormField
@@ -1067,7 +1066,7 @@ namespace SOLTALIX.App.Core.ViewModels.Facturen
                 Label = TextSource.GetText("FactuurTekst"),
                 Placeholder = TextSource.GetText("FactuurTekstPlaceholder"),
                 Validators = new List<FormFieldValidator<string>>
-                    { FormFieldValidator.MaxStringLengthValidator(35000) }
+                    { FormFieldValidator.MaxStringLengthValidator(FactuurForm.MaxLengthFactuurTekst) }
             };
             Form.FactuurSjabloon = new PickerFormField
             {
@@ -1114,7 +1113,7 @@ namespace SOLTALIX.App.Core.ViewModels.Facturen
             {
                 PropertyName = nameof(FactuurIncassoGegevens.MachtigingKenmerk),
                 Label = TextSource.GetText("MachtigingKenmerk"),
-                Validators = new List<FormFieldValidator<string>> { FormFieldValidator.MaxStringLengthValidator(50) }
+                Validators = new List<FormFieldValidator<string>> { FormFieldValidator.MaxStringLengthValidator(FactuurIncassoGegevensForm.MaxLengthKenmerk) }
             };
             IncassoGegevensForm.MachtigingDatumOndertekening = new DateFormField
             {
@@ -1136,7 +1135,7 @@ namespace SOLTALIX.App.Core.ViewModels.Facturen
                 LiveValidation = true,
                 Validators = new List<FormFieldValidator<string>>
                 {
-                    FormFieldValidator.MaxStringLengthValidator(150),
+                    FormFieldValidator.MaxStringLengthValidator(FactuurIncassoGegevensForm.IbanMaxLength),
                     FormFieldValidator.RemoteStringValidator(ValidateIban, 
                         TextSource.GetText("InvalidIbanError"))
                 }
@@ -1146,35 +1145,35 @@ namespace SOLTALIX.App.Core.ViewModels.Facturen
                 PropertyName = nameof(FactuurIncassoGegevens.Naam),
                 Label = TextSource.GetText("Naam"),
                 Validators = new List<FormFieldValidator<string>>
-                    { FormFieldValidator.MaxStringLengthValidator(150) }
+                    { FormFieldValidator.MaxStringLengthValidator(FactuurIncassoGegevensForm.NaamMaxLength) }
             };
             IncassoGegevensForm.Plaats = new StringFormField
             {
                 PropertyName = nameof(FactuurIncassoGegevens.Plaats),
                 Label = TextSource.GetText("Plaats"),
                 Validators = new List<FormFieldValidator<string>>
-                    { FormFieldValidator.MaxStringLengthValidator(150) }
+                    { FormFieldValidator.MaxStringLengthValidator(FactuurIncassoGegevensForm.PlaatsMaxLength) }
             };
             IncassoGegevensForm.OmschrijvingRegel1 = new StringFormField
             {
                 PropertyName = nameof(FactuurIncassoGegevens.OmschrijvingRegel1),
                 Label = TextSource.GetText("OmschrijvingRegel1"),
                 Validators = new List<FormFieldValidator<string>>
-                    { FormFieldValidator.MaxStringLengthValidator(50) }
+                    { FormFieldValidator.MaxStringLengthValidator(FactuurIncassoGegevensForm.MaxLengthOmschrijvingRegel) }
             };
             IncassoGegevensForm.OmschrijvingRegel2 = new StringFormField
             {
                 PropertyName = nameof(FactuurIncassoGegevens.OmschrijvingRegel2),
                 Label = TextSource.GetText("OmschrijvingRegel2"),
                 Validators = new List<FormFieldValidator<string>>
-                    { FormFieldValidator.MaxStringLengthValidator(50) }
+                    { FormFieldValidator.MaxStringLengthValidator(FactuurIncassoGegevensForm.MaxLengthOmschrijvingRegel) }
             };
             IncassoGegevensForm.OmschrijvingRegel3 = new StringFormField
             {
                 PropertyName = nameof(FactuurIncassoGegevens.OmschrijvingRegel3),
                 Label = TextSource.GetText("OmschrijvingRegel3"),
                 Validators = new List<FormFieldValidator<string>>
-                    { FormFieldValidator.MaxStringLengthValidator(50) }
+                    { FormFieldValidator.MaxStringLengthValidator(FactuurIncassoGegevensForm.MaxLengthOmschrijvingRegel) }
             };
             BoekhoudGegevensForm = new BoekhoudGegevensForm();
             BoekhoudGegevensForm.MutatieOmschrijving = new StringFormField
@@ -1182,7 +1181,7 @@ namespace SOLTALIX.App.Core.ViewModels.Facturen
                 PropertyName = nameof(FactuurBoekhoudGegevens.MutatieOmschrijving),
                 Label = TextSource.GetText("MutatieOmschrijving"),
                 Validators = new List<FormFieldValidator<string>>
-                    { FormFieldValidator.MaxStringLengthValidator(200) }
+                    { FormFieldValidator.MaxStringLengthValidator(BoekhoudGegevensForm.MaxLengthMutatieOmschrijving) }
             };
             BoekhoudGegevensForm.DebiteurenRekening = new QueryablePickerFormField
             {

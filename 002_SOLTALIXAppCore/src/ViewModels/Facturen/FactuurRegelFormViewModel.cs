@@ -339,10 +339,8 @@ namespace SOLTALIX.App.Core.ViewModels.Facturen
         private async Task<double?> GetCurrentBtwPercentage()
         {
             var btwCodes = await _btwCodesService.GetVerkoopBtwCodes(false);
-            var currentPercentage = btwCodes.Result
+            return btwCodes.Result
                 .FirstOrDefault(c => c.Code == Form.BtwPercentage.FormValue?.Id)?.Rekenpercentage;
-
-            return currentPercentage;
         }
 
         private async Task<IEnumerable<IPickerItem>> SearchArtikelen(string query)

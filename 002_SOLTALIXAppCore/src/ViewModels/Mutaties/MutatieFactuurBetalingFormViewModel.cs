@@ -218,7 +218,7 @@ namespace SOLTALIX.App.Core.ViewModels.Mutaties
             var openPostWithBedrag = new OpenPostWithBedrag
             {
                 Index = SelectedOpenPosten.Count(),
-                BedragFormField = BedragFormField(),
+                BedragFormField = CreateBedragFormField(),
                 OpenPost = openPost
             };
 
@@ -280,7 +280,7 @@ namespace SOLTALIX.App.Core.ViewModels.Mutaties
         /// Each selected item gets its own required amount field; the total is recalculated when
         /// the field loses focus, not on every keystroke.
         /// </summary>
-        private CurrencyFormField BedragFormField() => new CurrencyFormField
+        private CurrencyFormField CreateBedragFormField() => new CurrencyFormField
         {
             Validators = new List<FormFieldValidator<double?>>
                 {

@@ -186,8 +186,8 @@ namespace SOLTALIX.App.Core.ViewModels.Mutaties
           DisplayNameFunc = formValue => $"{TextSource.GetText("BedragVan")}: {formValue}",
           Validators = new List<FormFieldValidator<double?>>
           {
-            FormFieldValidator.MaxDoubleValidator(9999999999),
-            FormFieldValidator.MinDoubleValidator(-999999999)
+            FormFieldValidator.MaxDoubleValidator(MutatiesFilterForm.MaxBedrag),
+            FormFieldValidator.MinDoubleValidator(MutatiesFilterForm.MinBedrag)
           }
         },
         BedragTot = new CurrencyFormField
@@ -197,8 +197,8 @@ namespace SOLTALIX.App.Core.ViewModels.Mutaties
           DisplayNameFunc = formValue => $"{TextSource.GetText("BedragTot")}: {formValue}",
           Validators = new List<FormFieldValidator<double?>>
           {
-            FormFieldValidator.MaxDoubleValidator(9999999999),
-            FormFieldValidator.MinDoubleValidator(-999999999)
+            FormFieldValidator.MaxDoubleValidator(MutatiesFilterForm.MaxBedrag),
+            FormFieldValidator.MinDoubleValidator(MutatiesFilterForm.MinBedrag)
           }
         },
 
@@ -223,7 +223,7 @@ namespace SOLTALIX.App.Core.ViewModels.Mutaties
           Label = MutatiesTextSource.GetText("FactuurNummer"),
           Validators = new List<FormFieldValidator<string>>
           {
-            FormFieldValidator.MaxStringLengthValidator(50)
+            FormFieldValidator.MaxStringLengthValidator(MutatiesFilterForm.MaxLength50)
           }
         },
         Omschrijving = new FormField<string>
@@ -231,7 +231,7 @@ namespace SOLTALIX.App.Core.ViewModels.Mutaties
           Label = MutatiesTextSource.GetText("Omschrijving"),
           Validators = new List<FormFieldValidator<string>>
           {
-            FormFieldValidator.MaxStringLengthValidator(50)
+            FormFieldValidator.MaxStringLengthValidator(MutatiesFilterForm.MaxLength50)
           }
         },
         Boekstuk = new FormField<string>
@@ -239,7 +239,7 @@ namespace SOLTALIX.App.Core.ViewModels.Mutaties
           Label = MutatiesTextSource.GetText("Boekstuk"),
           Validators = new List<FormFieldValidator<string>>
           {
-            FormFieldValidator.MaxStringLengthValidator(50)
+            FormFieldValidator.MaxStringLengthValidator(MutatiesFilterForm.MaxLength50)
           }
         },
 

@@ -248,8 +248,7 @@ namespace SOLTALIX.App.Core.ViewModels.Mutaties
             {
                 // With no remembered code, the first code in the list is selected. If the list is
                 // empty or null, a null id is passed.
-                var btwCodeId = Form.Btwcode.PickerItems?.FirstOrDefault()?.Id;
-                Form.Btwcode.SetSelectedById(btwCodeId);
+                Form.Btwcode.SetSelectedById(Form.Btwcode.PickerItems?.FirstOrDefault()?.Id);
             }
 
             // VAT is recalculated when the amount field loses focus and whenever the code changes.
@@ -275,10 +274,10 @@ namespace SOLTALIX.App.Core.ViewModels.Mutaties
         private async Task BtwBedragChanged()
         {
             var btwPercentage = await GetCurrentBtwPercentage();
-            var tariff = Form.Btw.FormValue / btwPercentage * 100;
+            var berekendBasisBedrag = Form.Btw.FormValue / btwPercentage * 100;
             var basisBedrag = _inclusiefBtw ? Form.Bedrag.FormValue - Form.Btw.FormValue : Form.Bedrag.FormValue;
 
-            if (tariff != basisBedrag)
+            if (berekendBasisBedrag != basisBedrag)
             {
                 var afwijkingCode = Form.Btwcode.PickerItems?.FirstOrDefault(x => x.Id.Contains("AFW"));
                 if (afwijkingCode != null)
@@ -341,9 +340,8 @@ namespace SOLTALIX.App.Core.ViewModels.Mutaties
                 return null;
             }
 
-            var btwPercentage = btwCodes.Result?.FirstOrDefault(c => c.Code == Form.Btwcode.FormValue?.Id)
+            return btwCodes.Result?.FirstOrDefault(c => c.Code == Form.Btwcode.FormValue?.Id)
                 ?.Percentage;
-            return btwPercentage;
         }
 
         /// <summary>

@@ -364,7 +364,7 @@ namespace SOLTALIX.App.Core.ViewModels.Offertes
 			_snackbar.ShowSnackbar(TextSource.GetText("VoortgangDeleted"), SnackbarDuration.Long);
 		}
 
-		private async Task RegelSelected(ProductDienstRegel factuurRegel)
+		private async Task RegelSelected(ProductDienstRegel offerteRegel)
 		{
 			// Without edit permission, tapping a line does nothing. Unlike the other handlers,
 			// this one does not toggle CanExecuteActions.
@@ -375,9 +375,9 @@ namespace SOLTALIX.App.Core.ViewModels.Offertes
 
 			var updateParameter = new Facturen.FactuurRegelFormViewModel.Parameter
 			{
-				FactuurRegel = factuurRegel,
+				FactuurRegel = offerteRegel,
 				OnCompletionAction = async (regel) => await UpdateRegel(regel),
-				OnDeleteAction = async () => await DeleteRegel(factuurRegel),
+				OnDeleteAction = async () => await DeleteRegel(offerteRegel),
 				FactuurInclusiefBtwSetting = Offerte.InclusiefExclusiefBtw,
 				FactuurDatum = Offerte.Datum,
 				IsOfferteRegel = true
@@ -392,15 +392,14 @@ namespace SOLTALIX.App.Core.ViewModels.Offertes
 				// Positions are stored as 1-based strings, so a new line goes one past the current
 				// count. For example, with 3 existing lines the new one gets "4". The count is
 				// read from Offerte.OfferteRegels, not from the bound OfferteRegels collection.
-				var nextVolgordeNumber = Offerte.OfferteRegels.Count() + 1;
-				offerteRegel.Volgorde = $"{nextVolgordeNumber}";
+				offerteRegel.Volgorde = $"{Offerte.OfferteRegels.Count() + 1}";
 				var result = await _presentation.CreateOfferteRegel(_offerteId, offerteRegel);
 
 				if (result.Success)
 				{
 					UpdateOfferte(result.Result);
 
-					ScrollCommand?.Execute(0);
+					ScrollCommand?.Execute(ScrollToRegels);
 				}
 				else
 				{

@@ -240,15 +240,13 @@ namespace SOLTALIX.App.Core.ViewModels.Offertes
         {
             if (!IsInEditMode)
             {
-                var result = await _presentation.GetNextData();
-                Form.OfferteNummer.FormValue = result;
+                Form.OfferteNummer.FormValue = await _presentation.GetNextData();
                 // Defaults the handler to the logged-in user; if that user is not in the list, the
                 // first user is used instead, or none when the list is empty.
                 Form.InBehandelingBij.SetSelectedById(_userService.LoggedInUser.Id.ToString(), true);
                 if (Form.InBehandelingBij.FormValue == null)
                 {
-                    var firstPickerItem = Form.InBehandelingBij.PickerItems.FirstOrDefault();
-                    Form.InBehandelingBij.SetSelectedById(firstPickerItem?.Id, true);
+                    Form.InBehandelingBij.SetSelectedById(Form.InBehandelingBij.PickerItems.FirstOrDefault()?.Id, true);
                 }
 
                 Form.Status.SetSelectedById(Form.Status.PickerItems.FirstOrDefault()?.Id, true);
@@ -342,17 +340,16 @@ namespace SOLTALIX.App.Core.ViewModels.Offertes
         {
             // A new collection is built and assigned so the setter raises a change and the bound
             // list redraws.
-            var newFactuurRegels = new MvxObservableCollection<ProductDienstRegel>();
+            var newOfferteRegels = new MvxObservableCollection<ProductDienstRegel>();
             for (var i = 0; i < OfferteRegels.Count; i++)
             {
                 var offerteRegel = OfferteRegels[i];
                 // Positions are 1-based strings: three lines become "1", "2", "3".
-                var volgorde = $"{i + 1}";
-                offerteRegel.Volgorde = volgorde;
-                newFactuurRegels.Add(offerteRegel);
+                offerteRegel.Volgorde = $"{i + 1}";
+                newOfferteRegels.Add(offerteRegel);
             }
 
-            OfferteRegels = newFactuurRegels;
+            OfferteRegels = newOfferteRegels;
         }
 
         private async Task RegelSelected(ProductDienstRegel offerteRegel)

@@ -208,7 +208,7 @@ namespace SOLTALIX.App.Core.ViewModels.Offertes
             // Only fields that have a value become chips. The sort direction never gets its own
             // chip. The sort field shows only when the sort differs from sort option "0" with
             // direction "1"; for example, sort "0" with direction "1" shows no sort chip.
-            FilterChips = ((IEnumerable<KeyValuePair<string, IFormField>>)FilterForm)
+            FilterChips = FilterForm
                           .Where(x => x.Value.HasValue &&
                                       (x.Value != FilterForm.SortBy || FilterForm.SortBy.FormValue.Id != "0" ||
                                                                        FilterForm.SortDirection.FormValue.Id != "1") &&

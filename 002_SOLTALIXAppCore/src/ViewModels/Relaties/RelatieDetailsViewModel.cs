@@ -33,7 +33,7 @@ namespace SOLTALIX.App.Core.ViewModels.Relaties
         private Relatie _selectedRelatie;
         private Details _details;
         private IList<RelatieCustomField> _customFields;
-        private IList<MailingLijst> _mailingLijtsen;
+        private IList<MailingLijst> _mailingLijsten;
 
         #endregion
 
@@ -92,8 +92,8 @@ namespace SOLTALIX.App.Core.ViewModels.Relaties
 
         public IList<MailingLijst> MailingLijsten
         {
-            get => _mailingLijtsen;
-            set => SetProperty(ref _mailingLijtsen, value);
+            get => _mailingLijsten;
+            set => SetProperty(ref _mailingLijsten, value);
         }
 
         #endregion
@@ -250,12 +250,12 @@ namespace SOLTALIX.App.Core.ViewModels.Relaties
             // The sections are looked up by their header text, so these strings must match the
             // headers that the Details mapping produces for a Relatie.
             var mailHerken = Details.Sections.FirstOrDefault(s => s.Header == "Mail & Herken");
-            var mhFrom = mailHerken.DetailItems.FirstOrDefault(i => i.PropertyName == "MenHAllowHerken");
-            var mhTo = mailHerken.DetailItems.FirstOrDefault(i => i.PropertyName == "MenHAllowMail");
+            var menhHerkenItem = mailHerken.DetailItems.FirstOrDefault(i => i.PropertyName == "MenHAllowHerken");
+            var menhMailItem = mailHerken.DetailItems.FirstOrDefault(i => i.PropertyName == "MenHAllowMail");
 
             var administratieId = _userService.LoggedInUser.CurrentAdministratie.Id;
-            mhFrom.Label = $"1{administratieId}herken@mail.example";
-            mhTo.Label = $"1{administratieId}@mail.example";
+            menhHerkenItem.Label = $"1{administratieId}herken@mail.example";
+            menhMailItem.Label = $"1{administratieId}@mail.example";
 
             // The section without a header holds the name fields. Member-specific relabelling and
             // the removal of company fields below all act on it.

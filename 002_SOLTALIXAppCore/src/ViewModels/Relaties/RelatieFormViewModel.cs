@@ -240,8 +240,7 @@ namespace SOLTALIX.App.Core.ViewModels.Relaties
         {
             if (!HasNieuwbriefGroepPermission)
             {
-                IEnumerable<MailingLijst> returnValue = new List<MailingLijst>();
-                return returnValue;
+                return new List<MailingLijst>();
             }
 
             // Picker ids are parsed with int.Parse. Any id that is not numeric makes enumerating
@@ -295,12 +294,12 @@ namespace SOLTALIX.App.Core.ViewModels.Relaties
             // left MachtigingDoorvoeren checked. The cast is only reached when
             // ShowBeforeSaveActions is true, and that can only become true on the edit path that
             // set BeforeSaveActions in CreateForm.
-            var doorvoerenSepaMachtigingDatum =
+            var machtigingDoorvoeren =
                 _hasAbonnementenWithIncasso
                 && ShowBeforeSaveActions
                 && (BeforeSaveActions as BeforeSaveRelatieActionsForm).MachtigingDoorvoeren.FormValue;
 
-            var result = await Presentation.Update(Relatie, doorvoerenSepaMachtigingDatum);
+            var result = await Presentation.Update(Relatie, machtigingDoorvoeren);
 
             if (result.Success)
             {
@@ -392,7 +391,7 @@ namespace SOLTALIX.App.Core.ViewModels.Relaties
                 {
                     PropertyName = propName,
                     Label = customField.Name,
-                    Validators = new List<FormFieldValidator<string>>() { FormFieldValidator.MaxStringLengthValidator(100) },
+                    Validators = new List<FormFieldValidator<string>>() { FormFieldValidator.MaxStringLengthValidator(RelatieForm.MaxLengthCustomFields) },
                 });
             }
 
@@ -418,8 +417,7 @@ namespace SOLTALIX.App.Core.ViewModels.Relaties
                     }
                     else if (!string.IsNullOrWhiteSpace(formField.FormValue))
                     {
-                        var newValue = new RelatieCustomFieldValue { Index = customField.Index, Value = formField.FormValue };
-                        Relatie.CustomFieldValues.Add(newValue);
+                        Relatie.CustomFieldValues.Add(new RelatieCustomFieldValue { Index = customField.Index, Value = formField.FormValue });
                     }
                 }
             }
@@ -483,7 +481,7 @@ namespace SOLTALIX.App.Core.ViewModels.Relaties
             Form.Bedrijf.Validators = new List<FormFieldValidator<string>>
             {
                 FormFieldValidator.EmptyStringValidator(),
-                FormFieldValidator.MaxStringLengthValidator(100)
+                FormFieldValidator.MaxStringLengthValidator(RelatieForm.BedrijfMaxLength)
             };
 
             Form.Bedrijf.TrailingAction = IsParticulier ? null : _kvkSearchFormFieldAction;
@@ -544,7 +542,7 @@ namespace SOLTALIX.App.Core.ViewModels.Relaties
                     Validators = new List<FormFieldValidator<string>>
                     {
                         FormFieldValidator.EmptyStringValidator(),
-                        FormFieldValidator.MaxStringLengthValidator(15)
+                        FormFieldValidator.MaxStringLengthValidator(RelatieForm.CodeMaxLength)
                     }
                 },
                 Bedrijf = new StringFormField
@@ -554,7 +552,7 @@ namespace SOLTALIX.App.Core.ViewModels.Relaties
                     Validators = new List<FormFieldValidator<string>>
                     {
                         FormFieldValidator.EmptyStringValidator(),
-                        FormFieldValidator.MaxStringLengthValidator(100)
+                        FormFieldValidator.MaxStringLengthValidator(RelatieForm.BedrijfMaxLength)
                     }
                 },
                 Inactief = new FormField<bool>
@@ -569,7 +567,7 @@ namespace SOLTALIX.App.Core.ViewModels.Relaties
                     Label = TextSource.GetText("KvkNummer"),
                     Validators = new List<FormFieldValidator<string>>
                     {
-                        FormFieldValidator.MaxStringLengthValidator(15)
+                        FormFieldValidator.MaxStringLengthValidator(RelatieForm.KvkMaxLength)
                     }
                 },
                 Contactpersoon = new StringFormField
@@ -578,7 +576,7 @@ namespace SOLTALIX.App.Core.ViewModels.Relaties
                     Label = TextSource.GetText("Contactpersoon"),
                     Validators = new List<FormFieldValidator<string>>
                     {
-                        FormFieldValidator.MaxStringLengthValidator(50)
+                        FormFieldValidator.MaxStringLengthValidator(RelatieForm.MaxLength50)
                     }
                 },
                 Aanhef = new StringFormField
@@ -587,7 +585,7 @@ namespace SOLTALIX.App.Core.ViewModels.Relaties
                     Label = TextSource.GetText("Aanhef"),
                     Validators = new List<FormFieldValidator<string>>
                     {
-                        FormFieldValidator.MaxStringLengthValidator(50)
+                        FormFieldValidator.MaxStringLengthValidator(RelatieForm.MaxLength50)
                     }
                 },
                 VestigingsAdresAdres = new StringFormField
@@ -596,7 +594,7 @@ namespace SOLTALIX.App.Core.ViewModels.Relaties
                     Label = TextSource.GetText("Adres"),
                     Validators = new List<FormFieldValidator<string>>
                     {
-                        FormFieldValidator.MaxStringLengthValidator(50)
+                        FormFieldValidator.MaxStringLengthValidator(RelatieForm.MaxLength50)
                     }
                 },
                 VestigingsAdresPostcode = new StringFormField
@@ -605,7 +603,7 @@ namespace SOLTALIX.App.Core.ViewModels.Relaties
                     Label = TextSource.GetText("Postcode"),
                     Validators = new List<FormFieldValidator<string>>
                     {
-                        FormFieldValidator.MaxStringLengthValidator(50)
+                        FormFieldValidator.MaxStringLengthValidator(RelatieForm.MaxLength50)
                     }
                 },
                 VestigingsAdresPlaats = new StringFormField
@@ -614,7 +612,7 @@ namespace SOLTALIX.App.Core.ViewModels.Relaties
                     Label = TextSource.GetText("Plaats"),
                     Validators = new List<FormFieldValidator<string>>
                     {
-                        FormFieldValidator.MaxStringLengthValidator(50)
+                        FormFieldValidator.MaxStringLengthValidator(RelatieForm.MaxLength50)
                     }
                 },
                 VestigingsAdresLand = new StringFormField
@@ -623,7 +621,7 @@ namespace SOLTALIX.App.Core.ViewModels.Relaties
                     Label = TextSource.GetText("Land"),
                     Validators = new List<FormFieldValidator<string>>
                     {
-                        FormFieldValidator.MaxStringLengthValidator(50)
+                        FormFieldValidator.MaxStringLengthValidator(RelatieForm.MaxLength50)
                     }
                 },
                 PostAdresIsVestigingsAdres = new FormField<bool>
@@ -638,7 +636,7 @@ namespace SOLTALIX.App.Core.ViewModels.Relaties
                     Label = TextSource.GetText("PostAdresAdres"),
                     Validators = new List<FormFieldValidator<string>>
                     {
-                        FormFieldValidator.MaxStringLengthValidator(50, validate: ShouldValidatePostAdres)
+                        FormFieldValidator.MaxStringLengthValidator(RelatieForm.MaxLength50, validate: ShouldValidatePostAdres)
                     }
                 },
                 PostAdresPostcode = new StringFormField
@@ -647,7 +645,7 @@ namespace SOLTALIX.App.Core.ViewModels.Relaties
                     Label = TextSource.GetText("PostAdresPostcode"),
                     Validators = new List<FormFieldValidator<string>>
                     {
-                        FormFieldValidator.MaxStringLengthValidator(50, validate: ShouldValidatePostAdres)
+                        FormFieldValidator.MaxStringLengthValidator(RelatieForm.MaxLength50, validate: ShouldValidatePostAdres)
                     }
                 },
                 PostAdresPlaats = new StringFormField
@@ -656,7 +654,7 @@ namespace SOLTALIX.App.Core.ViewModels.Relaties
                     Label = TextSource.GetText("PostAdresPlaats"),
                     Validators = new List<FormFieldValidator<string>>
                     {
-                        FormFieldValidator.MaxStringLengthValidator(50, validate: ShouldValidatePostAdres)
+                        FormFieldValidator.MaxStringLengthValidator(RelatieForm.MaxLength50, validate: ShouldValidatePostAdres)
                     }
                 },
                 PostAdresLand = new StringFormField
@@ -665,7 +663,7 @@ namespace SOLTALIX.App.Core.ViewModels.Relaties
                     Label = TextSource.GetText("PostAdresLand"),
                     Validators = new List<FormFieldValidator<string>>
                     {
-                        FormFieldValidator.MaxStringLengthValidator(50, validate: ShouldValidatePostAdres)
+                        FormFieldValidator.MaxStringLengthValidator(RelatieForm.MaxLength50, validate: ShouldValidatePostAdres)
                     }
                 },
                 Telefoonnummer = new StringFormField
@@ -674,7 +672,7 @@ namespace SOLTALIX.App.Core.ViewModels.Relaties
                     Label = TextSource.GetText("Telefoonnummer"),
                     Validators = new List<FormFieldValidator<string>>
                     {
-                        FormFieldValidator.MaxStringLengthValidator(50)
+                        FormFieldValidator.MaxStringLengthValidator(RelatieForm.MaxLength50)
                     }
                 },
                 MobielNummer = new StringFormField
@@ -683,7 +681,7 @@ namespace SOLTALIX.App.Core.ViewModels.Relaties
                     Label = TextSource.GetText("MobielNummer"),
                     Validators = new List<FormFieldValidator<string>>
                     {
-                        FormFieldValidator.MaxStringLengthValidator(50)
+                        FormFieldValidator.MaxStringLengthValidator(RelatieForm.MaxLength50)
                     }
                 },
                 FaxNummer = new StringFormField
@@ -692,7 +690,7 @@ namespace SOLTALIX.App.Core.ViewModels.Relaties
                     Label = TextSource.GetText("FaxNummer"),
                     Validators = new List<FormFieldValidator<string>>
                     {
-                        FormFieldValidator.MaxStringLengthValidator(50)
+                        FormFieldValidator.MaxStringLengthValidator(RelatieForm.MaxLength50)
                     }
                 },
 
@@ -702,7 +700,7 @@ namespace SOLTALIX.App.Core.ViewModels.Relaties
                     Label = TextSource.GetText("Email"),
                     Validators = new List<FormFieldValidator<string>>
                     {
-                        FormFieldValidator.MaxStringLengthValidator(150)
+                        FormFieldValidator.MaxStringLengthValidator(RelatieForm.EmailMaxLength)
                     }
                 },
                 EmailFacturen = new StringFormField
@@ -712,7 +710,7 @@ namespace SOLTALIX.App.Core.ViewModels.Relaties
                     Label = TextSource.GetText("EmailFacturen"),
                     Validators = new List<FormFieldValidator<string>>
                     {
-                        FormFieldValidator.MaxStringLengthValidator(150)
+                        FormFieldValidator.MaxStringLengthValidator(RelatieForm.EmailMaxLength)
                     }
                 },
                 EmailHerinneringen = new StringFormField
@@ -722,7 +720,7 @@ namespace SOLTALIX.App.Core.ViewModels.Relaties
                     Label = TextSource.GetText("EmailHerinneringen"),
                     Validators = new List<FormFieldValidator<string>>
                     {
-                        FormFieldValidator.MaxStringLengthValidator(150)
+                        FormFieldValidator.MaxStringLengthValidator(RelatieForm.EmailMaxLength)
                     }
                 },
 
@@ -732,7 +730,7 @@ namespace SOLTALIX.App.Core.ViewModels.Relaties
                     Label = TextSource.GetText("Website"),
                     Validators = new List<FormFieldValidator<string>>
                     {
-                        FormFieldValidator.MaxStringLengthValidator(50)
+                        FormFieldValidator.MaxStringLengthValidator(RelatieForm.MaxLength50)
                     }
                 },
 
@@ -743,7 +741,7 @@ namespace SOLTALIX.App.Core.ViewModels.Relaties
                     LiveValidation = true,
                     Validators = new List<FormFieldValidator<string>>
                     {
-                        FormFieldValidator.MaxStringLengthValidator(50),
+                        FormFieldValidator.MaxStringLengthValidator(RelatieForm.MaxLength50),
                         FormFieldValidator.RemoteStringValidator(ValidateIban, TextSource.GetText("InvalidIbanError"))
                     }
                 },
@@ -753,7 +751,7 @@ namespace SOLTALIX.App.Core.ViewModels.Relaties
                     Label = TextSource.GetText("Bic"),
                     Validators = new List<FormFieldValidator<string>>
                     {
-                        FormFieldValidator.MaxStringLengthValidator(20)
+                        FormFieldValidator.MaxStringLengthValidator(RelatieForm.BicMaxLength)
                     }
                 },
                 HasSepaMachtiging = new FormField<bool>
@@ -770,7 +768,7 @@ namespace SOLTALIX.App.Core.ViewModels.Relaties
                     Label = TextSource.GetText("SepaMachtigingId"),
                     Validators = new List<FormFieldValidator<string>>
                     {
-                        FormFieldValidator.MaxStringLengthValidator(50, validate: ShouldValidateSepaMachtigingId)
+                        FormFieldValidator.MaxStringLengthValidator(RelatieForm.MaxLength50, validate: ShouldValidateSepaMachtigingId)
                     }
                 },
                 SepaMachtigingDatumOndertekening = new DateFormField
@@ -790,7 +788,7 @@ namespace SOLTALIX.App.Core.ViewModels.Relaties
                     LiveValidation = true,
                     Validators = new List<FormFieldValidator<string>>
                     {
-                        FormFieldValidator.MaxStringLengthValidator(50),
+                        FormFieldValidator.MaxStringLengthValidator(RelatieForm.MaxLength50),
                         FormFieldValidator.RemoteStringValidator(
                             Endpoints.Relaties.ValidateBtw,
                             () => !string.IsNullOrWhiteSpace(Form.BtwNummer.FormValue),
@@ -803,7 +801,7 @@ namespace SOLTALIX.App.Core.ViewModels.Relaties
                     Label = TextSource.GetText("Soort"),
                     Validators = new List<FormFieldValidator<string>>
                     {
-                        FormFieldValidator.MaxStringLengthValidator(50)
+                        FormFieldValidator.MaxStringLengthValidator(RelatieForm.MaxLength50)
                     }
                 },
                 StandaardGrootboekRekening = new QueryablePickerFormField
@@ -821,8 +819,8 @@ namespace SOLTALIX.App.Core.ViewModels.Relaties
                     Label = TextSource.GetText("BetalingstermijnDagen"),
                     Validators = new List<FormFieldValidator<int?>>
                     {
-                        FormFieldValidator.MaxNullableIntValidator(99999),
-                        FormFieldValidator.MinNullableIntValidator(0)
+                        FormFieldValidator.MaxNullableIntValidator(RelatieForm.MaxValueBetalingsTemrijn),
+                        FormFieldValidator.MinNullableIntValidator(RelatieForm.MinValueBetalingsTermijn)
                     }
                 },
                 MenhAllowMail = new FormField<bool>
@@ -839,10 +837,10 @@ namespace SOLTALIX.App.Core.ViewModels.Relaties
                 {
                     PropertyName = nameof(Relatie.Notitie),
                     Label = TextSource.GetText("Notitie"),
-                    MaxLength = 40000,
+                    MaxLength = RelatieForm.NotitieMaxLength,
                     Validators = new List<FormFieldValidator<string>>
                     {
-                        FormFieldValidator.MaxStringLengthValidator(40000)
+                        FormFieldValidator.MaxStringLengthValidator(RelatieForm.NotitieMaxLength)
                     }
                 },
                 GeenEmail = new FormField<bool>

@@ -131,9 +131,9 @@ namespace SOLTALIX.App.Core.ViewModels.Relaties
             {
                 RefreshCommand,
                 LoadMoreCommand,
-                RegelSelectedCommand as IMvxCommand,
-                SearchCommand as IMvxCommand,
-                ContactCommand as IMvxCommand,
+                RegelSelectedCommand,
+                SearchCommand,
+                ContactCommand,
                 AddRelatieCommand
             });
             return commands;

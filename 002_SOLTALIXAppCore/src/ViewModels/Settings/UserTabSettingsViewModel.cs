@@ -164,9 +164,7 @@ namespace SOLTALIX.App.Core.ViewModels.Settings
         {
             try
             {
-                var settings = CreateUserTabSettings();
-            
-                await _service.ApplyUserTabSettings(settings);
+                await _service.ApplyUserTabSettings(CreateUserTabSettings());
             }
             catch (EbValidationException eve)
             {

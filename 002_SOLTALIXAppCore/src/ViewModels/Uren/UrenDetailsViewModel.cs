@@ -106,19 +106,19 @@ namespace SOLTALIX.App.Core.ViewModels.Uren
             };
 
             // Actions the presentation does not allow are null placeholders and are removed here.
-            var addButtons = toolbarItemConfigs.FindAll(i => i != null);
+            var allowedToolbarItems = toolbarItemConfigs.FindAll(i => i != null);
 
             ToolbarItems.Clear();
-            ToolbarItems.AddRange(addButtons);
+            ToolbarItems.AddRange(allowedToolbarItems);
         }
 
         private async Task Delete()
         {
             await SetCanExecuteActions(false);
 
-            var deletePreference = await UserDialogs.ConfirmAsync(string.Format(TextSource.GetText("RemoveConfirmMessage")));
+            var confirmed = await UserDialogs.ConfirmAsync(string.Format(TextSource.GetText("RemoveConfirmMessage")));
 
-            if (deletePreference)
+            if (confirmed)
             {
                 UserDialogs.ShowLoading();
 
@@ -151,7 +151,7 @@ namespace SOLTALIX.App.Core.ViewModels.Uren
 
             var param = new UrenFormViewModel.Parameter
             {
-                OnCompletionAction = (createdUur) =>
+                OnCompletionAction = (updatedUur) =>
                 {
                     // Trigger update by updating Uur.
                     RaisePropertyChanged(() => SelectedUur);

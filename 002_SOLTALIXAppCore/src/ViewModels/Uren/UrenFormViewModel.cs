@@ -164,9 +164,9 @@ namespace SOLTALIX.App.Core.ViewModels.Uren
         {
             if (Form.Project.FormValue != null)
             {
-                // The current project is copied into SelectedUur before the list is reloaded. Line
-                // 170 can then reselect it by id if it is still in the new list for the chosen
-                // medewerker.
+                // The current project is copied into SelectedUur before the list is reloaded. The
+                // SetSelectedById call below can then reselect it by id if it is still in the new
+                // list for the chosen medewerker.
                 SelectedUur.ProjectId = int.Parse(Form.Project.FormValue.Id);
             }
 
@@ -268,7 +268,7 @@ namespace SOLTALIX.App.Core.ViewModels.Uren
                         await NavigationService.ChangePresentation(new MvxPopPresentationHint(typeof(UrenFormViewModel)));
 
                         // This is a forced refresh, so the newly created project appears in the
-                        // list before line 245 selects it by id.
+                        // list before the SetSelectedById call below selects it by id.
                         await Form.Project.RefreshPickerItems(true);
                         Form.Project.SetSelectedById(project.Id.ToString());
                     }

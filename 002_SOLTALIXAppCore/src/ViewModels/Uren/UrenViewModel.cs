@@ -189,7 +189,7 @@ namespace SOLTALIX.App.Core.ViewModels.Uren
                 DeleteCommand,
                 UurSelectedCommand,
                 FilterUrenCommand,
-                ChipRemovedCommand as IMvxCommand
+                ChipRemovedCommand
             });
 
             return commands;

@@ -225,13 +225,13 @@ namespace SOLTALIX.App.Core.ViewModels.UrenConfiguratie
 
             Form.Naam = new StringFormField
             {
-                MaxLength = 50,
+                MaxLength = ActiviteitForm.NaamMaxLength,
                 Label = "Naam",
                 PropertyName = "Naam",
                 Validators = new List<FormFieldValidator<string>>
                 {
                     FormFieldValidator.EmptyStringValidator(),
-                    FormFieldValidator.MaxStringLengthValidator(50)
+                    FormFieldValidator.MaxStringLengthValidator(ActiviteitForm.NaamMaxLength)
                 }
             };
 
@@ -258,7 +258,7 @@ namespace SOLTALIX.App.Core.ViewModels.UrenConfiguratie
                 Validators = new List<FormFieldValidator<double?>>()
                 {
                     FormFieldValidator.NotNullValidator<double?>(() => Form.Facturabel.FormValue && !Form.KilometerTarief.HasValue, TextSource.GetText("UurOrKilometerTariefRequiredValidator")),
-                    FormFieldValidator.MaxDoubleValidator(100000, string.Format(TextSource.GetText("MaxValueValidatorUurTarief"), 100000))
+                    FormFieldValidator.MaxDoubleValidator(ActiviteitForm.MaxValueTarief, string.Format(TextSource.GetText("MaxValueValidatorUurTarief"), ActiviteitForm.MaxValueTarief))
                 }
             };
 
@@ -271,7 +271,7 @@ namespace SOLTALIX.App.Core.ViewModels.UrenConfiguratie
                 Validators = new List<FormFieldValidator<double?>>()
                 {
                     FormFieldValidator.NotNullValidator<double?>(() => Form.Facturabel.FormValue && !Form.UurTarief.HasValue, TextSource.GetText("UurOrKilometerTariefRequiredValidator")),
-                    FormFieldValidator.MaxDoubleValidator(100000)
+                    FormFieldValidator.MaxDoubleValidator(ActiviteitForm.MaxValueTarief)
                 }
             };
 
@@ -281,7 +281,7 @@ namespace SOLTALIX.App.Core.ViewModels.UrenConfiguratie
                 Label = "Factuuromschrijving",
                 Validators = new List<FormFieldValidator<string>>
                 {
-                    FormFieldValidator.MaxStringLengthValidator(50),
+                    FormFieldValidator.MaxStringLengthValidator(ActiviteitForm.FactuurOmschrijvingMaxLength),
                 }
             };
 

@@ -153,8 +153,7 @@ namespace SOLTALIX.App.Core.ViewModels.UrenConfiguratie
             }
             else
             {
-                var alertMessage = TextSource.GetText("UserIsSelectedUser", user.DisplayName);
-                UserDialogs.Alert(alertMessage, TextSource.GetText("Title"));
+                UserDialogs.Alert(TextSource.GetText("UserIsSelectedUser", user.DisplayName), TextSource.GetText("Title"));
             }
         }
 

@@ -61,8 +61,7 @@ namespace SOLTALIX.App.Core.ViewModels.Utility
         /// </summary>
         public override void Prepare(Parameter parameter)
         {
-            var cleanedUpHtml = parameter.Html.CleanupHtml();
-            Html = cleanedUpHtml;
+            Html = parameter.Html.CleanupHtml();
             Title = parameter.Title;
         }
 

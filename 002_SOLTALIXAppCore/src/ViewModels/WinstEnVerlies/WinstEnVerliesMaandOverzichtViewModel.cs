@@ -91,8 +91,7 @@ namespace SOLTALIX.App.Core.ViewModels.WinstEnVerlies
                 // checked per tap and a snackbar is shown instead of navigating.
                 if (!PermissionChecker.HasPermission(PermissionKey.Grootboek, PermissionType.View))
                 {
-                    var message = _sharedTextProvider.GetErrorText("PermissionError");
-                    _snackbar.ShowSnackbar(message, SnackbarDuration.Long);
+                    _snackbar.ShowSnackbar(_sharedTextProvider.GetErrorText("PermissionError"), SnackbarDuration.Long);
                     return;
                 }
 

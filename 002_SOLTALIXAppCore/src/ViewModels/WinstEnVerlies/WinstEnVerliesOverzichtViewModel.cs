@@ -114,8 +114,7 @@ namespace SOLTALIX.App.Core.ViewModels.WinstEnVerlies
             {
                 if (!PermissionChecker.HasPermission(PermissionKey.Grootboek, PermissionType.View))
                 {
-                    var message = _sharedTextProvider.GetErrorText("PermissionError");
-                    _snackbar.ShowSnackbar(message, SnackbarDuration.Long);
+                    _snackbar.ShowSnackbar(_sharedTextProvider.GetErrorText("PermissionError"), SnackbarDuration.Long);
                     return;
                 }
 
