@@ -49,9 +49,9 @@ namespace SOLTALIX.App.Core.DataAccess
 
             // Stamps the type on every item so the two lists stay separable after insert; this
             // mutates the caller's objects.
-            foreach (var t in btwCodes)
+            foreach (var btwCode in btwCodes)
             {
-                t.BtwCodeType = btwCodeType;
+                btwCode.BtwCodeType = btwCodeType;
             }
 
             // Removes any "GEEN" code of either type before the new list goes in.

@@ -4,6 +4,7 @@ using System.Linq;
 using System.Threading.Tasks;
 using AutoMapper;
 using SOLTALIX.App.Core.Clients.Interfaces;
+using SOLTALIX.App.Core.Constants;
 using SOLTALIX.App.Core.DataAccess.Interfaces;
 using SOLTALIX.App.Core.Exceptions;
 using SOLTALIX.App.Core.Logging.Interfaces;
@@ -70,7 +71,7 @@ namespace SOLTALIX.App.Core.Services
 			// The user chooses when nothing was ever stored (0) or when the same administratie has
 			// been picked fewer than 3 times in a row. For example, a count of 2 means choose, and
 			// a count of 3 means don't choose.
-			var shouldChoose = SelectedAdministratie == 0 || AdministratieSelectedCount < 3;
+			var shouldChoose = SelectedAdministratie == 0 || AdministratieSelectedCount < AppConstants.AdministratieSelectedThreshold;
             _logService.Info(this, "GetAdministratiesForSwitch", nameof(ShouldChooseAdministatie));
 		    var administratiesResponse = await GetAdministratiesForSwitch(true);
             var result = administratiesResponse.Success && administratiesResponse.Result.Count() > 1;

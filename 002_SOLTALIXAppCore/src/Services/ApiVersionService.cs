@@ -75,9 +75,8 @@ namespace SOLTALIX.App.Core.Services
                 }
 
                 _apiVersionDao.SaveAppVersion(new ApiVersion(apiVersion.MinimumVersion, apiVersion.ApiVersions));
-                var result = _apiVersionDao.GetAppVersion();
 
-                return ServiceResult.SuccessResult(result);
+                return ServiceResult.SuccessResult(_apiVersionDao.GetAppVersion());
             }
             catch (EbCommunicationException ex)
             {

@@ -652,8 +652,7 @@ namespace SOLTALIX.App.Core.Services
                 // Only scans without an UploadedOn value are returned, so entries already uploaded
                 // are filtered out here and are dropped from the stored list the next time
                 // SetV1Files writes it back.
-                var v1Files = JsonConvert.DeserializeObject<IList<V1File>>(json).Where(x => !x.UploadedOn.HasValue);
-                return v1Files.ToList();
+                return JsonConvert.DeserializeObject<IList<V1File>>(json).Where(x => !x.UploadedOn.HasValue).ToList();
             }
             catch (Exception e) when (e is JsonSerializationException || e is JsonReaderException)
             {
@@ -669,8 +668,7 @@ namespace SOLTALIX.App.Core.Services
         /// </summary>
         private void SetV1Files(IList<V1File> v1Files)
         {
-            var json = JsonConvert.SerializeObject(v1Files);
-            _preferences.Set("Scans", json);
+            _preferences.Set("Scans", JsonConvert.SerializeObject(v1Files));
         }
 
         public async Task<ServiceResult<File>> UploadV1File(V1File v1File, bool scan)

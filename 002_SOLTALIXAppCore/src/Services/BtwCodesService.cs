@@ -69,16 +69,16 @@ namespace SOLTALIX.App.Core.Services
                 
         public async Task<ServiceResult<IList<BtwCode>>> GetInkoopBtwCodes(bool forceRefresh = false)
         {
-            var verkoopCodesFromCache = _dao.GetInkoopBtwCodes();
+            var inkoopCodesFromCache = _dao.GetInkoopBtwCodes();
             // Same cache rule as the sales codes, applied to the purchase list.
-            if (!forceRefresh && verkoopCodesFromCache.Any())
+            if (!forceRefresh && inkoopCodesFromCache.Any())
             {
-                var verkoopCodes = verkoopCodesFromCache.OrderBy(b => b.Volgorde).ToList();
+                var inkoopCodes = inkoopCodesFromCache.OrderBy(b => b.Volgorde).ToList();
 
                 return new ServiceResult<IList<BtwCode>>
                 {
                     Success = true,
-                    Result = verkoopCodes
+                    Result = inkoopCodes
                 };
             }
 

@@ -138,9 +138,7 @@ namespace SOLTALIX.App.Core.Services
                 var result = await _dashboardClient.GetWinstVerliesComparison();
                 if (result.Success)
                 {
-                    var model = _mapper.Map<WinstVerliesComparison>(result);
-
-                    return SuccessResult(model);
+                    return SuccessResult(_mapper.Map<WinstVerliesComparison>(result));
                 }
 
                 return DefaultErrorResult<ServiceResult<WinstVerliesComparison>>(result);

@@ -47,13 +47,13 @@ namespace SOLTALIX.App.Core.Services
         private readonly IEmailFactuurDao _emailFactuurDao;
 
         public FacturenService(IFacturenClient client, IFileSystem fileSystem, ILogService logService, IFacturenDao dao,
-            IMapper mapper, IPagingInformationDao pagedinInformationDao, IEenhedenService eenhedenService,
+            IMapper mapper, IPagingInformationDao pagingInformationDao, IEenhedenService eenhedenService,
             IBtwCodesService btwCodesService, IEmailFactuurDao emailFactuurDao, IPickerItemService pickerItemService)
             : base(
                 client,
                 dao,
                 mapper,
-                pagedinInformationDao)
+                pagingInformationDao)
         {
             _client = client;
             _fileSystem = fileSystem;
@@ -123,17 +123,17 @@ namespace SOLTALIX.App.Core.Services
                     };
                 }
 
-                var uploadDestinationPath = Path.Combine(_fileSystem.CacheDirectory, $"fact_{factuurId}.pdf");
+                var filePath = Path.Combine(_fileSystem.CacheDirectory, $"fact_{factuurId}.pdf");
                 // An existing file from an earlier download is removed before writing the new
                 // bytes.
-                if (File.Exists(uploadDestinationPath))
+                if (File.Exists(filePath))
                 {
-                    File.Delete(uploadDestinationPath);
+                    File.Delete(filePath);
                 }
 
-                File.WriteAllBytes(uploadDestinationPath, response.Bytes);
+                File.WriteAllBytes(filePath, response.Bytes);
 
-                return ServiceResult.SuccessResult(uploadDestinationPath);
+                return ServiceResult.SuccessResult(filePath);
             }
             catch (EbCommunicationException communicationException)
             {

@@ -35,14 +35,12 @@ namespace SOLTALIX.App.Core.Services
 
         public TFilter GetFilter<TFilter>(string keyPrefix = null) where TFilter : BaseFilter
         {
-            string key = GetKey<TFilter>(keyPrefix);
-            return _filterDao.GetFilter<TFilter>(key);
+            return _filterDao.GetFilter<TFilter>(GetKey<TFilter>(keyPrefix));
         }
 
         public ServiceResult RemoveCurrentFilter<TFilter>(string keyPrefix = null) where TFilter : BaseFilter
         {
-            string key = GetKey<TFilter>(keyPrefix);
-            return _filterDao.RemoveFilter<TFilter>(key)
+            return _filterDao.RemoveFilter<TFilter>(GetKey<TFilter>(keyPrefix))
                 ? ServiceResult.SuccessResult()
                 : new ServiceResult {Error = ServiceErrorType.Generic};
         }

@@ -26,8 +26,8 @@ namespace SOLTALIX.App.Core.Services
         private readonly ILogService _logService;
         private readonly IMapper _mapper;
 
-        public LedenService(ILedenDao dao, ILedenClient client, ILogService logService, IMapper mapper, IPagingInformationDao pagredInformationDao)
-            : base(client, dao, mapper, pagredInformationDao)
+        public LedenService(ILedenDao dao, ILedenClient client, ILogService logService, IMapper mapper, IPagingInformationDao pagingInformationDao)
+            : base(client, dao, mapper, pagingInformationDao)
         {
             _dao = dao;
             _client = client;

@@ -26,9 +26,9 @@ namespace SOLTALIX.App.Core.Services
             IMutatiesClient client,
             IMutatiesDao dao,
             IMapper mapper,
-            IPagingInformationDao pagedinInformationDao,
+            IPagingInformationDao pagingInformationDao,
             ILogService logService)
-            : base(client, dao, mapper, pagedinInformationDao)
+            : base(client, dao, mapper, pagingInformationDao)
         {
             _client = client;
             _logService = logService;

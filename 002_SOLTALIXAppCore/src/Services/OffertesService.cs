@@ -31,9 +31,9 @@ namespace SOLTALIX.App.Core.Services
         /// The client is kept in its own field as well as being passed to the base class, so the
         /// quote-specific client calls can be used here.
         /// </summary>
-        public OffertesService(IOffertesClient client, IOffertesDao dao, IMapper mapper, IPagingInformationDao pagedinInformationDao,
+        public OffertesService(IOffertesClient client, IOffertesDao dao, IMapper mapper, IPagingInformationDao pagingInformationDao,
             ILogService logservice, IFileSystem fileSystem)
-            : base(client, dao, mapper, pagedinInformationDao)
+            : base(client, dao, mapper, pagingInformationDao)
         {
             _client = client;
             _logService = logservice;
@@ -181,9 +181,9 @@ namespace SOLTALIX.App.Core.Services
 
                 if (response.Success)
                 {
-                    OfferteVoortgang createdVoortgang = Mapper.Map<OfferteVoortgang>(response);
-                    UpdateOfferteInStorage(offerteId, createdVoortgang);
-                    return ServiceResult.SuccessResult(createdVoortgang);
+                    OfferteVoortgang voortgang = Mapper.Map<OfferteVoortgang>(response);
+                    UpdateOfferteInStorage(offerteId, voortgang);
+                    return ServiceResult.SuccessResult(voortgang);
                 }
 
                 return DefaultErrorResult<ServiceResult<OfferteVoortgang>>(response);
@@ -454,8 +454,7 @@ namespace SOLTALIX.App.Core.Services
                     // The update response is mapped without progress notes, so the notes already
                     // in the cache are carried over onto the new object before it replaces the
                     // cached one. Leaving this out would wipe the cached notes.
-                    var existingVoortgang = GetItemByIdFromStorage(offerte.Id)?.Voortgang;
-                    offerteMapped.Voortgang = existingVoortgang;
+                    offerteMapped.Voortgang = GetItemByIdFromStorage(offerte.Id)?.Voortgang;
 
                     Dao.AddOrUpdate(offerteMapped);
                     return ServiceResult.SuccessResult(offerteMapped);
@@ -717,9 +716,9 @@ namespace SOLTALIX.App.Core.Services
                     var offerte = GetItemByIdFromStorage(offerteId);
                     if (offerte != null)
                     {
-                        var regel = offerte.Agenda?.FirstOrDefault(r => r.Id == afspraakId);
-                        if (regel != null)
-                            offerte.Agenda.Remove(regel);
+                        var afspraak = offerte.Agenda?.FirstOrDefault(r => r.Id == afspraakId);
+                        if (afspraak != null)
+                            offerte.Agenda.Remove(afspraak);
 
                         Dao.AddOrUpdate(offerte);
                     }
@@ -796,7 +795,7 @@ namespace SOLTALIX.App.Core.Services
         /// Replaces or appends one progress note in the cached quote, matching on Id, and returns
         /// the cached quote. The return is null when the quote is not cached.
         /// </summary>
-        private Offerte UpdateOfferteInStorage(int offerteId, OfferteVoortgang createdVoortgang)
+        private Offerte UpdateOfferteInStorage(int offerteId, OfferteVoortgang voortgang)
         {
             Offerte offerte = GetItemByIdFromStorage(offerteId);
 
@@ -806,11 +805,11 @@ namespace SOLTALIX.App.Core.Services
                 // searching or adding.
                 offerte.Voortgang ??= new List<OfferteVoortgang>();
 
-                var existingVoortgang = offerte.Voortgang.FirstOrDefault(r => r.Id == createdVoortgang.Id);
+                var existingVoortgang = offerte.Voortgang.FirstOrDefault(r => r.Id == voortgang.Id);
                 if (existingVoortgang != null)
                     offerte.Voortgang.Remove(existingVoortgang);
 
-                offerte.Voortgang.Add(createdVoortgang);
+                offerte.Voortgang.Add(voortgang);
 
                 Dao.AddOrUpdate(offerte);
             }
@@ -822,7 +821,7 @@ namespace SOLTALIX.App.Core.Services
         /// Replaces or appends one appointment in the cached Agenda, matching on Id. This mirrors
         /// the progress-note overload, including the null return when the quote is not cached.
         /// </summary>
-        private Offerte UpdateOfferteInStorage(int offerteId, OfferteAfspraak response)
+        private Offerte UpdateOfferteInStorage(int offerteId, OfferteAfspraak afspraak)
         {
             Offerte offerte = GetItemByIdFromStorage(offerteId);
 
@@ -831,11 +830,11 @@ namespace SOLTALIX.App.Core.Services
                 // Agenda can be null on a cached quote, so it is initialised before the lookup.
                 offerte.Agenda ??= new List<OfferteAfspraak>();
 
-                var existingAfspraak = offerte.Agenda.FirstOrDefault(x => x.Id == response.Id);
+                var existingAfspraak = offerte.Agenda.FirstOrDefault(x => x.Id == afspraak.Id);
                 if (existingAfspraak != null)
                     offerte.Agenda.Remove(existingAfspraak);
 
-                offerte.Agenda.Add(response);
+                offerte.Agenda.Add(afspraak);
                 Dao.AddOrUpdate(offerte);
             }
 

@@ -154,19 +154,19 @@ namespace SOLTALIX.App.Core.Services
             {
                 TotalBedrag = response.TotalBedrag, TotalOpenstaandBedrag = response.TotalOpenstaandBedrag
             };
-            var dtos = response.Items.Select(dto => MapOpenPostDto(dto, type)).ToList();
+            var openPosten = response.Items.Select(dto => MapOpenPostDto(dto, type)).ToList();
 
             // When saveInDao is false the items are only returned. The stored list, paging state
             // and totals stay as they were, so a later load-more still continues from the saved
             // page.
             if (saveInDao)
             {
-                _dao.AddRange(dtos);
+                _dao.AddRange(openPosten);
                 SavePagingInformation(type, response);
                 _dao.StoreMetadata(type, metadata);
             }
 
-            return ServiceResult.SuccessResult(new OpenPostenResponse() {Items = dtos, Metadata = metadata});
+            return ServiceResult.SuccessResult(new OpenPostenResponse() {Items = openPosten, Metadata = metadata});
         }
 
         public void CancelLoadMore(OpenPostType type)
@@ -222,9 +222,9 @@ namespace SOLTALIX.App.Core.Services
                 {
                     var files = response.Bijlagen.Select(b => _mapper.Map<File>(b)).ToList();
 
-                    foreach (var f in files)
+                    foreach (var file in files)
                     {
-                        _fileDao.AddOrUpdate(f);
+                        _fileDao.AddOrUpdate(file);
                     }
 
                     openPost.Bijlagen.Clear();
@@ -233,8 +233,8 @@ namespace SOLTALIX.App.Core.Services
                     {
                         // Each file is read back from the file store after saving, so the open
                         // post refers to the stored record and not to the freshly mapped copy.
-                        var f = _fileDao.GetItemById(file.Id);
-                        openPost.Bijlagen.Add(f);
+                        var storedFile = _fileDao.GetItemById(file.Id);
+                        openPost.Bijlagen.Add(storedFile);
                     }
 
                     _dao.AddOrUpdate(openPost);
@@ -339,8 +339,7 @@ namespace SOLTALIX.App.Core.Services
 
         private void SavePagingInformation(OpenPostType type, OpenPostenPagedResponseDto response)
         {
-            var information = response.PagingInformation();
-            _pagingInformationDao.SavePagingInformation<OpenPost>(information, (int)type);
+            _pagingInformationDao.SavePagingInformation<OpenPost>(response.PagingInformation(), (int)type);
         }
 
         private Task<OpenPostenPagedResponseDto> GetOpenPostenForType(OpenPostType type, IListRequestDto listRequestDto,

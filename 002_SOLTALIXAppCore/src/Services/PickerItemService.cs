@@ -95,17 +95,13 @@ namespace SOLTALIX.App.Core.Services
         public async Task<ServiceResult<IList<PickerItem>>> SearchMutatieGrootboekRekeningen(
             MutatieSoort mutatieSoort, string query)
         {
-            var endpoint = PickerItemConfig.GetMutatieGrootboekrekeningenEndpoint(mutatieSoort, query);
-
-            return await GetPickerItemsByEndpoint(endpoint, PickerItemType.MutatieGrootboekRekeningen);
+            return await GetPickerItemsByEndpoint(PickerItemConfig.GetMutatieGrootboekrekeningenEndpoint(mutatieSoort, query), PickerItemType.MutatieGrootboekRekeningen);
         }
 
         public async Task<ServiceResult<IList<PickerItem>>> SearchMutatieGrootboekTegenRekeningen(
             MutatieSoort mutatieSoort, string query)
         {
-            var endpoint = PickerItemConfig.GetMutatieGrootboekTegenrekeningenEndpoint(mutatieSoort, query);
-
-            return await GetPickerItemsByEndpoint(endpoint, PickerItemType.MutatieGrootboekTegenrekeningen);
+            return await GetPickerItemsByEndpoint(PickerItemConfig.GetMutatieGrootboekTegenrekeningenEndpoint(mutatieSoort, query), PickerItemType.MutatieGrootboekTegenrekeningen);
         }
 
         /// <summary>
@@ -141,8 +137,7 @@ namespace SOLTALIX.App.Core.Services
 
         private void SetupFormattedErrorsForType(PickerItemType type)
         {
-            var typeString = PickerItemConfig.GetReadableTypeString(type);
-            SetupFormattedErrors(typeString, true);
+            SetupFormattedErrors(PickerItemConfig.GetReadableTypeString(type), true);
         }
 
         /// <summary>

@@ -33,9 +33,9 @@ namespace SOLTALIX.App.Core.Services
         /// <param name="client">Rest service to communicate with the backend api</param>
         /// <param name="logService">Servicc for logging</param>
         /// <param name="mapper">Mapper used to map between dtos and model</param>
-        /// <param name="pagedInformationDao">The dao for handling paging information</param>
-        public RelatieService(IRelatiesDao dao, IRelatiesClient client, ILogService logService, IMapper mapper, IPagingInformationDao pagedInformationDao)
-            : base(client, dao, mapper, pagedInformationDao)
+        /// <param name="pagingInformationDao">The dao for handling paging information</param>
+        public RelatieService(IRelatiesDao dao, IRelatiesClient client, ILogService logService, IMapper mapper, IPagingInformationDao pagingInformationDao)
+            : base(client, dao, mapper, pagingInformationDao)
         {
 
             _relatiesDao = dao;

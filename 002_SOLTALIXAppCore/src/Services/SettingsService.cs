@@ -84,13 +84,11 @@ namespace SOLTALIX.App.Core.Services
             {
                 // Saved tabs are filtered again on every read, because a view saved earlier may
                 // since have been disabled in this environment or lost its permission.
-                var tabViews = settings.TabViews
-                    .Where(v => AppViewSettings.IsEnabledInEnvironment(v.View)
-                                && AppViewSettings.HasPermissionForView(v.View)).ToList();
-                
                 // This replaces the list on the object returned by the store, so the caller
                 // receives the filtered list.
-                settings.TabViews = tabViews;
+                settings.TabViews = settings.TabViews
+                    .Where(v => AppViewSettings.IsEnabledInEnvironment(v.View)
+                                && AppViewSettings.HasPermissionForView(v.View)).ToList();
                 return settings;
             }
 
@@ -167,8 +165,7 @@ namespace SOLTALIX.App.Core.Services
             var meerTab = AppViewSettings.GetAllPossibleAppViews(new EbLanguageBinder("SOLTALIX.App", "Shared"))
                 .FirstOrDefault(v => v.View == AppView.Meer);
 
-            var maxItemPosition = settings.TabViews.Max(i => i.TabPosition);
-            meerTab.TabPosition = maxItemPosition + 1;
+            meerTab.TabPosition = settings.TabViews.Max(i => i.TabPosition) + 1;
             // The meer tab is added to the caller's own list, so the list passed in is changed
             // even if the duplicate check below throws.
             settings.TabViews.Add(meerTab);

@@ -30,11 +30,10 @@ namespace SOLTALIX.App.Core.Services
                 return DefaultErrorResult<ServiceResult<StandaardFactuur>>(dto);
             }
 
-            var model = _mapper.Map<StandaardFactuur>(dto);
             return new ServiceResult<StandaardFactuur>
             {
                 Success = true,
-                Result = model
+                Result = _mapper.Map<StandaardFactuur>(dto)
             };
         }
     }

@@ -94,11 +94,11 @@ namespace SOLTALIX.App.Core.Services
         {
             // Only View on the archive permission counts. A missing permission list or entry gives
             // false.
-            var hasDigitaalArchiefPermission = user.Permissions?.FirstOrDefault(p => p.PermissionKey == Models.Enums.PermissionKey.DigitaalArchief);
+            var digitaalArchiefPermission = user.Permissions?.FirstOrDefault(p => p.PermissionKey == Models.Enums.PermissionKey.DigitaalArchief);
             var sharedUserInfo = new SharedUserInfo
             {
                 SelectedAdministratieNaam = user.CurrentAdministratie?.Naam,
-                HasDigitaalArchiefPermissie = hasDigitaalArchiefPermission?.View == true,
+                HasDigitaalArchiefPermissie = digitaalArchiefPermission?.View == true,
                 Username = user.Username
             };
             _secureStorage.SetSharedUserInfo(sharedUserInfo);
@@ -140,12 +140,12 @@ namespace SOLTALIX.App.Core.Services
                 return new PincodeResult
                 {
                     Success = true,
-                    AttemptsLeft = 5
+                    AttemptsLeft = AppConstants.MaxFailedPincodeAttempts
                 };
             }
 
             var attempts = await _secureStorage.ProcessFailedPincodeAttempt();
-            var lockedOut = attempts >= 5;
+            var lockedOut = attempts >= AppConstants.MaxFailedPincodeAttempts;
 
             if (lockedOut)
             {
@@ -156,7 +156,7 @@ namespace SOLTALIX.App.Core.Services
 
             return new PincodeResult
             {
-                AttemptsLeft = 5 - attempts,
+                AttemptsLeft = AppConstants.MaxFailedPincodeAttempts - attempts,
                 LockedOut = lockedOut,
                 Success = false
             };
@@ -245,7 +245,7 @@ namespace SOLTALIX.App.Core.Services
         {
             // A session stays active for 15 minutes after the last stored activity. For example,
             // last active 10:00 is still valid at 10:15 but not at 10:16.
-            return (await _secureStorage.GetLastActive()).AddMinutes(15) >= DateTimeOffset.UtcNow;
+            return (await _secureStorage.GetLastActive()).AddMinutes(AppConstants.MaxInactiveMinutes) >= DateTimeOffset.UtcNow;
         }
 
         public async Task<bool> IsBiometricLoginEnabled()
@@ -257,14 +257,14 @@ namespace SOLTALIX.App.Core.Services
         {
             await _secureStorage.SetBiometricLoginEnabled(enabled);
 
-            var biometricAuthenticationService = Mvx.IoCProvider.Resolve<IBiometricAuthenticationWrapper>();
+            var biometricWrapper = Mvx.IoCProvider.Resolve<IBiometricAuthenticationWrapper>();
             if (enabled)
             { 
-                biometricAuthenticationService.OnBiometricAuthEnabled();
+                biometricWrapper.OnBiometricAuthEnabled();
             }
             else
             {
-                biometricAuthenticationService.OnBiometricAuthDisabled();
+                biometricWrapper.OnBiometricAuthDisabled();
             }
         }
 

@@ -47,8 +47,7 @@ namespace SOLTALIX.App.Core.Services
 
                 if (result.Success)
                 {
-                    var mapped = _mapper.Map<ValidationResult>(result);
-                    return ServiceResult.SuccessResult(mapped);
+                    return ServiceResult.SuccessResult(_mapper.Map<ValidationResult>(result));
                 }
                 else
                 {
@@ -74,8 +73,7 @@ namespace SOLTALIX.App.Core.Services
 
                 if (result.Success)
                 {
-                    var mapped = _mapper.Map<IbanValidationResult>(result);
-                    return ServiceResult.SuccessResult(mapped);
+                    return ServiceResult.SuccessResult(_mapper.Map<IbanValidationResult>(result));
                 }
                 else
                 {

@@ -32,8 +32,8 @@ namespace SOLTALIX.App.Core.DataAccess.Interfaces
         /// <summary>
         /// Overwrite the InkoopTariefCodes with the given datapoints
         /// </summary>
-        /// <param name="verkoopBtwCodes">the new InkoopTariefCodes</param>
+        /// <param name="inkoopBtwCodes">the new InkoopTariefCodes</param>
         /// <returns>whether the operation is successful</returns>
-        bool OverwriteInkoopBtwCodes(IList<BtwCode> verkoopBtwCodes);
+        bool OverwriteInkoopBtwCodes(IList<BtwCode> inkoopBtwCodes);
     }
 }

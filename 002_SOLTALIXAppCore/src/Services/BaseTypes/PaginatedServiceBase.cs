@@ -55,11 +55,11 @@ namespace SOLTALIX.App.Core.Services.BaseTypes
         protected virtual bool PaginatedErrorFormatPlural => true;
 
         protected PaginatedServiceBase(IPagedClient<TPagedResponse> client, IMapper mapper,
-            IPagingInformationDao pagingInformation)
+            IPagingInformationDao pagingInformationDao)
         {
             _client = client;
             Mapper = mapper;
-            PagingInformationDao = pagingInformation;
+            PagingInformationDao = pagingInformationDao;
         }
 
 
@@ -238,8 +238,8 @@ namespace SOLTALIX.App.Core.Services.BaseTypes
     {
         public IDaoBase<TModel> Dao { get; }
 
-        protected PaginatedServiceBase(IPagedClient<TPagedResponse> client, IDaoBase<TModel> dao, IMapper mapper, IPagingInformationDao pagingInformation)
-            : base(client, mapper, pagingInformation)
+        protected PaginatedServiceBase(IPagedClient<TPagedResponse> client, IDaoBase<TModel> dao, IMapper mapper, IPagingInformationDao pagingInformationDao)
+            : base(client, mapper, pagingInformationDao)
         {
             Dao = dao;
         }

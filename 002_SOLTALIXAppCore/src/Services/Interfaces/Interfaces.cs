@@ -168,10 +168,10 @@ namespace SOLTALIX.App.Core.Services.Interfaces
     {
         Task<ServiceResult<string>> DownloadFactuur(int factuurId);
         /// <summary>
-        /// Gives the defaults for the next invoice; the year and period parts are nullable and may
-        /// be missing.
+        /// Gives the defaults for the next invoice; the relatie, template and payment-term parts are
+        /// nullable and may be missing.
         /// </summary>
-        Task<(string fdagId, int? boekjaar, int? periodeVan, int? periodeTotEnMet, string factuurnr)> GetNextData();
+        Task<(string factuurNummer, int? relatieId, int? sjabloonId, int? betalingsTermijn, string machtigingsKenmerk)> GetNextData();
         Task<ServiceResult<FactuurSettings>> GetFactuurSettings();
         /// <summary>
         /// addToDao decides whether the new invoice is also written to local storage.
