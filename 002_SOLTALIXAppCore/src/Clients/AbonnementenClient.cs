@@ -18,8 +18,7 @@ namespace SOLTALIX.App.Core.Clients
         {
             // The relatie id is formatted into the endpoint template, so that template must carry
             // a {0} placeholder for it.
-            var endPoint = string.Format(Endpoints.Abonnementen.CountWithIncassoForRelatie, relatieId);
-            return Get<AbonnementWithIncassoCountResponseDto>(endPoint);
+            return Get<AbonnementWithIncassoCountResponseDto>(string.Format(Endpoints.Abonnementen.CountWithIncassoForRelatie, relatieId));
         }
     }
 }

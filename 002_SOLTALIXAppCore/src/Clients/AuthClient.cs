@@ -74,8 +74,7 @@ namespace SOLTALIX.App.Core.Clients
         {
             if (string.IsNullOrEmpty(message))
             {
-                var sharedTextProvider = Mvx.IoCProvider.Resolve<ISharedTextProvider>();
-                message = sharedTextProvider.GetErrorText("GenericError");
+                message = Mvx.IoCProvider.Resolve<ISharedTextProvider>().GetErrorText("GenericError");
             }
             var result = new TResponse
             {

@@ -13,9 +13,9 @@ namespace SOLTALIX.App.Core.Clients
         public BalansClient(ISecureStorage secureStorage, ILogService logService) : base(secureStorage, logService)
         {
         }
-        public Task<BalansOverzichtDto> GetOverzicht(BalansRequestDto endDate)
+        public Task<BalansOverzichtDto> GetOverzicht(BalansRequestDto request)
         {
-            return Post<BalansRequestDto, BalansOverzichtDto>(endDate, $"{Endpoints.Balans.Rest}", excludeStatisticsPollRequest: false);
+            return Post<BalansRequestDto, BalansOverzichtDto>(request, Endpoints.Balans.Rest, excludeStatisticsPollRequest: false);
         }
     }
 }

@@ -22,8 +22,7 @@ namespace SOLTALIX.App.Core.Clients
         {
             // Without an id the bare endpoint is requested; with one, the id is appended as a path
             // segment.
-            var endpoint = id.HasValue ? $"{Endpoints.Bestanden.Rest}/{id}" : Endpoints.Bestanden.Rest;
-            return Get<DirectoryDto>(endpoint);
+            return Get<DirectoryDto>(id.HasValue ? $"{Endpoints.Bestanden.Rest}/{id}" : Endpoints.Bestanden.Rest);
         }
 
         public Task<FileDto> GetFile(int fileId)

@@ -37,8 +37,7 @@ namespace SOLTALIX.App.Core.Clients
             // The enum is cast to int, so the path carries its numeric value: a member with value
             // 2 gives "2". Renumbering MutatieSoort changes the URL, but renaming a member does
             // not.
-            string endpoint = string.Format(Endpoints.Mutatie.NextMutatieData, (int)mutatieSoort);
-            return Get<NextMutatieDataDto>(endpoint: endpoint);
+            return Get<NextMutatieDataDto>(endpoint: string.Format(Endpoints.Mutatie.NextMutatieData, (int)mutatieSoort));
         }
     }
 }

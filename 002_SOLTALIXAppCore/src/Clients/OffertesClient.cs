@@ -121,7 +121,7 @@ namespace SOLTALIX.App.Core.Clients
         {
             // Deletes at Offertes.Rest plus "/" and the id, and returns OfferteDto rather than
             // OfferteDetailsDto.
-            return Delete<OfferteDto>(string.Format($"{Endpoints.Offertes.Rest}/{offerteId}"));
+            return Delete<OfferteDto>($"{Endpoints.Offertes.Rest}/{offerteId}");
         }
 
         public Task<EmailDataDto> GetMailData(int offerteId, int sjabloonId)

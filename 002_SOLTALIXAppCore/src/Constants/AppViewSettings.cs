@@ -79,11 +79,9 @@ namespace SOLTALIX.App.Core.Constants
 
         public static bool HasPermissionForView(AppView view)
         {
-            var viewModelType = GetViewModelForView(view);
-
             // Only the boolean result is used. The missing permission keys returned through the
             // out parameter are discarded.
-            return PermissionChecker.CheckPermissions(viewModelType, out PermissionKey[] _);
+            return PermissionChecker.CheckPermissions(GetViewModelForView(view), out PermissionKey[] _);
         }
 
         /// <summary>

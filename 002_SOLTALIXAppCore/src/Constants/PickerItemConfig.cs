@@ -188,13 +188,13 @@ namespace SOLTALIX.App.Core.Constants
         public static string GetMutatieGrootboekTegenrekeningenEndpoint(MutatieSoort mutatieSoort, string query)
         {
             return
-                $"{string.Format(Endpoints.Grootboekrekeningen.MutatieTegenrekeningenPickerlist, (int)mutatieSoort, query.EscapeDataString())}";
+                string.Format(Endpoints.Grootboekrekeningen.MutatieTegenrekeningenPickerlist, (int)mutatieSoort, query.EscapeDataString());
         }
 
         public static string GetMutatieGrootboekrekeningenEndpoint(MutatieSoort mutatieSoort, string query)
         {
             return
-                $"{string.Format(Endpoints.Grootboekrekeningen.MutatiePickerlist, (int)mutatieSoort, query.EscapeDataString())}";
+                string.Format(Endpoints.Grootboekrekeningen.MutatiePickerlist, (int)mutatieSoort, query.EscapeDataString());
         }
 
         /// <summary>
@@ -203,10 +203,9 @@ namespace SOLTALIX.App.Core.Constants
         /// </summary>
         public static async Task OpenAddRelatieViewModel(Action<Relatie, bool> onCompleteAction)
         {
-            // Only the logged-in user's current administration is read here; the variable name
-            // does not match the resolved service.
-            var navigationService = Mvx.IoCProvider.Resolve<IUserService>();
-            if (navigationService.LoggedInUser.CurrentAdministratie.Soort ==
+            // Only the logged-in user's current administration is read here.
+            var userService = Mvx.IoCProvider.Resolve<IUserService>();
+            if (userService.LoggedInUser.CurrentAdministratie.Soort ==
                 AdministratieSoort.VerenigingOfStichting)
             {
                 var userDialogs = Mvx.IoCProvider.Resolve<IUserDialogs>();

@@ -29,9 +29,9 @@ namespace SOLTALIX.App.Core.Forms
 
             foreach (var kostenplaats in _kostenplaatsen)
             {
-                if (FindById(kostenplaats, id, out var kp))
+                if (FindById(kostenplaats, id, out var found))
                 {
-                    FormValue = kp;
+                    FormValue = found;
                     return;
                 }
             }
@@ -40,22 +40,22 @@ namespace SOLTALIX.App.Core.Forms
         /// <summary>
         /// Recursive search that checks the node first and then its child cost centres.
         /// </summary>
-        private bool FindById(Kostenplaats kostenplaats, int? id, out Kostenplaats findedKostenplaats)
+        private bool FindById(Kostenplaats kostenplaats, int? id, out Kostenplaats foundKostenplaats)
         {
-            findedKostenplaats = null;
+            foundKostenplaats = null;
             if (kostenplaats.Id == id)
             {
-                findedKostenplaats = kostenplaats;
+                foundKostenplaats = kostenplaats;
                 return true;
             }
             if (kostenplaats.Kostenplaatsen == null)
                 return false;
 
-            foreach (var kp in kostenplaats.Kostenplaatsen)
+            foreach (var child in kostenplaats.Kostenplaatsen)
             {
-                if (FindById(kp, id, out var kpp))
+                if (FindById(child, id, out var foundInChild))
                 {
-                    findedKostenplaats = kpp;
+                    foundKostenplaats = foundInChild;
                     return true;
                 }
             }

@@ -112,8 +112,7 @@ namespace SOLTALIX.App.Core.Forms
             }
             else
             {
-                var result = await RefreshPickerItemsFunc(forceRefresh);
-                SetPickerItems(result);
+                SetPickerItems(await RefreshPickerItemsFunc(forceRefresh));
             }
         }
 

@@ -181,10 +181,9 @@ namespace SOLTALIX.App.Core.Presentation
 
                 if (serviceResult.Success)
                 {
-                    var directoryResult = serviceResult.Result;
                     // The mapped instance, not the service instance, is the one processed and
                     // returned.
-                    var result = _mapper.Map<Models.Directory, Models.Directory>(directoryResult);
+                    var result = _mapper.Map<Models.Directory, Models.Directory>(serviceResult.Result);
 
                     ProcessDirectoryResult(result);
 
@@ -438,8 +437,7 @@ namespace SOLTALIX.App.Core.Presentation
             var inCacheDirectory = _bestandenService.GetDirectoryFromStorage(directoryId.GetValueOrDefault());
             if (inCacheDirectory != null)
             {
-                var directory = _mapper.Map<Models.Directory, Models.Directory>(inCacheDirectory);
-                ProcessDirectoryResult(directory);
+                ProcessDirectoryResult(_mapper.Map<Models.Directory, Models.Directory>(inCacheDirectory));
             }
         }
 
@@ -640,9 +638,7 @@ namespace SOLTALIX.App.Core.Presentation
             if (permissionResult != PermissionStatus.Granted)
                 return null;
 
-            var fileResult = await _photoProvider.TakePictureAsync();
-
-            return fileResult;
+            return await _photoProvider.TakePictureAsync();
         }
 
         public async Task<FileResult> GetPictureFromGallery()
@@ -660,9 +656,7 @@ namespace SOLTALIX.App.Core.Presentation
             if (permissionResult != PermissionStatus.Granted)
                 return FileResult.CancelledResult();
 
-            var fileResult = await _photoProvider.PickPhotoAsync();
-
-            return fileResult;
+            return await _photoProvider.PickPhotoAsync();
         }
 
         public async Task<FileResult> GetDocumentFromDocumentPicker() => await _fileProvider.SelectFileAsync();

@@ -155,10 +155,10 @@ namespace SOLTALIX.App.Core.Presentation
 
                 // Only the first widget of this exact runtime type is considered; derived types
                 // count as different.
-                var widgetsOftheSameType = Observables.FirstOrDefault(x => x.GetType() == widget.GetType());
+                var existingWidgetOfSameType = Observables.FirstOrDefault(x => x.GetType() == widget.GetType());
 
                 // Registering an instance that is already first of its type changes nothing.
-                if (widgetsOftheSameType == widget)
+                if (existingWidgetOfSameType == widget)
                     return;
 
                 if (allowMultiple)
@@ -167,7 +167,7 @@ namespace SOLTALIX.App.Core.Presentation
                 {
                     // The widget replaces the earlier one of its type in the same position, so the
                     // order of the list is kept.
-                    var index = Observables.IndexOf(widgetsOftheSameType);
+                    var index = Observables.IndexOf(existingWidgetOfSameType);
 
                     if (index >= 0)
                         Observables[index] = widget;
@@ -276,9 +276,8 @@ namespace SOLTALIX.App.Core.Presentation
 
         private async Task ShowWinstVerliesOverzicht(MaandResultaat maandResultaat)
         {
-            var navigation = Mvx.IoCProvider.Resolve<IMvxNavigationService>();
             // The overview opens for the year and month of the chosen result.
-            await navigation.Navigate<WinstEnVerliesMaandOverzichtViewModel, WinstEnVerliesMaandOverzichtViewModel.Parameters>(new WinstEnVerliesMaandOverzichtViewModel.Parameters{ Year = maandResultaat.Jaar, Month = maandResultaat.Maand });
+            await Mvx.IoCProvider.Resolve<IMvxNavigationService>().Navigate<WinstEnVerliesMaandOverzichtViewModel, WinstEnVerliesMaandOverzichtViewModel.Parameters>(new WinstEnVerliesMaandOverzichtViewModel.Parameters{ Year = maandResultaat.Jaar, Month = maandResultaat.Maand });
         }
 
         private Task GetTijdRegistratieWidget()

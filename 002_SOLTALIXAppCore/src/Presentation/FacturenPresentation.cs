@@ -206,9 +206,7 @@ namespace SOLTALIX.App.Core.Presentation
             Factuur factuur = result.Result;
             // Totals rows are rebuilt for display from the stored rows plus the exclusive and
             // inclusive amounts and overwrite the invoice's own rows.
-            List<ITotalsRow> totalsRows = TotalsPresentationHelper.GetTotalsForDisplay(factuur.TotalsRows, factuur.BedragExclusief, factuur.BedragInclusief);
-
-            factuur.TotalsRows = totalsRows;
+            factuur.TotalsRows = TotalsPresentationHelper.GetTotalsForDisplay(factuur.TotalsRows, factuur.BedragExclusief, factuur.BedragInclusief);
 
             return ServiceResult.SuccessResult(factuur);
         }
@@ -435,8 +433,7 @@ namespace SOLTALIX.App.Core.Presentation
                 
                 // Null when the new invoice falls outside the reloaded pages or the current
                 // filter.
-                Factuur newItem = Observables.FirstOrDefault(u => u.Id == serviceResult.Result.Id);
-                ScrollToObject = newItem;
+                ScrollToObject = Observables.FirstOrDefault(u => u.Id == serviceResult.Result.Id);
             }
             else
             {
@@ -469,8 +466,7 @@ namespace SOLTALIX.App.Core.Presentation
                 await ReloadAllPages();
                 
                 // Looks up by the id passed in, since an update keeps the same id.
-                Factuur newItem = Observables.FirstOrDefault(u => u.Id == factuur.Id);
-                ScrollToObject = newItem;
+                ScrollToObject = Observables.FirstOrDefault(u => u.Id == factuur.Id);
             }
             else
             {

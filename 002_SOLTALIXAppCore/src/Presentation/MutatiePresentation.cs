@@ -193,9 +193,7 @@ namespace SOLTALIX.App.Core.Presentation
 
                 // This can be null if the new entry falls outside the active filter, and then
                 // ScrollToObject is cleared.
-                var createdMutatieVm = this.Observables.FirstOrDefault(u => u.Id == result.Result.Id);
-
-                ScrollToObject = createdMutatieVm;
+                ScrollToObject = this.Observables.FirstOrDefault(u => u.Id == result.Result.Id);
             }
             else
             {
@@ -455,18 +453,15 @@ namespace SOLTALIX.App.Core.Presentation
                     }
                 }
 
-                var totaalExclRow = CalculateTotaalExclRow(regels, inclusiefBtw);
-
                 // This net total is stored in BtwBedrag, so the view shows it in the same column
                 // as the VAT amounts. It is inserted at index 0 after grouping so it comes before
                 // the per-code rows.
-                totalsList.Insert(0, new MutatieTotalsPerBtwCode { BtwCodeDisplayName = "Totaal excl btw", BtwBedrag = totaalExclRow});
+                totalsList.Insert(0, new MutatieTotalsPerBtwCode { BtwCodeDisplayName = "Totaal excl btw", BtwBedrag = CalculateTotaalExclRow(regels, inclusiefBtw)});
             }
 
             // The grand total is always added, even for an administration that owes no VAT, so the
             // list then holds just this one row.
-            var totaalTotaalRow = GetMutatieTotal(regels, soort, inclusiefBtw);
-            totalsList.Add(new MutatieTotalsPerBtwCode { BtwCodeDisplayName = TextSource.GetText("Total"), BtwBedrag = totaalTotaalRow, UseBoldText = true });
+            totalsList.Add(new MutatieTotalsPerBtwCode { BtwCodeDisplayName = TextSource.GetText("Total"), BtwBedrag = GetMutatieTotal(regels, soort, inclusiefBtw), UseBoldText = true });
 
             return totalsList;
         }

@@ -137,10 +137,8 @@ namespace SOLTALIX.App.Core.Presentation
             // The service totals are turned into display rows before the quote goes back. Update
             // and UpdateMultipleOfferteRegels do the same, so every detail view shows totals in
             // one format.
-            var totalsRows = TotalsPresentationHelper.GetTotalsForDisplay(
+            offerte.TotalsRows = TotalsPresentationHelper.GetTotalsForDisplay(
                             offerte.TotalsRows, offerte.BedragExclusief, offerte.BedragInclusief);
-
-            offerte.TotalsRows = totalsRows;
 
             return ServiceResult.SuccessResult(offerte);
         }
@@ -303,10 +301,8 @@ namespace SOLTALIX.App.Core.Presentation
                 RaiseListModifiedChanged();
 
                 //Update the totals
-                var totalsRows = TotalsPresentationHelper.GetTotalsForDisplay(
+                serviceResult.Result.TotalsRows = TotalsPresentationHelper.GetTotalsForDisplay(
                             serviceResult.Result.TotalsRows, serviceResult.Result.BedragExclusief, serviceResult.Result.BedragInclusief);
-
-                serviceResult.Result.TotalsRows = totalsRows;
 
                 return ServiceResult.SuccessResult(serviceResult.Result);
             }
@@ -460,10 +456,8 @@ namespace SOLTALIX.App.Core.Presentation
             await UpdateCollection();
             RaiseListModifiedChanged();
 
-            var totalsRows = TotalsPresentationHelper.GetTotalsForDisplay(
+            result.Result.TotalsRows = TotalsPresentationHelper.GetTotalsForDisplay(
                             result.Result.TotalsRows, result.Result.BedragExclusief, result.Result.BedragInclusief);
-
-            result.Result.TotalsRows = totalsRows;
 
             return result;
         }

@@ -160,8 +160,7 @@ namespace SOLTALIX.App.Core.Presentation
                 }
 
                 //Add to collection
-                var listOfObservables = SortObservables(result.Result).ToList();
-                Observables.AddRange(listOfObservables);
+                Observables.AddRange(SortObservables(result.Result).ToList());
                 await GetMetadata();
 
                 // This is false here because the list was extended rather than replaced, which
@@ -346,8 +345,7 @@ namespace SOLTALIX.App.Core.Presentation
             if (IsInitialized)
             {
                 await ReloadAllPages();
-                var uurInCollection = Observables.FirstOrDefault(u => u.Id == serviceResult.Result.Id);
-                ScrollToObject = uurInCollection;
+                ScrollToObject = Observables.FirstOrDefault(u => u.Id == serviceResult.Result.Id);
             }
             else
             {
@@ -391,8 +389,7 @@ namespace SOLTALIX.App.Core.Presentation
                 // group, or move it out of the current filter.
                 await ReloadAllPages();
 
-                var selectedUur = Observables.FirstOrDefault(u => u.Id == serviceResult.Result.Id);
-                ScrollToObject = selectedUur;
+                ScrollToObject = Observables.FirstOrDefault(u => u.Id == serviceResult.Result.Id);
             }
 
 
@@ -461,9 +458,9 @@ namespace SOLTALIX.App.Core.Presentation
             // loaded page. When there is none, both totals become 0.
             if (!refresh)
             {
-                var totalUren = _urenService.GetPageMetadata();
-                UrenTotal = totalUren?.TotalUren ?? 0;
-                KilometerTotal = totalUren?.TotalKilometers ?? 0;
+                var metadata = _urenService.GetPageMetadata();
+                UrenTotal = metadata?.TotalUren ?? 0;
+                KilometerTotal = metadata?.TotalKilometers ?? 0;
                 return;
             }
 

@@ -5,6 +5,6 @@ namespace SOLTALIX.App.Core.Clients.Interfaces
 {
     public interface IBalansClient
     {
-        Task<BalansOverzichtDto> GetOverzicht(BalansRequestDto endDate);
+        Task<BalansOverzichtDto> GetOverzicht(BalansRequestDto request);
     }
 }

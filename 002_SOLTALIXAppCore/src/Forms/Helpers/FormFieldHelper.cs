@@ -63,9 +63,9 @@ namespace SOLTALIX.App.Core.Forms.Helpers
         {
             var enumValues = Enum.GetValues(typeof(TEnum)).Cast<TEnum>();
             List<EnumPickerItem<TEnum>> pickerList = new List<EnumPickerItem<TEnum>>();
-            foreach (var memoriaalSoort in enumValues)
+            foreach (var enumValue in enumValues)
             {
-                pickerList.Add(new EnumPickerItem<TEnum> { DisplayName = textSource.GetText($"{textSourcePrefix}{memoriaalSoort}"), EnumValue = memoriaalSoort });
+                pickerList.Add(new EnumPickerItem<TEnum> { DisplayName = textSource.GetText($"{textSourcePrefix}{enumValue}"), EnumValue = enumValue });
             }
 
             var orderedPickerList = GetEnumSortOrder<TEnum>();
@@ -93,9 +93,9 @@ namespace SOLTALIX.App.Core.Forms.Helpers
         {
             var enumValues = Enum.GetValues(typeof(TEnum)).Cast<TEnum>();
             List<EnumPickerItem<TEnum>> pickerList = new List<EnumPickerItem<TEnum>>();
-            foreach (var memoriaalSoort in enumValues)
+            foreach (var enumValue in enumValues)
             {
-                pickerList.Add(new EnumPickerItem<TEnum> { DisplayName = textSource.GetText($"{textSourcePrefix}{memoriaalSoort}"), EnumValue = memoriaalSoort });
+                pickerList.Add(new EnumPickerItem<TEnum> { DisplayName = textSource.GetText($"{textSourcePrefix}{enumValue}"), EnumValue = enumValue });
             }
 
             return new RadioFormField
@@ -122,7 +122,7 @@ namespace SOLTALIX.App.Core.Forms.Helpers
 
             if (typeof(TEnum) == typeof(SepaMachtigingSoort))
             {
-                return MutatieSoortOrder() as List<TEnum>;
+                return SepaMachtigingSoortOrder() as List<TEnum>;
             }
 
             // Null means that the caller sorts by display name.
@@ -145,7 +145,7 @@ namespace SOLTALIX.App.Core.Forms.Helpers
         /// <summary>
         /// The correct order for the SepaMachtigingSoort Enum in a picker field
         /// </summary>
-        private static List<SepaMachtigingSoort> MutatieSoortOrder()
+        private static List<SepaMachtigingSoort> SepaMachtigingSoortOrder()
         {
             return new List<SepaMachtigingSoort>()
             {

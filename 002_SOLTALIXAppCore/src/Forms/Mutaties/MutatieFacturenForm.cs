@@ -4,6 +4,7 @@ using SOLTALIX.App.Core.Models;
 using SOLTALIX.App.Core.Models.Enums;
 using SOLTALIX.App.Core.Models.Pickers;
 using SOLTALIX.App.Core.TextProviders;
+using SOLTALIX.App.Core.ViewModels.Facturen;
 using MvvmCross.Localization;
 using System.Collections.Generic;
 
@@ -49,7 +50,7 @@ namespace SOLTALIX.App.Core.Forms.Mutaties
             // The payment term is required and may be at most 99999 days.
             TermijnInDagen.Validators = new List<FormFieldValidator<int?>>
             {
-                FormFieldValidator.MaxNullableIntValidator(99999),
+                FormFieldValidator.MaxNullableIntValidator(FactuurForm.MaxValueBetalingsTemrijn),
                 FormFieldValidator.NotNullValidator<int?>()
             };
 

@@ -62,9 +62,8 @@ namespace SOLTALIX.App.Core.Forms.Uren
             // With multi-user permission the selected user is used instead. That value may be
             // null, and no fallback is applied.
             if(hasMultiUserPermission) { userId = selectedUserId; }
-            string endpointParams = PickerItemConfig.GetProjectenEndpointParams(userId);
             // Project items always force a refresh, because the list depends on the chosen user.
-            var result = await pickerItemService.GetPickerItems(PickerItemType.Projecten, true, endpointParams);
+            var result = await pickerItemService.GetPickerItems(PickerItemType.Projecten, true, PickerItemConfig.GetProjectenEndpointParams(userId));
             // This call has no null-conditional, so a null callback throws here.
             showErrorIfUnsuccesfullAction.Invoke(result);
             return result.Result;

@@ -42,10 +42,10 @@ namespace SOLTALIX.App.Core.Presentation.Interfaces
         /// </summary>
         Task<ServiceResult<FactuurTotalsResult>> CalculateFactuurTotals(InclusiefExclusiefBtw inclusiefExclusiefBtw, IList<ProductDienstRegel> factuurRegels);
         /// <summary>
-        /// updateFunc receives the updated invoice, and fromAdd and fromDetails give the screen it
+        /// afterSendAction receives the updated invoice, and fromAdd and fromDetails give the screen it
         /// was opened from.
         /// </summary>
-        Task EmailFactuur(int factuurId, string emailAddress, bool fromAdd, Action<Factuur> updateFunc = null, bool fromDetails = false);
+        Task EmailFactuur(int factuurId, string emailAddress, bool fromAdd, Action<Factuur> afterSendAction = null, bool fromDetails = false);
         Task<ServiceResult<Factuur>> SendEmail(EmailFactuur emailModel, bool fromAdd);
     }
 }

@@ -178,9 +178,9 @@ namespace SOLTALIX.App.Core.Presentation.OpenPosten
                 SortDirection = System.ComponentModel.ListSortDirection.Ascending
             };
 
-            var openPostenFilter = _mapper.Map<OpenPostenListRequestDto>(filter);
-            openPostenFilter.SearchTerm = SearchTerm;
-            return openPostenFilter;
+            var request = _mapper.Map<OpenPostenListRequestDto>(filter);
+            request.SearchTerm = SearchTerm;
+            return request;
         }
     }
 }

@@ -283,8 +283,7 @@ namespace SOLTALIX.App.Core.Presentation.Relaties
                 await ReloadAllPages();
 
                 // Manually set the ScrollToObject, because it gets overwritten by ReloadAllPages
-                var createdRelatie = Observables.FirstOrDefault(u => u.Id == result.Result.Id);
-                ScrollToObject = createdRelatie;
+                ScrollToObject = Observables.FirstOrDefault(u => u.Id == result.Result.Id);
             }
             else
             {
@@ -321,8 +320,7 @@ namespace SOLTALIX.App.Core.Presentation.Relaties
                 // is reflected.
                 await ReloadAllPages();
 
-                var createdRelatie = Observables.FirstOrDefault(u => u.Id == result.Result.Id);
-                ScrollToObject = createdRelatie;
+                ScrollToObject = Observables.FirstOrDefault(u => u.Id == result.Result.Id);
             }
 
             return ServiceResult.SuccessResult(result.Result);
