@@ -54,21 +54,20 @@ namespace SOLTALIX.App.Core.Extensions
 			// Full-month periods move by months instead of days, because months differ in length.
 			if (IsPeriodOfFullMonths(period, out var numberOfMonths))
 			{
-				var newMultiplyerStart = startDate.AddMonths(multiplier * numberOfMonths);
-				var newMultiplyerEnd = endDate.AddMonths(multiplier * numberOfMonths);
+				var monthShiftedStart = startDate.AddMonths(multiplier * numberOfMonths);
+				var monthShiftedEnd = endDate.AddMonths(multiplier * numberOfMonths);
 
 				// The end is snapped to the month's last day, since AddMonths keeps the day and 30
 				// Apr plus one month would give 30 May, not 31 May.
-				var endDayOfMonth = DateTime.DaysInMonth(newMultiplyerEnd.Year, newMultiplyerEnd.Month);
-				newMultiplyerEnd = new DateTime(newMultiplyerEnd.Year, newMultiplyerEnd.Month, endDayOfMonth);
+				var endDayOfMonth = DateTime.DaysInMonth(monthShiftedEnd.Year, monthShiftedEnd.Month);
+				monthShiftedEnd = new DateTime(monthShiftedEnd.Year, monthShiftedEnd.Month, endDayOfMonth);
 
-				nextPeriod.StartDate = newMultiplyerStart.ToUtcDate();
-				nextPeriod.EndDate = newMultiplyerEnd.ToUtcDate();
+				nextPeriod.StartDate = monthShiftedStart.ToUtcDate();
+				nextPeriod.EndDate = monthShiftedEnd.ToUtcDate();
 			}
 			else
 			{
-				var newEndDate = endDate.AddDays(multiplier * (diffInDays + 1)).ToUtcDate();
-				nextPeriod.EndDate = newEndDate;
+				nextPeriod.EndDate = endDate.AddDays(multiplier * (diffInDays + 1)).ToUtcDate();
 			}
 
 			return nextPeriod;

@@ -84,17 +84,17 @@ namespace SOLTALIX.App.Core.Logging
 
         private void LogError(string message, Type callerType, Exception exception, string memberName)
         {
-            LogUsingProviders(ErrorLevel, message, callerType, memberName, (logProvider, a) => logProvider.Error(a, exception));
+            LogUsingProviders(ErrorLevel, message, callerType, memberName, (logProvider, formattedMessage) => logProvider.Error(formattedMessage, exception));
         }
 
         private void LogWarning(string message, Type callerType, Exception exception, string memberName)
         {
-            LogUsingProviders(WarningLevel, message, callerType, memberName, (logProvider, a) => logProvider.Warning(a, exception));
+            LogUsingProviders(WarningLevel, message, callerType, memberName, (logProvider, formattedMessage) => logProvider.Warning(formattedMessage, exception));
         }
 
         private void LogInfo(string message, Type callerType, string memberName)
         {
-            LogUsingProviders(InfoLevel, message, callerType, memberName, (logProvider, a) => logProvider.Info(a));
+            LogUsingProviders(InfoLevel, message, callerType, memberName, (logProvider, formattedMessage) => logProvider.Info(formattedMessage));
         }
 
         /// <summary>

@@ -11,7 +11,7 @@ namespace SOLTALIX.App.Core.Mappers
         {
             CreateMap<FileDto, Models.File>()
                 .IgnoreAllPropertiesWithAnInaccessibleSetter()
-                .ForMember(src => src.ScanStatusValue, opt =>
+                .ForMember(dest => dest.ScanStatusValue, opt =>
                 {
                     // The enum is stored as its int value, so the model holds a plain number
                     // instead of the DTO's enum type; AutoMapper converts it both ways.
@@ -20,13 +20,13 @@ namespace SOLTALIX.App.Core.Mappers
                 .ReverseMap();
 
             CreateMap<DirectoryDto, Models.Directory>()
-                .ForMember(src => src.Directories, opt =>
+                .ForMember(dest => dest.Directories, opt =>
                 {
                     // Child directories map through this same map, so a tree of any depth maps
                     // recursively, including its files.
                     opt.MapFrom(x => x.Directories);
                 })
-                .ForMember(src => src.Files, opt =>
+                .ForMember(dest => dest.Files, opt =>
                 {
                     opt.MapFrom(x => x.Files);
                 }).IgnoreAllPropertiesWithAnInaccessibleSetter();
@@ -35,11 +35,11 @@ namespace SOLTALIX.App.Core.Mappers
             // files go through the same maps.
             CreateMap<Models.Directory, Models.Directory>()
                 .IgnoreAllPropertiesWithAnInaccessibleSetter()
-                .ForMember(src => src.Directories, opt =>
+                .ForMember(dest => dest.Directories, opt =>
                 {
                     opt.MapFrom(x => x.Directories);
                 })
-                .ForMember(src => src.Files, opt =>
+                .ForMember(dest => dest.Files, opt =>
                     {
                         opt.MapFrom(x => x.Files);
                     });

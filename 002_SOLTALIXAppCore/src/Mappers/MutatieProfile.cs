@@ -18,9 +18,9 @@ namespace SOLTALIX.App.Core.Mappers
             // Filter fields are renamed for the request; ReverseMap carries the same renames back
             // from the request to the filter.
             CreateMap<MutatieFilter, MutatieFilterRequestDto>()
-                .ForMember(src => src.Factuur, opt => opt.MapFrom(x => x.FactuurNummer))
-                .ForMember(src => src.MutNummerVan, opt => opt.MapFrom(x => x.MutatieNummerVan))
-                .ForMember(src => src.MutNummerTot, opt => opt.MapFrom(x => x.MutatieNummerTot))
+                .ForMember(dest => dest.Factuur, opt => opt.MapFrom(x => x.FactuurNummer))
+                .ForMember(dest => dest.MutNummerVan, opt => opt.MapFrom(x => x.MutatieNummerVan))
+                .ForMember(dest => dest.MutNummerTot, opt => opt.MapFrom(x => x.MutatieNummerTot))
                 .IgnoreAllPropertiesWithAnInaccessibleSetter()
                 .ReverseMap();
 
@@ -35,7 +35,7 @@ namespace SOLTALIX.App.Core.Mappers
             // One-way map for creating a booking: the VAT enum becomes a bool that is true only
             // for InclusiefBtw, so any other enum value is sent as exclusive.
             CreateMap<Mutatie, CreateMutatieDto>()
-                .ForMember(src => src.IsInclusiefBtw, opt => opt.MapFrom(x => x.InclusiefExclusiefBtw == Models.Enums.InclusiefExclusiefBtw.InclusiefBtw))
+                .ForMember(dest => dest.IsInclusiefBtw, opt => opt.MapFrom(x => x.InclusiefExclusiefBtw == Models.Enums.InclusiefExclusiefBtw.InclusiefBtw))
                 .IgnoreAllPropertiesWithAnInaccessibleSetter();
 
             CreateMap<MutatieRegel, CreateMutatieRegelDto>()

@@ -42,7 +42,7 @@ namespace SOLTALIX.App.Core.Mappers
 
             // The model's handling user is sent as GebruikerId.
             CreateMap<OffertesFilter, OffertesFilterRequestDto>()
-                .ForMember(src => src.GebruikerId, opt => opt.MapFrom(x => x.BehandelGebruikerId))
+                .ForMember(dest => dest.GebruikerId, opt => opt.MapFrom(x => x.BehandelGebruikerId))
                 .IgnoreAllPropertiesWithAnInaccessibleSetter()
                 .ReverseMap();
 

@@ -17,7 +17,7 @@ namespace SOLTALIX.App.Core.Mappers
             // of inaccessible setters for the DTO side.
             CreateMap<OpenPostDto, OpenPost>()
                 .IgnoreAllPropertiesWithAnInaccessibleSetter()
-                .ForMember(src => src.IncassobureauStatus, opt => opt.MapFrom(x => x.IbStatus))
+                .ForMember(dest => dest.IncassobureauStatus, opt => opt.MapFrom(x => x.IbStatus))
                 .ReverseMap()
                 .IgnoreAllPropertiesWithAnInaccessibleSetter();
              
@@ -25,7 +25,7 @@ namespace SOLTALIX.App.Core.Mappers
             // explicitly.
             CreateMap<OpenPost, OpenPost>()
                 .IgnoreAllPropertiesWithAnInaccessibleSetter()
-                .ForMember(src => src.Bijlagen, opt => opt.MapFrom(x => x.Bijlagen));
+                .ForMember(dest => dest.Bijlagen, opt => opt.MapFrom(x => x.Bijlagen));
             
             CreateMap<OpenPostenFilter, OpenPostenListRequestDto>()
                 .IgnoreAllPropertiesWithAnInaccessibleSetter()

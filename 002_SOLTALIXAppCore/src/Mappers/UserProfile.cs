@@ -14,7 +14,7 @@ namespace SOLTALIX.App.Core.Mappers
             // numeric values.
             CreateMap<PermissieDto, Permission>()
                 .IgnoreAllPropertiesWithAnInaccessibleSetter()
-                .ForMember(dest => dest.PermissionKeyValue, src => src.MapFrom(x => (int)x.PermissionKey));
+                .ForMember(dest => dest.PermissionKeyValue, opt => opt.MapFrom(x => (int)x.PermissionKey));
 
             CreateMap<GebrokenBoekjaarDto, GebrokenBoekjaar>()
                 .IgnoreAllPropertiesWithAnInaccessibleSetter();
@@ -30,19 +30,19 @@ namespace SOLTALIX.App.Core.Mappers
             // of MapFrom.
             CreateMap<UserInfoDto, User>()
                 .IgnoreAllPropertiesWithAnInaccessibleSetter()
-                .ForMember(dest => dest.Id, src => src.MapFrom(x => x.User.Id))
-                .ForMember(dest => dest.AbId, src => src.MapFrom(x => x.User.AbId))
-                .ForMember(dest => dest.Name, src => src.MapFrom(x => x.User.Name))
-                .ForMember(dest => dest.Username, src => src.MapFrom(x => x.User.Username))
-                .ForMember(dest => dest.Email, src => src.MapFrom(x => x.User.Email))
-                .ForMember(dest => dest.IsSuper, src => src.MapFrom(x => x.User.IsSuper))
-                .ForMember(dest => dest.Permissions, src => src.MapFrom(x => x.Permissies))
-                .ForMember(dest => dest.CurrentAdministratie, src => src.MapFrom(x => x.CurrentAdministratie));
+                .ForMember(dest => dest.Id, opt => opt.MapFrom(x => x.User.Id))
+                .ForMember(dest => dest.AbId, opt => opt.MapFrom(x => x.User.AbId))
+                .ForMember(dest => dest.Name, opt => opt.MapFrom(x => x.User.Name))
+                .ForMember(dest => dest.Username, opt => opt.MapFrom(x => x.User.Username))
+                .ForMember(dest => dest.Email, opt => opt.MapFrom(x => x.User.Email))
+                .ForMember(dest => dest.IsSuper, opt => opt.MapFrom(x => x.User.IsSuper))
+                .ForMember(dest => dest.Permissions, opt => opt.MapFrom(x => x.Permissies))
+                .ForMember(dest => dest.CurrentAdministratie, opt => opt.MapFrom(x => x.CurrentAdministratie));
 
             // Same-type copy of a User; Permissions is named explicitly so the list is mapped too.
             CreateMap<User, User>()
                 .IgnoreAllPropertiesWithAnInaccessibleSetter()
-                .ForMember(dest => dest.Permissions, src => src.MapFrom(x => x.Permissions));
+                .ForMember(dest => dest.Permissions, opt => opt.MapFrom(x => x.Permissions));
         }
     }
 }

@@ -22,7 +22,7 @@ namespace SOLTALIX.App.Core.State
         private const string BiometricConfiguredKey = "ffd4f999-fff1-4d57-b646-57041dfd193f";
         private const string LastActiveKey = "9aa0b158-d54b-4f86-b4d6-9273b53f80f5";
         private const string PasswordKey = "c27119b2-2344-4fd1-8021-23dd620bc5f5";
-        private const string SharedUserInfo = nameof(SharedUserInfo);
+        private const string SharedUserInfoKey = nameof(SharedUserInfo);
         
         public SecureStorage(ISecureStorageWrapper secureStorageWrapper)
         {
@@ -94,16 +94,14 @@ namespace SOLTALIX.App.Core.State
         public async Task SetBiometricLoginEnabled(bool configured)
         {
             // Lowercase is required so that IsBiometricLoginEnabled's comparison matches.
-            var configuredString = configured ? bool.TrueString.ToLowerInvariant() : bool.FalseString.ToLowerInvariant();
-            await _secureStorageWrapper.SetAsync(BiometricConfiguredKey, configuredString);
+            await _secureStorageWrapper.SetAsync(BiometricConfiguredKey, configured ? bool.TrueString.ToLowerInvariant() : bool.FalseString.ToLowerInvariant());
         }
         
         public async Task SetLastActive()
         {
             // This is stored as UTC milliseconds since the Unix epoch. For example, 1500 reads
             // back as 1.5 seconds past the epoch.
-            var unixValue = DateTimeOffset.UtcNow.ToUnixTimeMilliseconds();
-            await _secureStorageWrapper.SetAsync(LastActiveKey, unixValue.ToString());
+            await _secureStorageWrapper.SetAsync(LastActiveKey, DateTimeOffset.UtcNow.ToUnixTimeMilliseconds().ToString());
         }
         
         public async Task<DateTimeOffset> GetLastActive()
@@ -120,7 +118,7 @@ namespace SOLTALIX.App.Core.State
             {
                 // This key is the literal "SharedUserInfo", unlike the other keys. A missing entry
                 // or malformed JSON returns null. Other exceptions propagate.
-                var json = await _secureStorageWrapper.GetAsync(SharedUserInfo);
+                var json = await _secureStorageWrapper.GetAsync(SharedUserInfoKey);
                 if (json == null)
                 {
                     return null;
@@ -136,8 +134,7 @@ namespace SOLTALIX.App.Core.State
 
         public async Task SetSharedUserInfo(SharedUserInfo sharedUserInfo)
         {
-            var json = JsonConvert.SerializeObject(sharedUserInfo);
-            await _secureStorageWrapper.SetAsync(SharedUserInfo, json);
+            await _secureStorageWrapper.SetAsync(SharedUserInfoKey, JsonConvert.SerializeObject(sharedUserInfo));
         }
         
         public async Task<string> GetPassword()
@@ -159,9 +156,8 @@ namespace SOLTALIX.App.Core.State
         // Needed to migrate users over from the old non-shared keychain
         public async Task MigrateKeychainIfNeeded()
         {
-            var ioc = Mvx.IoCProvider;
             // IDeviceInfo must be registered in the IoC container before this runs.
-            var deviceInfo = ioc.Resolve<IDeviceInfo>();
+            var deviceInfo = Mvx.IoCProvider.Resolve<IDeviceInfo>();
             if (deviceInfo.IsAndroid)
             {
                 return;

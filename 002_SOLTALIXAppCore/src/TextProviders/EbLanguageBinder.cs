@@ -40,20 +40,20 @@ namespace SOLTALIX.App.Core.TextProviders
             if (_isVerenigingStichting && _isNietBtwPlichtig)
             {
                 var verenigingStichtingGeenBtwKey = $"{entryKey}{VerenigingStichtingSuffix}{NietBtwPlichtigSuffix}";
-                if (TextProvider.TryGetText(out string textVereniginStichtingGeenBtw, namespaceKey, typeKey,
+                if (TextProvider.TryGetText(out string textVerenigingStichtingGeenBtw, namespaceKey, typeKey,
                     verenigingStichtingGeenBtwKey))
                 {
-                    return textVereniginStichtingGeenBtw;
+                    return textVerenigingStichtingGeenBtw;
                 }
             }
 
             if (_isVerenigingStichting)
             {
                 var verenigingStichtingKey = $"{entryKey}{VerenigingStichtingSuffix}";
-                if (TextProvider.TryGetText(out string textVereneigingStichting, namespaceKey, typeKey,
+                if (TextProvider.TryGetText(out string textVerenigingStichting, namespaceKey, typeKey,
                     verenigingStichtingKey))
                 {
-                    return textVereneigingStichting;
+                    return textVerenigingStichting;
                 }
             }
 

@@ -41,9 +41,9 @@ namespace SOLTALIX.App.Core.UserAnalytics
             // Only whether each field has a value is sent, never the value itself.
             var eventProperties = form.ToDictionary(kvp => kvp.Key, kvp => kvp.Value.HasValue ? "Ingevuld" : "NietIngevuld");
 
-            string GetActionName(IAnalyticsService.FormSaveAction f)
+            string GetActionName(IAnalyticsService.FormSaveAction saveAction)
             {
-                switch (f)
+                switch (saveAction)
                 {
                     case IAnalyticsService.FormSaveAction.Create:
                         return "Toegevoegd";
@@ -66,8 +66,7 @@ namespace SOLTALIX.App.Core.UserAnalytics
                 }
             }
 
-            var eventName = formName + "_" + GetActionName(action);
-            TrackEvent(eventName, eventProperties);
+            TrackEvent(formName + "_" + GetActionName(action), eventProperties);
         }
 
         public void TrackSaveForm(IEnumerable<Form> forms, string formName, IAnalyticsService.FormSaveAction action)

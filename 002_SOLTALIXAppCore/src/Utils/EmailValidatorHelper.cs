@@ -7,8 +7,7 @@ namespace SOLTALIX.App.Core.Utils
     {
         public static bool IsEmailAddress(string textToValidate)
         {
-            string regexEmailPattern = @"^\S*[^\s\.]\@\S+\.[^\s\.]+$";
-            return new Regex(regexEmailPattern).IsMatch(textToValidate);
+            return new Regex(@"^\S*[^\s\.]\@\S+\.[^\s\.]+$").IsMatch(textToValidate);
         }
 
         public static bool IsValidEmailValue(string value, bool allowMultiple)

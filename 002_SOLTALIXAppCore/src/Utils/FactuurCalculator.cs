@@ -136,8 +136,7 @@ namespace SOLTALIX.App.Core.Utils
             var bedragIncl = aantal != null ? aantal.Value * prijsIncl : prijsIncl;
             bedragIncl = calculateBtwPerRow ? bedragIncl.RoundCurrency() : bedragIncl;
 
-            var bedragExcl = bedragIncl / ((btwPercentage / 100.0) + 1.0);
-            return bedragExcl;
+            return bedragIncl / ((btwPercentage / 100.0) + 1.0);
         }
 
         [Obsolete("Calculate totals using api, only left here for test purposes")]
@@ -145,11 +144,10 @@ namespace SOLTALIX.App.Core.Utils
         {
             // A null aantal counts as one unit. With calculateBtwPerRow the line is rounded before
             // VAT is added, e.g. 100 at 21% gives 121.
-            var bedragExl = aantal != null ? aantal.Value * prijsExcl : prijsExcl;
-            bedragExl = calculateBtwPerRow ? bedragExl.RoundCurrency() : bedragExl;
+            var bedragExcl = aantal != null ? aantal.Value * prijsExcl : prijsExcl;
+            bedragExcl = calculateBtwPerRow ? bedragExcl.RoundCurrency() : bedragExcl;
 
-            var bedragIncl = bedragExl * ((btwPercentage / 100.0) + 1.0);
-            return bedragIncl;
+            return bedragExcl * ((btwPercentage / 100.0) + 1.0);
         }
     }
 }

@@ -31,10 +31,9 @@ namespace SOLTALIX.App.Core.Utils
                 return false;
             }
 
-            var jsonToken = tokenHandler.ReadJwtToken(token);
+            var jwtToken = tokenHandler.ReadJwtToken(token);
 
-            var expireDate = jsonToken.ValidTo;
-            var timeLeft = expireDate.Subtract(DateTime.UtcNow);
+            var timeLeft = jwtToken.ValidTo.Subtract(DateTime.UtcNow);
 
             return timeLeft < timeLimit;
         }

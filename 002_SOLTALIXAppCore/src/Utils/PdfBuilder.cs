@@ -63,8 +63,7 @@ namespace SOLTALIX.App.Core.Utils
             }
 
             // The file name comes from local time down to the second.
-            var fileName = $"{DateTime.Now:yyyy-MM-dd_HHmmss}";
-            var file = GetTempFilePath(fileName);
+            var file = GetTempFilePath($"{DateTime.Now:yyyy-MM-dd_HHmmss}");
 
             var fileStreamWriter = File.OpenWrite(file);
             // The document is saved to the stream before it is closed.

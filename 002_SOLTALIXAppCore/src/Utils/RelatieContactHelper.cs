@@ -45,8 +45,7 @@ namespace SOLTALIX.App.Core.Utils
                 actieSheetOptions.Add(new ActionSheetOption(relatie.Telefoonnummer ?? "", () => { ContactHelper.CallNumber(relatie.Telefoonnummer); }, "call_icon"));
                 actieSheetOptions.Add(new ActionSheetOption(relatie.MobielNummer ?? "", () => { ContactHelper.CallNumber(relatie.MobielNummer); }, "call_icon"));
 
-                var config = new ActionSheetConfig { UseBottomSheet = true, Options = new List<ActionSheetOption>(actieSheetOptions) };
-                GetUserDialogs().ActionSheet(config);
+                GetUserDialogs().ActionSheet(new ActionSheetConfig { UseBottomSheet = true, Options = new List<ActionSheetOption>(actieSheetOptions) });
                 return;
             }
 
@@ -75,8 +74,7 @@ namespace SOLTALIX.App.Core.Utils
                 actieSheetOptions.Add(new ActionSheetOption($"{relatie.MobielNummer} (Bericht)", async () => { await ContactHelper.OpenMessageApp(relatie.MobielNummer); }, "textmessage_icon"));
                 actieSheetOptions.Add(new ActionSheetOption($"{relatie.MobielNummer} (WhatsApp)", async () => { await ContactHelper.OpenWhatsApp(relatie.MobielNummer); }, "textmessage_icon"));
 
-                var config = new ActionSheetConfig { UseBottomSheet = true, Options = new List<ActionSheetOption>(actieSheetOptions) };
-                GetUserDialogs().ActionSheet(config);
+                GetUserDialogs().ActionSheet(new ActionSheetConfig { UseBottomSheet = true, Options = new List<ActionSheetOption>(actieSheetOptions) });
             }
             else
             {

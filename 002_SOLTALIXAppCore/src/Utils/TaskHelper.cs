@@ -20,11 +20,11 @@ namespace SOLTALIX.App.Core.Utils
         /// calls stop for timeout ms. It must be called on a thread with a synchronization context,
         /// and the action runs on that context.
         /// </summary>
-        public static void OptimizedSearch(Action searchAction, ref CancellationTokenSource _throttleCts, int timeout = 500)
+        public static void OptimizedSearch(Action searchAction, ref CancellationTokenSource throttleCts, int timeout = 500)
         {
-            Interlocked.Exchange(ref _throttleCts, new CancellationTokenSource()).Cancel();
+            Interlocked.Exchange(ref throttleCts, new CancellationTokenSource()).Cancel();
             
-            Task.Delay(TimeSpan.FromMilliseconds(timeout), _throttleCts.Token)
+            Task.Delay(TimeSpan.FromMilliseconds(timeout), throttleCts.Token)
                 .ContinueWith(
                     task =>
                     {

@@ -36,16 +36,15 @@ namespace SOLTALIX.App.Core.Utils
                 });
             }
 
-            var facturenService = Mvx.IoCProvider.Resolve<IFacturenService>();
-            var calculationResult = await facturenService.CalculateFactuurTotals(inclusiefExclusiefBtw, factuurRegels);
+            var calculationResult = await Mvx.IoCProvider.Resolve<IFacturenService>().CalculateFactuurTotals(inclusiefExclusiefBtw, factuurRegels);
 
             if (!calculationResult.Success)
             {
                 return calculationResult;
             }
 
-            var factuurTotaals = calculationResult.Result;
-            factuurTotaals.TotalsRows = GetTotalsForDisplay(factuurTotaals.TotalsRows, factuurTotaals.TotaalExclusiefBtw, factuurTotaals.TotaalInclusiefBtw);
+            var factuurTotals = calculationResult.Result;
+            factuurTotals.TotalsRows = GetTotalsForDisplay(factuurTotals.TotalsRows, factuurTotals.TotaalExclusiefBtw, factuurTotals.TotaalInclusiefBtw);
 
             return ServiceResult.SuccessResult(calculationResult.Result);
         }

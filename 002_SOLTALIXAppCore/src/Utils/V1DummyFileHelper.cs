@@ -47,9 +47,9 @@ namespace SOLTALIX.App.Core.Utils
                 var filePath = Path.Combine(_fileSystem.CacheDirectory, $"{Guid.NewGuid()}.png");
 
                 using (var stream = File.OpenWrite(filePath))
-                using (var s = assembly.GetManifestResourceStream(resourceName))
+                using (var resourceStream = assembly.GetManifestResourceStream(resourceName))
                 {
-                    await s.CopyToAsync(stream);
+                    await resourceStream.CopyToAsync(stream);
                 }
 
                 var file = new V1File
@@ -82,8 +82,7 @@ namespace SOLTALIX.App.Core.Utils
         private IList<V1File> ExistingFiles()
         {
             var scannedFilesJson = _preferences.Get("Scans", "[]");
-            var files = JsonConvert.DeserializeObject<List<V1File>>(scannedFilesJson);
-            return files;
+            return JsonConvert.DeserializeObject<List<V1File>>(scannedFilesJson);
         }
     }
 }

@@ -61,9 +61,9 @@ namespace SOLTALIX.App.Core.Wrappers
                     }
                 }
             }
-            catch (Exception Exception)
+            catch (Exception exception)
             {
-                Mvx.IoCProvider.Resolve<ILogService>().Error(this, "Failed reading text from resource", Exception, nameof(GetTextFromEmbeddedResource));
+                Mvx.IoCProvider.Resolve<ILogService>().Error(this, "Failed reading text from resource", exception, nameof(GetTextFromEmbeddedResource));
                 return null;
             }
         }

@@ -26,9 +26,8 @@ namespace SOLTALIX.App.Core.Mappers.Converter
             var propertyValues = typeof(TInput)
                 .GetProperties(System.Reflection.BindingFlags.Public | System.Reflection.BindingFlags.Instance)
                 .ToDictionary(prop => prop.Name, prop => prop.GetValue(source, null));
-            var textSourceName = detailsConfig.TextSourceName;
             // Labels and enum texts come from the text source named in the configuration.
-            var languageBinder = new MvxLanguageBinder("SOLTALIX.App", textSourceName);
+            var languageBinder = new MvxLanguageBinder("SOLTALIX.App", detailsConfig.TextSourceName);
 
             var detailsSections = new Details();
             foreach (var sectionConfig in detailsConfig.SectionConfigs)

@@ -5,7 +5,6 @@ using SOLTALIX.App.Core.Models.Pickers;
 using System;
 using System.ComponentModel;
 using LiteDB;
-using FaktuurListSortOptions = SOLTALIX.App.Core.Models.Enums.FactuurSortOptions;
 
 namespace SOLTALIX.App.Core.Models.Filters
 {
@@ -37,7 +36,7 @@ namespace SOLTALIX.App.Core.Models.Filters
 
         public bool AutomatischeIncasso { get; set; }
 
-        public FaktuurListSortOptions SortBy { get; set; }
+        public FactuurSortOptions SortBy { get; set; }
 
         public ListSortDirection SortDirection { get; set; }
 

@@ -113,9 +113,7 @@ namespace SOLTALIX.App.Core.Observables.Widgets
 
             // The filter is cleared so the list opens showing the chosen type without earlier
             // filter settings.
-            var parameter = new OpenPostenViewModel.Parameter { OpenPostType = openPostType, ShouldClearFilter = true };
-
-            await _navigationService.NavigateAsModal<OpenPostenViewModel, OpenPostenViewModel.Parameter>(parameter);
+            await _navigationService.NavigateAsModal<OpenPostenViewModel, OpenPostenViewModel.Parameter>(new OpenPostenViewModel.Parameter { OpenPostType = openPostType, ShouldClearFilter = true });
         }
 
         private async Task OpenBetalingsmiddelen()

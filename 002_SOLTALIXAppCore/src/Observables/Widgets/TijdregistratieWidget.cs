@@ -30,7 +30,7 @@ namespace SOLTALIX.App.Core.Observables.Widgets
         // _savedElapsedTime, so pause and resume add up.
         private DateTime? _startTime;
         private TimeSpan? _savedElapsedTime;
-        private CancellationTokenSource _updatingCancellationToken;
+        private CancellationTokenSource _updatingCancellationTokenSource;
 
         private DateTime? StartTime
         {
@@ -195,10 +195,9 @@ namespace SOLTALIX.App.Core.Observables.Widgets
 
         private async Task OpenUrenForm(double aantalUren)
         {
-            var urenPresentation = Mvx.IoCProvider.Resolve<IUrenPresentation>();
             // ResetTimer is passed as the callback that clears the timer once the hours entry is
             // handled.
-            await urenPresentation.NewUur(aantalUren, ResetTimer);
+            await Mvx.IoCProvider.Resolve<IUrenPresentation>().NewUur(aantalUren, ResetTimer);
         }
 
         private double CalculateHours(TimeSpan elapsedTime)
@@ -211,18 +210,18 @@ namespace SOLTALIX.App.Core.Observables.Widgets
         // active, so two loops never run at once.
         public async Task StartUpdatingUI()
         {
-            if (!TijdregistratieRunning || (_updatingCancellationToken != null && !_updatingCancellationToken.IsCancellationRequested))
+            if (!TijdregistratieRunning || (_updatingCancellationTokenSource != null && !_updatingCancellationTokenSource.IsCancellationRequested))
                 return;
 
-            _updatingCancellationToken = new CancellationTokenSource();
-            while (!_updatingCancellationToken.Token.IsCancellationRequested)
+            _updatingCancellationTokenSource = new CancellationTokenSource();
+            while (!_updatingCancellationTokenSource.Token.IsCancellationRequested)
             {
                 await RaisePropertyChanged(nameof(ElapsedTime));
-                if (!_updatingCancellationToken.Token.IsCancellationRequested)
+                if (!_updatingCancellationTokenSource.Token.IsCancellationRequested)
                 {
                     // Cancelling during the delay makes Task.Delay throw TaskCanceledException,
                     // which ends this task as cancelled.
-                    await Task.Delay(400, _updatingCancellationToken.Token);
+                    await Task.Delay(400, _updatingCancellationTokenSource.Token);
                 }
             }
         }
@@ -231,9 +230,9 @@ namespace SOLTALIX.App.Core.Observables.Widgets
         // new one.
         public void StopUpdatingUI()
         {
-            if (_updatingCancellationToken != null && _updatingCancellationToken.Token.CanBeCanceled)
+            if (_updatingCancellationTokenSource != null && _updatingCancellationTokenSource.Token.CanBeCanceled)
             {
-                _updatingCancellationToken.Cancel();
+                _updatingCancellationTokenSource.Cancel();
             }
         }
     }
