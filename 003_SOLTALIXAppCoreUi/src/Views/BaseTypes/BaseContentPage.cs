@@ -191,7 +191,7 @@ namespace SOLTALIX.App.Core.Ui.Views.BaseTypes
             if (ViewModel == null) return;
 
             var closeButton = ViewModel.ToolbarItems.FirstOrDefault(i => i.IsCloseButton);
-            var closeButtonAddedInOverflowMenu = false;
+            var closeButtonAlreadyOnToolbar = false;
 
             // Example with five configs, close button third: toolbar gets configs 0 and 1; the
             // non-close list has four, so configs 3 and 4 go to the menu; the close button is then
@@ -205,18 +205,18 @@ namespace SOLTALIX.App.Core.Ui.Views.BaseTypes
                     var toolbarItem = ViewModel.ToolbarItems[i];
                     // Tracks whether the close button is already among the first two, so it is not
                     // added a second time.
-                    closeButtonAddedInOverflowMenu = closeButtonAddedInOverflowMenu || toolbarItem.IsCloseButton;
+                    closeButtonAlreadyOnToolbar = closeButtonAlreadyOnToolbar || toolbarItem.IsCloseButton;
                     ToolbarItems.Add(toolbarItem.CreateToolbarItem(_deviceInfo));
                 }
 
                 // The close button is removed before slicing, so it never appears in the "more"
                 // sheet; if it was one of the first two, the slice starts one item earlier.
                 var otherToolbarItems = ViewModel.ToolbarItems.Where(i => !i.IsCloseButton).ToList();
-                var startIndex = closeButtonAddedInOverflowMenu ? additionalToolbarItemsCount - 1 : additionalToolbarItemsCount;
+                var startIndex = closeButtonAlreadyOnToolbar ? additionalToolbarItemsCount - 1 : additionalToolbarItemsCount;
                 CreateMoreToolbarIcon(otherToolbarItems.GetRange(startIndex, otherToolbarItems.Count - startIndex));
 
-                // If the closeButton is not added in the overflow menu yet. We should add this button to the right side again after the additional toolbaitems.
-                if (!closeButtonAddedInOverflowMenu && closeButton != null)
+                // If the closeButton is not on the toolbar yet. We should add this button to the right side again after the additional toolbaitems.
+                if (!closeButtonAlreadyOnToolbar && closeButton != null)
                 {
                     ToolbarItems.Add(closeButton.CreateToolbarItem(_deviceInfo));
                 }
@@ -249,8 +249,7 @@ namespace SOLTALIX.App.Core.Ui.Views.BaseTypes
             // at that rebuild.
             var moreToolbarItem = new ToolbarItem("Meer", "vertical_more_icon", () =>
             {
-                var userDialogs = Mvx.IoCProvider.Resolve<IUserDialogs>();
-                userDialogs.ActionSheet(moreOptionsActionsheetConfig);
+                Mvx.IoCProvider.Resolve<IUserDialogs>().ActionSheet(moreOptionsActionsheetConfig);
             })
             {
                 AutomationId = "Toolbar_Meer"

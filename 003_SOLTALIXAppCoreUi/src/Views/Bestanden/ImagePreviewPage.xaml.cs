@@ -19,8 +19,7 @@ namespace SOLTALIX.App.Core.Ui.Views.Bestanden
         {
             InitializeComponent();
 
-            var items = "text,redo,undo,shape,path,circle,reset,arrow,effects";
-            ImageEditor.SetToolbarItemVisibility(items, false);
+            ImageEditor.SetToolbarItemVisibility("text,redo,undo,shape,path,circle,reset,arrow,effects", false);
         }
         
         public override void SetIOSNavigationBarItemRectangleFunc(Func<string, System.Drawing.Rectangle> func)

@@ -3,7 +3,6 @@ using System.Threading;
 using SOLTALIX.App.Core.Models;
 using SOLTALIX.App.Core.ViewModels.Facturen;
 using Microsoft.AppCenter.Crashes;
-using MvvmCross.Commands;
 using Syncfusion.XForms.TextInputLayout;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
@@ -58,6 +57,6 @@ public partial class FacturenPage : BaseTabPage<FacturenViewModel>
     private void OnSearchTextChanged(object? sender, TextChangedEventArgs e)
     {
         // use throttle to prevent many requests at the same time
-        TaskHelper.OptimizedSearch(() => ((IMvxCommand<string>)ViewModel.SearchCommand)?.Execute(e.NewTextValue), ref _throttleCts, 500);
+        TaskHelper.OptimizedSearch(() => ViewModel.SearchCommand?.Execute(e.NewTextValue), ref _throttleCts, 500);
     }
 }

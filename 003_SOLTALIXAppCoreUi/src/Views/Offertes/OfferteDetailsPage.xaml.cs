@@ -24,27 +24,27 @@ namespace SOLTALIX.App.Core.Ui.Views.Offertes
 
             // Assigned here because the view model exists only once set; the view model requests
             // scrolling through this command.
-            ViewModel.ScrollCommand = new MvxAsyncCommand<int>(ScrollToBottom);
+            ViewModel.ScrollCommand = new MvxAsyncCommand<int>(ScrollToSection);
         }
 
-        private async Task ScrollToBottom(int scrollTo)
+        private async Task ScrollToSection(int section)
         {
             await Task.Delay(300);
 
             Element scrollToView = null;
 
-            // 0 goes to the lines, 1 to progress, 2 to appointments; other values leave the
+            // ScrollToRegels goes to the lines, ScrollToVoortgang to progress, ScrollToAgenda to appointments; other values leave the
             // position unchanged. Each target is an empty marker after its section, bringing that
             // section's end into view.
-            switch (scrollTo)
+            switch (section)
             {
-                case 0:
+                case OfferteDetailsViewModel.ScrollToRegels:
                     scrollToView = RegelsScrollToView;
                     break;
-                case 1:
+                case OfferteDetailsViewModel.ScrollToVoortgang:
                     scrollToView = VoortgangScrollToView;
                     break;
-                case 2:
+                case OfferteDetailsViewModel.ScrollToAgenda:
                     scrollToView = AfsprakenScrollToView;
                     break;
             }

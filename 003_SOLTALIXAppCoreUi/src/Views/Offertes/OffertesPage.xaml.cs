@@ -6,7 +6,6 @@ using SOLTALIX.App.Core.Ui.Views.BaseTypes;
 using SOLTALIX.App.Core.Utils;
 using SOLTALIX.App.Core.ViewModels;
 using SOLTALIX.App.Core.ViewModels.Offertes;
-using MvvmCross.Commands;
 using Xamarin.Forms;
 using Xamarin.Forms.Xaml;
 
@@ -28,10 +27,9 @@ namespace SOLTALIX.App.Core.Ui.Views.Offertes
 
         void OnSearchTextChanged(object sender, TextChangedEventArgs e)
         {
-            // Searches after a 500 ms delay. The cast throws if SearchCommand isn't
-            // IMvxCommand<string>; ?. skips only a null command.
+            // Searches after a 500 ms delay; ?. skips only a null command.
             TaskHelper.OptimizedSearch(() =>
-                ((IMvxCommand<string>)ViewModel.SearchCommand)?.Execute(e.NewTextValue),
+                ViewModel.SearchCommand?.Execute(e.NewTextValue),
                 ref _throttleCts, 500);
         }
     }

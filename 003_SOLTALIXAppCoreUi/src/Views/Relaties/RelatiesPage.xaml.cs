@@ -7,7 +7,6 @@ using SOLTALIX.App.Core.Ui.Views.BaseTypes;
 using SOLTALIX.App.Core.Utils;
 using SOLTALIX.App.Core.ViewModels;
 using SOLTALIX.App.Core.ViewModels.Relaties;
-using MvvmCross.Commands;
 
 namespace SOLTALIX.App.Core.Ui.Views.Relaties
 {
@@ -56,7 +55,7 @@ namespace SOLTALIX.App.Core.Ui.Views.Relaties
             // 500 is the wait.
             TaskHelper.OptimizedSearch(() =>
             {
-                ((IMvxCommand<string>) ViewModel.SearchCommand)?.Execute(e.NewTextValue);
+                ViewModel.SearchCommand?.Execute(e.NewTextValue);
             }, ref _throttleCts, 500);
         }
     }
