@@ -125,8 +125,7 @@ namespace SOLTALIX.App.Core.Ui.Controls
             // user can correct the input and retry.
             if (!adresResult.Success)
             {
-                var userDialogs = Mvx.IoCProvider.Resolve<IUserDialogs>();
-                userDialogs.Alert(adresResult.ErrorMessage, adresResult.ErrorTitle);
+                Mvx.IoCProvider.Resolve<IUserDialogs>().Alert(adresResult.ErrorMessage, adresResult.ErrorTitle);
 
                 return;
             }

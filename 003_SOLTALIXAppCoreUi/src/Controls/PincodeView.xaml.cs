@@ -10,7 +10,7 @@ namespace SOLTALIX.App.Core.Ui.Controls
             BindableProperty.Create(nameof(Pincode), typeof(string), typeof(PincodeView), string.Empty, BindingMode.TwoWay, null, OnPincodeChanged);
 
 
-        private PinDotView[] _pinDotView;
+        private PinDotView[] _pinDotViews;
 
 
         public string Pincode
@@ -25,14 +25,13 @@ namespace SOLTALIX.App.Core.Ui.Controls
             InitializeComponent();
 
             // Must follow InitializeComponent, which assigns the dot fields.
-            _pinDotView = new PinDotView[5] { dot1, dot2, dot3, dot4, dot5 };
+            _pinDotViews = new PinDotView[5] { dot1, dot2, dot3, dot4, dot5 };
         }
 
 
         private static void OnPincodeChanged(BindableObject bindable, object oldValue, object newValue)
         {
-            var control = (PincodeView)bindable;
-            control.UpdatePindots();
+            ((PincodeView)bindable).UpdatePindots();
         }
 
         private void UpdatePindots()
@@ -43,13 +42,13 @@ namespace SOLTALIX.App.Core.Ui.Controls
             // Expects at most five characters, one per dot in the array.
             for (int i = 0; i < pincodeLengthInt; i++)
             {
-                _pinDotView[i].Filled = true;
+                _pinDotViews[i].Filled = true;
             }
 
             // Emptying the rest clears dots after a deletion; "12" fills dots 1–2 and empties 3–5.
             for (int i = pincodeLengthInt; i < 5; i++)
             {
-                _pinDotView[i].Filled = false;
+                _pinDotViews[i].Filled = false;
             }
         }
     }

@@ -140,8 +140,7 @@ namespace SOLTALIX.App.Core.Ui.Presenters
             // time; this resolves to the public override below and goes through the tab search.
             var method = GetType().GetMethod(nameof(GetPageOfType));
             var generic = method?.MakeGenericMethod(viewType);
-            var result = generic?.Invoke(this, new object[] { rootPage });
-            return result as Page;
+            return generic?.Invoke(this, new object[] { rootPage }) as Page;
         }
 
         public override TPage GetPageOfType<TPage>(Page rootPage = null)
@@ -213,15 +212,15 @@ namespace SOLTALIX.App.Core.Ui.Presenters
 
             if (hint is MvxRemovePresentationHint removeViewPresentationHint)
             {
-                var removePresentationAttributeType = ViewsContainer.GetViewType(removeViewPresentationHint.ViewModelToRemove);
+                var viewToRemoveType = ViewsContainer.GetViewType(removeViewPresentationHint.ViewModelToRemove);
 
-                var removePresentationAttribute = removePresentationAttributeType?.GetCustomAttribute<InTabContentPagePresentationAttribute>();
+                var removePresentationAttribute = viewToRemoveType?.GetCustomAttribute<InTabContentPagePresentationAttribute>();
 
                 if (removePresentationAttribute != null)
                 {
                     try
                     {
-                        if (GetPageOfTypeByType(removePresentationAttributeType) is MvxContentPage view)
+                        if (GetPageOfTypeByType(viewToRemoveType) is MvxContentPage view)
                         {
                             return await CloseNestedInTabPage(view.ViewModel, removePresentationAttribute);
                         }
@@ -239,10 +238,9 @@ namespace SOLTALIX.App.Core.Ui.Presenters
             // base class.
             if (hint is PopToTabRootPresentationHint popToRootPresentationHint)
             {
-                var tabRootMvxPresentationHintViewType = ViewsContainer.GetViewType(popToRootPresentationHint.TabRootViewModel);
-                Page tabForsm = GetPageOfTypeByType(tabRootMvxPresentationHintViewType);
-                if (tabForsm != null)
-                    await tabForsm.Navigation.PopToRootAsync();
+                Page tabRootPage = GetPageOfTypeByType(ViewsContainer.GetViewType(popToRootPresentationHint.TabRootViewModel));
+                if (tabRootPage != null)
+                    await tabRootPage.Navigation.PopToRootAsync();
             }
 
             return await base.ChangePresentation(hint);
@@ -331,9 +329,9 @@ namespace SOLTALIX.App.Core.Ui.Presenters
                     if (usedNavigationPage == null)
                     {
                         // check parent of current root
-                        if (rootPage?.Parent is NavigationPage pnp)
+                        if (rootPage?.Parent is NavigationPage parentNavigationPage)
                         {
-                            usedNavigationPage = pnp;
+                            usedNavigationPage = parentNavigationPage;
                         }
                     }
 
@@ -374,14 +372,14 @@ namespace SOLTALIX.App.Core.Ui.Presenters
             if (page == null)
             {
                 // Find tab if viewmodel isn't NavigationPage root
-                var fedPage = FindNavigationPageInTabbedPageByAttribute(null, rootPage, attribute);
-                if (fedPage != null)
+                var hostTabNavigationPage = FindNavigationPageInTabbedPageByAttribute(null, rootPage, attribute);
+                if (hostTabNavigationPage != null)
                 {
-                    if (fedPage.CurrentPage is IMvxPage mvxPageCurrentPage)
+                    if (hostTabNavigationPage.CurrentPage is IMvxPage mvxPageCurrentPage)
                     {
                         if (mvxPageCurrentPage.ViewModel == mvxViewModel)
                         {
-                            page = fedPage.CurrentPage;
+                            page = hostTabNavigationPage.CurrentPage;
                         }
                     }
                 }
@@ -425,14 +423,14 @@ namespace SOLTALIX.App.Core.Ui.Presenters
                 {
                     foreach (var page in tabbedPage.Children)
                     {
-                        if (page is NavigationPage testNav)
+                        if (page is NavigationPage tabNavigationPage)
                         {
                             // The first tab whose stack holds a page of the host view model type
                             // wins, so two tabs sharing that type always resolve to the earlier
                             // one.
-                            if (testNav.Navigation?.NavigationStack?.OfType<IMvxPage>().FirstOrDefault(x => x.ViewModel.GetType() == attribute.TabHostViewModelType) is Page)
+                            if (tabNavigationPage.Navigation?.NavigationStack?.OfType<IMvxPage>().FirstOrDefault(x => x.ViewModel.GetType() == attribute.TabHostViewModelType) is Page)
                             {
-                                return testNav;
+                                return tabNavigationPage;
                             }
                         }
                     }

@@ -5,11 +5,11 @@ namespace SOLTALIX.App.Core.Ui.Templates
 {
     public partial class ListViewTemplates : ResourceDictionary
     {
-        private sealed partial class ck
+        private sealed partial class LedgerHeaderTemplate
         {
             private readonly object[] parentValues;
 
-            public ck(params object[] parentValues)
+            public LedgerHeaderTemplate(params object[] parentValues)
             {
                 this.parentValues = parentValues;
             }

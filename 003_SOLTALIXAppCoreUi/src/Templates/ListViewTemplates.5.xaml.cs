@@ -12,7 +12,7 @@ namespace SOLTALIX.App.Core.Ui.Templates {
         /// Builds a fresh card per realized row; the factory lambda runs once per row, so no view
         /// or binding is shared between rows. The binding context is expected to be an IPickerItem.
         /// </summary>
-        public DataTemplate LoadDataTemplate() => new DataTemplate(() =>
+        public DataTemplate CreatePickerListItemTemplate() => new DataTemplate(() =>
         {
             var card = new ListItemCard
             {

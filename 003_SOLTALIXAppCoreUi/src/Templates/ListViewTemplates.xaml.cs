@@ -27,9 +27,9 @@ namespace SOLTALIX.App.Core.Ui.Templates
             Add("DefaultLoadMoreTemplate", new DataTemplate(CreateDefaultLoadMoreView));
             Add("LoadMoreFooter", new DataTemplate(CreateLoadMoreFooterView));
             Add("WinstEnVerliesOverzichtTemplate", new ControlTemplate(new LedgerLineTemplate().LoadDataTemplate));
-            Add("WinstEnVerliesHeaderTemplate", new DataTemplate(new ck(this).LoadDataTemplate));
+            Add("WinstEnVerliesHeaderTemplate", new DataTemplate(new LedgerHeaderTemplate(this).LoadDataTemplate));
             Add("WinstEnVerliesFooterTemplate", new DataTemplate(new BalanceOverviewTemplate(this).LoadDataTemplate));
-            Add("PickerListItemTemplate", LoadDataTemplate());
+            Add("PickerListItemTemplate", CreatePickerListItemTemplate());
         }
 
         private static object CreateDefaultLoadMoreView()

@@ -29,17 +29,13 @@ namespace SOLTALIX.App.Core.Ui.Controls.FormControls
             // A null field is ignored and the existing behaviour keeps its last settings.
             if (newvalue != null)
             {
-                var control = (DecimalFormField)bindable;
-
-                control.SetBehavior();
+                ((DecimalFormField)bindable).SetBehavior();
             }
         }
 
         private static void AllowNegativeInputChanged(BindableObject bindable, object oldValue, object newValue)
         {
-            var control = (DecimalFormField)bindable;
-
-            control.SetAllowNegativeInput();
+            ((DecimalFormField)bindable).SetAllowNegativeInput();
         }
         #endregion
 

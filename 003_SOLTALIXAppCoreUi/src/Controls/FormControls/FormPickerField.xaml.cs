@@ -58,8 +58,7 @@ namespace SOLTALIX.App.Core.Ui.Controls.FormControls
                     Title = $"Selecteer {Value.Label.ToLower()}"
                 };
 
-                var navigationService = Mvx.IoCProvider.Resolve<IMvxNavigationService>();
-                await navigationService.Navigate<PickerViewModel, PickerViewModel.ViewModelParameter, SOLTALIX.App.Core.Models.View.IPickerItem>(parameter);
+                await Mvx.IoCProvider.Resolve<IMvxNavigationService>().Navigate<PickerViewModel, PickerViewModel.ViewModelParameter, SOLTALIX.App.Core.Models.View.IPickerItem>(parameter);
 
                 _pickerOpened = false;
             }
@@ -77,7 +76,7 @@ namespace SOLTALIX.App.Core.Ui.Controls.FormControls
         /// </summary>
         private async void Entry_Focused(object sender, FocusEventArgs e)
         {
-            ((VisualElement) (sender as Entry)).Unfocus();
+            (sender as Entry).Unfocus();
             await OpenPicker();
         }
     }

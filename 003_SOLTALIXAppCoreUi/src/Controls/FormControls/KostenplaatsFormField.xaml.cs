@@ -60,9 +60,7 @@ namespace SOLTALIX.App.Core.Ui.Controls.FormControls
                     Title = "Selecteer " + Value.Label.ToLower()
                 };
 
-                var mvxNavigationService = Mvx.IoCProvider.Resolve<IMvxNavigationService>();
-
-                await mvxNavigationService.Navigate<KostenplaatsPickerViewModel, KostenplaatsPickerViewModel.ViewModelParameter>(vmParameter);
+                await Mvx.IoCProvider.Resolve<IMvxNavigationService>().Navigate<KostenplaatsPickerViewModel, KostenplaatsPickerViewModel.ViewModelParameter>(vmParameter);
                 _pickerOpened = false;
             }
         }

@@ -24,7 +24,7 @@ namespace SOLTALIX.App.Core.Ui.Controls.FormControls
             }
             set
             {
-                SetValue(PeriodFormFieldControl.ValueProperty, (object)value);
+                SetValue(PeriodFormFieldControl.ValueProperty, value);
             }
         }
 
@@ -32,7 +32,7 @@ namespace SOLTALIX.App.Core.Ui.Controls.FormControls
         {
             get
             {
-                return (IFormField)this.Value;
+                return Value;
             }
         }
 
@@ -47,14 +47,14 @@ namespace SOLTALIX.App.Core.Ui.Controls.FormControls
             // The commands are created before InitializeComponent so the bindings find them when
             // the XAML loads. They use Value without a null check, so Value must be set before any
             // of them runs.
-            ClearStartDateCommand = new MvxCommand((Action) (() => Value.StartDate = null));
-            ClearEndDateCommand = new MvxCommand((Action)(() => Value.EndDate = null));
+            ClearStartDateCommand = new MvxCommand(() => Value.StartDate = null);
+            ClearEndDateCommand = new MvxCommand(() => Value.EndDate = null);
             NextPeriodCommand = new MvxCommand(this.SetNextPeriod);
             PreviousPeriodCommand = new MvxCommand(this.SetPreviousPeriod);
             this.InitializeComponent();
             // Bindings in the XAML resolve against the control itself, so ContentStack only exists
             // and can take this context after InitializeComponent.
-            ContentStack.BindingContext = (object)this;
+            ContentStack.BindingContext = this;
         }
 
         private void FromDate_Tapped(object sender, EventArgs e)
@@ -89,7 +89,7 @@ namespace SOLTALIX.App.Core.Ui.Controls.FormControls
             {
                 // Validation is started but not awaited, so this handler returns before validation
                 // has finished.
-                var result = Value.Validate(true).ConfigureAwait(false);
+                Value.Validate(true).ConfigureAwait(false);
             }
 
         }
@@ -99,7 +99,7 @@ namespace SOLTALIX.App.Core.Ui.Controls.FormControls
             Value.EndDate = ToDatePicker.Date.ToUtcDate();
             if (Value.LiveValidation)
             {
-                var result = Value.Validate(true).ConfigureAwait(false);
+                Value.Validate(true).ConfigureAwait(false);
             }
         }
 

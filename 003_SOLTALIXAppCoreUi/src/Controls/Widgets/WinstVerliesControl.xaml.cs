@@ -22,10 +22,9 @@ namespace SOLTALIX.App.Core.Ui.Controls.Widgets {
 
         void YAxisLabelCreated(object sender, ChartAxisLabelEventArgs e)
         {
-            var v = Convert.ToDouble(e.LabelContent);
             // Rounds to whole euros with current-culture grouping, e.g. 12500.4 becomes "€ 12,500"
             // in en-US.
-            e.LabelContent = string.Format("€ {0:n0}", v);
+            e.LabelContent = string.Format("€ {0:n0}", Convert.ToDouble(e.LabelContent));
         }
 
         void TooltipClicked(object commandParam)
