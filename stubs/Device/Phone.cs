@@ -644,7 +644,7 @@ namespace DeviceHost
             });
         }
 
-        /// <summary>The renderer 001 exports for this element's type, created once.</summary>
+        /// <summary>The renderer SOLTALIX.App.Droid exports for this element's type, created once.</summary>
         private object Renderer(VisualElement element)
         {
             var type = Registrar.Registered.GetHandlerType(element.GetType());

@@ -1,5 +1,5 @@
 // Stand-in for Android.App (Mono.Android): Application, Activity and its life cycle, dialogs,
-// notifications and pending intents, as 001 uses them. Activities and dialogs live on the
+// notifications and pending intents, as SOLTALIX.App.Droid uses them. Activities and dialogs live on the
 // device (Android.Runtime.AndroidDevice), which shows them as text.
 using System;
 using System.Collections.Generic;

@@ -1,6 +1,6 @@
 // Stand-in for Android.Content, Android.Content.PM, Android.Content.Res, Android.OS and
 // Android.Net (Mono.Android): contexts with the app's folders, assets and resources, intents,
-// the content resolver that opens picked files, and the OS facts 001 reads.
+// the content resolver that opens picked files, and the OS facts SOLTALIX.App.Droid reads.
 using System;
 using System.Collections.Generic;
 using System.IO;

@@ -1,4 +1,4 @@
-// Stand-in for the Android libraries 001 binds: AndroidX (AppCompat, Core, DocumentFile),
+// Stand-in for the Android libraries SOLTALIX.App.Droid binds: AndroidX (AppCompat, Core, DocumentFile),
 // Google Material (Snackbar, BottomSheet, BottomNavigation), Google Play services and Firebase
 // (instance id, analytics), Play Core (in-app review), Xamarin.Android.Net's
 // AndroidClientHandler (a real HttpClientHandler underneath) and Xamarin.ANRWatchDog.

@@ -1,5 +1,5 @@
 // Stand-in for the Java bindings of Mono.Android (Java.Lang, Java.IO, Java.Net, Java.Security,
-// Java.Util, Javax.Crypto) as 001 uses them: files and streams over System.IO, the exception
+// Java.Util, Javax.Crypto) as SOLTALIX.App.Droid uses them: files and streams over System.IO, the exception
 // types it catches, and an in-memory key store.
 using System;
 using System.Collections.Generic;

@@ -1,5 +1,5 @@
 // Stand-in for the Android-only parts of FFImageLoading.Forms, Syncfusion.SfPdfViewer.XForms and
-// Xamarin.Essentials that 001 calls: their start-up calls (nothing to set up on this device) and
+// Xamarin.Essentials that SOLTALIX.App.Droid calls: their start-up calls (nothing to set up on this device) and
 // Essentials' colour conversion and permission results.
 using Android.App;
 using Android.Content.PM;

@@ -2,7 +2,7 @@
 // FormsMaterial: Forms.Init gives Xamarin.Forms its platform services headless (the device's main
 // loop, timers, named sizes, a simple text measure), FormsAppCompatActivity loads the app and
 // keeps pages' appearing and disappearing in step with what is on screen, and the renderer and
-// effect bases 001 derives from.
+// effect bases SOLTALIX.App.Droid derives from.
 using System;
 using System.Collections.Generic;
 using System.ComponentModel;
