@@ -82,7 +82,6 @@ namespace SOLTALIX.App.Core.Services
 
                 if (result.Error != null)
                 {
-                    var loginErrorModel = result.Error as LoginErrorJsonModel;
                     // A lockout error gets a message with the lockout minutes; every other error
                     // gets the generic login-failed text.
                     if (result.Error is LoginErrorJsonModel loginError && loginError.ParsedErrorType == ErrorType.AccountLockedOutError)
@@ -96,7 +95,7 @@ namespace SOLTALIX.App.Core.Services
 
                     return new ServiceResult<LoginResponse>()
                     {
-                        Error = loginErrorModel != null ? loginErrorModel.GetServiceErrorType() : result.Error.GetServiceErrorType(),
+                        Error = result.Error.GetServiceErrorType(),
                         ErrorMessage = TextSource.GetText("LoginFailed")
                     };
                 }

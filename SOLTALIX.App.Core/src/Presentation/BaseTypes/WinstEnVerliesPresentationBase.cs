@@ -71,28 +71,28 @@ namespace SOLTALIX.App.Core.Presentation.BaseTypes
             Overzicht = null;
             Refreshing = true;
 
+            ServiceResult<WinstEnVerliesOverzicht> response;
             try
             {
-                var response = await WinstEnVerliesService.GetOverzicht(period, _showGroups);
-                // Reset before the result is checked, so a failed response does not leave Refreshing
-                // true; the finally block covers an exception from the service.
-                Refreshing = false;
-
-                if (response.Success)
-                {
-                    Overzicht = Mapper.Map<WinstEnVerliesOverzicht>(response.Result);
-                    return ServiceResult.SuccessResult();
-                }
-
-                // The failed response is returned as it came back from the handler, now marked
-                // handled.
-                HandleServiceErrorResult(response);
-                return response;
+                response = await WinstEnVerliesService.GetOverzicht(period, _showGroups);
             }
             finally
             {
+                // Reset before the result is checked, so neither a failed response nor an
+                // exception from the service leaves Refreshing true.
                 Refreshing = false;
             }
+
+            if (response.Success)
+            {
+                Overzicht = Mapper.Map<WinstEnVerliesOverzicht>(response.Result);
+                return ServiceResult.SuccessResult();
+            }
+
+            // The failed response is returned as it came back from the handler, now marked
+            // handled.
+            HandleServiceErrorResult(response);
+            return response;
         }
     }
 }
