@@ -93,6 +93,7 @@ namespace SOLTALIX.App.Tests
             app.Tap("(Te betalen)");
             Assert.Contains("INK-77 | € 242,00 | Pietersen Leverancier", app.Screen);
             app.Tap("(menu) Filter");
+            app.WaitFor("== Filter ==");
             app.Tap("Relatie");
             app.Tap("Jansen BV");
             app.Tap("Aflopend");

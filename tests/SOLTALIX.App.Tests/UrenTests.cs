@@ -90,6 +90,7 @@ namespace SOLTALIX.App.Tests
             Assert.DoesNotContain("Totaal uren", app.Screen);
 
             app.Tap("(menu) Filter");
+            app.WaitFor("== Filter ==");
             app.Tap("Uren");
             app.Tap("(Toepassen)");
             Assert.Contains("Onderhoud | Reparatie | 3,00 uur", app.Screen);
