@@ -98,7 +98,7 @@ namespace SOLTALIX.App.Tests
             Assert.Contains("Totaal uren\n3,00", app.Screen);
 
             app.Tap("FilterVerwijderen");
-            Assert.Contains("120,00 km", app.Screen);
+            Assert.Contains("120,00 km", app.WaitFor("120,00 km"));
             Assert.DoesNotContain("Totaal uren", app.Screen);
         }
 
