@@ -155,6 +155,11 @@ namespace SOLTALIX.App.Tests
             Assert.Contains("veld: CR01", app.Screen);
             Assert.Contains("veld: 10,00", app.Screen);
             Assert.Contains("veld: 12,10", app.Screen);
+            // On an invoice exclusive of btw, another btw code keeps the exclusive price.
+            app.Tap("Btw-percentage *");
+            app.Tap("Btw laag 9%");
+            Assert.Contains("veld: 10,00", app.Screen);
+            Assert.Contains("veld: 10,90", app.Screen);
             app.Type("Aantal", "3");
             app.Type("Korting", "10");
             app.Tap("Kostenplaats");

@@ -266,11 +266,11 @@ namespace SOLTALIX.App.Core.ViewModels.Facturen
             if (!BtwPlichtig)
                 return;
 
-            // With no price edited yet, an invoice set to exclusive VAT recalculates the exclusive
+            // With no price edited yet, an invoice set to inclusive VAT recalculates the exclusive
             // price from the inclusive one; otherwise the price the user last edited is kept and
             // the other one is derived from it. Because && binds tighter than ||, the first two
             // tests form one group.
-            if (_lastChangedPrijsPerEenheid == null && _factuurInclusiefBtwSetting == InclusiefExclusiefBtw.ExclusiefBtw ||
+            if (_lastChangedPrijsPerEenheid == null && _factuurInclusiefBtwSetting == InclusiefExclusiefBtw.InclusiefBtw ||
                 _lastChangedPrijsPerEenheid == nameof(ProductDienstRegel.PrijsPerEenheidIncl))
                 await CalculatePrijsExcl();
             else
